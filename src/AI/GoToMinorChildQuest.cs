@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace AI
+{
+	public class GoToMinorChildQuest : GoToPosition
+	{
+		#region Constructors
+
+		public GoToMinorChildQuest (SchoolAgent agent, Vector3 position) : base (agent, position)
+		{
+
+		}
+
+		#endregion
+
+		#region Protected Methods		
+		public Child me {
+			get { return (Child)agent; }
+		}
+
+		protected override void End ()
+		{
+			me.minorQuest.OnArrival ();
+			if (agent != null && agent.gameObject != null && agent.gameObject.activeSelf) {
+                agent.currentTask = new IdleTask(agent);
+            } else {
+                agent.currentTask = new MetaRootTask(agent);
+            }
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BudgetLabelGrade : MonoBehaviour {
+
+  public GameObject tooltip;
+  public UILabel txtGrade;
+
+  void OnHover(bool isOver) {
+  }
+
+}

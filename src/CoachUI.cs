@@ -1,0 +1,8 @@
+public class CoachUI : SpecialFacultyUI
+{
+    protected override void Select()
+    {
+        base.Select();
+        PanelManager.instance.coachPanel.Set();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using LaserUI;
+using Lasers;
+
+
+public class NegatoryLaserBeam : LaserBeamGeneric
+{
+    public override LaserType GetLaserType()
+    {
+        return LaserType.negatory;
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * A separate type so the panel can map it to its own prefab.
+ */
+using UnityEngine;
+
+namespace Notification {
+
+    public class NotificationNonUnion : NotificationUnion {
+
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using LaserUI;
+using Lasers;
+
+public class PineappleLaserBeam : LaserBeamGeneric
+{
+    public override LaserType GetLaserType()
+    {
+        return LaserType.pineapple;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class SkullAnimation : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+}

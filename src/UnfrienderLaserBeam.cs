@@ -1,0 +1,11 @@
+using UnityEngine;
+using Lasers;
+using LaserUI;
+
+public class UnfrienderLaserBeam : LaserBeamGeneric
+{
+    public override LaserType GetLaserType()
+    {
+        return LaserType.defriender;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VicePrincipalRig : SpecialFacultyRig
+{
+    public Transform rightHand;
+}
