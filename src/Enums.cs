@@ -16,7 +16,8 @@ public enum SubjectType {Cantaloupian, English, History, Math, Science}
 /// The first five members line up by position with Block, so BlockA to BlockE are 0 to 4, the same
 /// numbers as Block.A to Block.E.
 /// </summary>
-public enum SchoolEventType { BlockA, BlockB, BlockC, BlockD, BlockE, ClassEnd, SchoolOpen, SchoolClose, Lunch, Debug, DayStart, WeekStart, WeekEnd}
+public enum SchoolEventType { BlockA, BlockB, BlockC, BlockD, BlockE, ClassEnd, SchoolOpen, SchoolClose, Lunch, Debug, DayStart, WeekStart, WeekEnd,
+	Recess, MidClass, SwitchClass, ClassDone, Dismissal, SummoningElevator, CafeteriaAssignment, ForceEndSpells, SnowballHit, MonthlyReview, MosesJr, dailyinfluence, Earthquake}
 public enum GoUpdateType {
 	Update,       // Run on Update. Use Time.time, Time.deltaTime, anything you would normally use for time in Update. Affected by TimeScale.
 	LateUpdate,   // Run on LateUpdate. Use Time.time, Time.deltaTime, anything you would normally use for time in LateUpdate. Affected by TimeScale.

@@ -46,6 +46,8 @@ public struct SchoolEvent {
         EventActionMap.Add (SchoolEventType.DayStart, DayStart);
         EventActionMap.Add (SchoolEventType.WeekStart, WeekStart);
         EventActionMap.Add (SchoolEventType.WeekEnd, WeekEnd);
+        foreach (SchoolEventType type in Enum.GetValues(typeof(SchoolEventType)))
+            if (!EventActionMap.ContainsKey(type)) EventActionMap.Add(type, null);
     }
      
     public static bool isBlock(SchoolEventType type) {

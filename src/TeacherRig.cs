@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [RequireComponent(typeof(CoValence))]
-[RequireComponent(typeof(Quantification))]
+[RequireComponent(typeof(QuantificationAnimation))]
 [RequireComponent(typeof(MemorizerAnimation))]
 [RequireComponent(typeof(IambicSynecdoche))]
 [RequireComponent(typeof(Televiser))]

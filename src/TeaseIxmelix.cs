@@ -27,7 +27,7 @@ public class TeaseIxmelix : Tease
 	//Super self explanatory select victim.
 	protected override Child SelectVictim()
 	{
-		return ds.ixmelix;
+		return (Child)ds.ixmelix;
 	}
 	//Only valid if current scenario is a davidscenario, and ixmelix is a thing (not null), and ixmelix is not myself.
 	public override bool IsValidSelection()

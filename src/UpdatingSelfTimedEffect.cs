@@ -69,7 +69,7 @@ public class UpdatingSelfTimedEffect : SelfTimedEffect
             Destroy(gameObject);
     }
 
-    protected void ModifyEffectUpdate(System.Action effectAction, bool addAction)
+    protected void ModifyEffectUpdate(System.Action effectAction, bool addAction = true)
     {
         if (effectUpdate != null) effectUpdate -= effectAction;
         if (addAction) effectUpdate += effectAction;

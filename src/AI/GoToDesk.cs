@@ -27,7 +27,7 @@ namespace AI
 		protected override Vector3 GetDestination ()
 		{			
 			Student s = (Student)agent;			
-			Block block = (TimeManager.instance.currentEvent.Equals (SchoolEventType.SchoolOpen)) ? (Block.First) : (Block)agent.EventICareAboutNow ();
+			Block block = (TimeManager.instance.currentEvent.Equals (SchoolEventType.SchoolOpen)) ? (Block.A) : (Block)agent.EventICareAboutNow ();
 			return s.GetDesk (block).chairSeat.position;
 		}
 

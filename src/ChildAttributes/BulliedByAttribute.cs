@@ -11,6 +11,7 @@ namespace ChildAttributes
 	/// </summary>
 	public class BulliedByAttribute : ChildSocialAttributeWithHealth
 	{
+		public int bullyStack;
 		public BulliedByAttribute(Student me, Student other) : base(me, other)
 		{
 			this._ap = 5;

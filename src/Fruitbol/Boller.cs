@@ -218,6 +218,21 @@ namespace Fruitbol
             return false;
         }
 
+        protected override string GetTag()
+        {
+            return "boller";
+        }
+
+        public override int GetUniqueID()
+        {
+            return 0;
+        }
+
+        protected override SchoolEventType eventICareAboutAtSchoolOpen()
+        {
+            return SchoolEventType.SchoolOpen;
+        }
+
         protected override float GetMaxSpeed()
         {
             float speed;
@@ -286,7 +301,7 @@ namespace Fruitbol
                         // 40 percent chance of dodging leg sweep
                         dodgePercent = .4f;
                     }
-                    else if (stats.agility == BollerStats.Agility.average)
+                    else if (stats.agility == BollerStats.Agility.normal)
                     {
                         // 25 percent chance of dodging leg sweep
                         dodgePercent = .25f;

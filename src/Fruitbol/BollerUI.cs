@@ -19,11 +19,11 @@ namespace Fruitbol
                 {
                     if (boller.stats.gender == Gender.m)
                     {
-                        return FruitbolManager.instance.matHomeSeth;
+                        return FruitbolManager.instance.matHomeJalbero;
                     }
                     else
                     {
-                        return FruitbolManager.instance.matHomeAmanda;
+                        return FruitbolManager.instance.matHomeDorvodor;
                     }
 
                 }
@@ -31,11 +31,11 @@ namespace Fruitbol
                 {
                     if (boller.stats.gender == Gender.m)
                     {
-                        return FruitbolManager.instance.matAwaySeth;
+                        return FruitbolManager.instance.matAwayJalbero;
                     }
                     else
                     {
-                        return FruitbolManager.instance.matAwayAmanda;
+                        return FruitbolManager.instance.matAwayDorvodor;
                     }
                 }
             }

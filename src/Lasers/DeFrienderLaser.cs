@@ -1,5 +1,4 @@
 using UnityEngine;
-using Localization;
 using ChildAttributes;
 using LaserUI;
 

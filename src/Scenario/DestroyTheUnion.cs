@@ -74,6 +74,11 @@ namespace Scenario
             return false;
         }
 
+        public override DateTime GetEndingDay()
+        {
+            throw new NotSupportedException();
+        }
+
         protected override int GetFruitcoins()
         {
             return 17000;
@@ -263,13 +268,13 @@ namespace Scenario
         public override void Start()
         {
             base.Start();
-            TeacherManager nodeMap = FindObjectOfType<TeacherManager>();
+            TeacherManager nodeMap = UnityEngine.Object.FindObjectOfType<TeacherManager>();
             foreach (SubjectType subjectType in Enum.GetValues(typeof(SubjectType)).Cast<SubjectType>())
             {
                 nodeMap.AddUnionTeacher(subjectType);
             }
 
-            NotificationNoTeachers noTeachers = FindObjectOfType<NotificationNoTeachers>();
+            NotificationNoTeachers noTeachers = UnityEngine.Object.FindObjectOfType<NotificationNoTeachers>();
             if (noTeachers != null)
             {
                 noTeachers.CheckCondition();

@@ -147,7 +147,7 @@ namespace Scenario
         {
             if (!IsIxmelixTeased())
             {
-                NotificationIxmelix notification = FindObjectOfType<NotificationIxmelix>();
+                NotificationIxmelix notification = UnityEngine.Object.FindObjectOfType<NotificationIxmelix>();
                 if (notification != null)
                 {
                     notification.CheckCondition();

@@ -117,7 +117,7 @@ namespace Scenario {
                 : base(text, null, startTrigger, endTrigger, () => !PanelManager.instance.spellPanel.gameObject.activeSelf, () => PanelManager.instance.spellPanel.gameObject.activeSelf) { }
 
             protected override void Activate() {
-                realTarget = FindObjectsOfType<SpellEntry>().First(s => s.canLearn).transform;
+                realTarget = UnityEngine.Object.FindObjectsOfType<SpellEntry>().First(s => s.canLearn).transform;
                 base.Activate();
             }
         }
@@ -156,7 +156,7 @@ namespace Scenario {
         }
 
         protected override List<TutorialStuff.TutorialThing> GetTutorialEvents() {
-            Func<bool> notificationBoxVisible = () => NotInterrupting() && FindObjectOfType<Notification.Notification>() != null;
+            Func<bool> notificationBoxVisible = () => NotInterrupting() && UnityEngine.Object.FindObjectOfType<Notification.Notification>() != null;
             var notificationArrow = new TutorialStuff.TutorialArrow<Notification.Notification>(LookUp("notification"), notificationBoxVisible, ref TutorialManager.instance.OnNotificationRemove);
 
             Func<bool> influenceWindowTrigger = () => TeacherManager.instance.DoneHiring() && !PanelManager.instance.hiringPanel.gameObject.activeSelf && StudentManager.instance.students.FirstOrDefault(s => s.gameObject.activeSelf) != null;
@@ -171,7 +171,7 @@ namespace Scenario {
             Func<bool> hireVicePrincipalUnTrigger = () => SpecialFacultyManager.instance.Has(SpecialFaculty.SpecialFacultyType.vicePrincipal);
             Func<bool> hireVicePrincipalOpen = () => PanelManager.instance.specialFacultyPanel.gameObject.activeSelf;
             Func<bool> hireVicePrincipalClose = () => !PanelManager.instance.specialFacultyPanel.gameObject.activeSelf;
-            var hireVicePrincipalArrow = new TutorialStuff.TutorialArrow<LedgerButton>(Localizer.LookUp("click_here"), FindObjectsOfType<LedgerButton>().First(b => b.buttonType.Equals(LedgerButtonType.specialFaculty)).transform, hireVicePrincipalTrigger, hireVicePrincipalUnTrigger, hireVicePrincipalOpen, hireVicePrincipalClose);
+            var hireVicePrincipalArrow = new TutorialStuff.TutorialArrow<LedgerButton>(Localizer.LookUp("click_here"), UnityEngine.Object.FindObjectsOfType<LedgerButton>().First(b => b.buttonType.Equals(LedgerButtonType.specialFaculty)).transform, hireVicePrincipalTrigger, hireVicePrincipalUnTrigger, hireVicePrincipalOpen, hireVicePrincipalClose);
 
             Func<bool> vpBoxStart = () => specialFacultyBox.isDone();
             Func<bool> vpBoxEnd = () => SpecialFacultyManager.instance.Has(SpecialFaculty.SpecialFacultyType.vicePrincipal);

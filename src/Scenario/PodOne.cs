@@ -120,7 +120,7 @@ namespace Scenario {
 
             Func<bool> openLibrarianWindow = () => overcrowdedWindow2.isDone() && TeacherManager.instance.DoneHiring() && !PanelManager.instance.hiringPanel.gameObject.activeSelf && !Scheduler.ClassesHappened();
             Func<bool> closeLibrarianWindow = () => PanelManager.instance.specialFacultyPanel.gameObject.activeSelf;
-            var librarianArrow = new TutorialStuff.TutorialArrow<LedgerButton>(Localizer.LookUp("click_here"), FindObjectsOfType<LedgerButton>().First(b => b.buttonType.Equals(LedgerButtonType.specialFaculty)).transform, openLibrarianWindow, closeLibrarianWindow);
+            var librarianArrow = new TutorialStuff.TutorialArrow<LedgerButton>(Localizer.LookUp("click_here"), UnityEngine.Object.FindObjectsOfType<LedgerButton>().First(b => b.buttonType.Equals(LedgerButtonType.specialFaculty)).transform, openLibrarianWindow, closeLibrarianWindow);
 
             Func<bool> librarianWindowTrigger = openLibrarianWindow;
             var librarianWindow = new TutorialStuff.TutorialWindow(LookUp("librarian"), librarianWindowTrigger);

@@ -31,6 +31,10 @@ namespace TutorialStuff
         {
             this.realTarget = realTarget;
         }
+        public TutorialArrow(string text, System.Func<bool> startTrigger, System.Func<bool> endTrigger, System.Func<bool> sleepTrigger, System.Func<bool> resumeTrigger) :
+            this(text, null, startTrigger, endTrigger, sleepTrigger, resumeTrigger)
+        {
+        }
         public TutorialArrow(string text, System.Func<bool> startTrigger, ref TutorialManager.tutorialDelegate endEvent) :
             base(text, startTrigger, ref endEvent)
         {

@@ -5,6 +5,25 @@ using System;
 namespace UnityEngine{
 	public static class Extensions {
 
+		public static string GetStringFromInt(this int i)
+		{
+			return Util.GetStringFromInt(i);
+		}
+
+		// Returns a shuffled copy; the list itself keeps its order.
+		public static System.Collections.Generic.List<T> Shuffle<T>(this System.Collections.Generic.List<T> list)
+		{
+			var shuffled = new System.Collections.Generic.List<T>(list);
+			for (int i = shuffled.Count - 1; i > 0; i--)
+			{
+				int j = Random.Range(0, i + 1);
+				T t = shuffled[i];
+				shuffled[i] = shuffled[j];
+				shuffled[j] = t;
+			}
+			return shuffled;
+		}
+
 		public static void Times(this int i, Action<int> action)
 		{
 			for (int j = 0; j < i; j++)
