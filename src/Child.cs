@@ -53,7 +53,7 @@ public class Child : Student
 		IEnumerable<Type> validPersonalityTypes = Util.GetSubclasses<ChildPersonalAttribute>();
 		foreach (Type type in validPersonalityTypes)
 		{
-			ChildPersonalAttribute attrib = (ChildPersonalAttribute)Activator.CreateInstance(type, this);
+			ChildPersonalAttribute attrib = (ChildPersonalAttribute)Activator.CreateInstance(type, new object[] { this });
 			if (attrib.getSelectionWeight() > Random.Range(0.0f, 1.0f))
 			{
 				AddAttribute(attrib);
@@ -455,7 +455,7 @@ public class Child : Student
 		IEnumerable<Type> validTempTypes = Util.GetSubclasses<TemporaryAttribute>();
 		foreach (Type type in validTempTypes)
 		{
-			TemporaryAttribute attrib = (TemporaryAttribute)Activator.CreateInstance(type, this);
+			TemporaryAttribute attrib = (TemporaryAttribute)Activator.CreateInstance(type, new object[] { this });
 			if (attrib.getSelectionWeight() > Random.Range(0.0f, 1.0f))
 			       AddAttribute(attrib);
 		}

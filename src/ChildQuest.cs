@@ -153,7 +153,7 @@ public abstract class ChildQuest
         }
         if (setNewQuest)
         {
-            child.SetNewQuest(child.quest.GetType());
+            child.SetNewQuest(GetType());   // this quest: a morph during TryToSucceed may have cleared child.quest
         }
     }
 

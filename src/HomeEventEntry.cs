@@ -28,7 +28,7 @@ public class HomeEventEntry : MonoBehaviour
     public void Set(SchoolQuest quest)
     {
         this.quest = quest;
-        name = quest.getChild().getName();
+        name = "call" + quest.uniqueID;
         Refresh();
     }
 

@@ -614,7 +614,7 @@ namespace UnityEngine
             foreach (var f in CopiedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));
         }
 
-        // References into the copied tree point at the copies; lists, dictionaries, arrays and [Serializable] objects are copied, the rest shared.
+        // References into the copied tree point at the copies; lists, hash sets, dictionaries, arrays and [Serializable] objects are copied, the rest shared.
         static object CopyValue(object value, Dictionary<object, object> map)
         {
             if (value == null) return null;
@@ -645,6 +645,13 @@ namespace UnityEngine
                 var copy = (IList)Activator.CreateInstance(t);
                 map[value] = copy;
                 foreach (var item in (IList)value) copy.Add(CopyValue(item, map));
+                return copy;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(HashSet<>))
+            {
+                var copy = Activator.CreateInstance(t);
+                map[value] = copy;
+                foreach (var item in (IEnumerable)value) t.GetMethod("Add").Invoke(copy, new[] { CopyValue(item, map) });
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))

@@ -223,7 +223,16 @@ public class UIInput : MonoBehaviour, IHostWidget
     }
 
     public string HostText() { return mValue; }
-    public bool HostSet(string text) { value = text; return true; }
+
+    /// <summary>A player types the text; while it arrives, the key of that name (if any) is down, as when binding a key.</summary>
+    public bool HostSet(string text)
+    {
+        KeyCode key;
+        bool pressed = Input.TryKey(text, out key) && Input.down.Add(key);
+        value = text;
+        if (pressed) Input.down.Remove(key);
+        return true;
+    }
 }
 
 public class UIProgressBar : MonoBehaviour, IHostWidget

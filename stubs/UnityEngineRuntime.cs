@@ -37,7 +37,7 @@ namespace UnityEngine
 
         internal static void Press(KeyCode key) { if (held.Add(key)) down.Add(key); }
         internal static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void EndFrame() { down.Clear(); up.Clear(); last = mousePosition; }
 
         // A KeyCode from its enum name or from the name Unity's string overloads take ("a", "1", "space", "left shift", "[1]", "up").
         internal static bool TryKey(string name, out KeyCode key)
@@ -68,8 +68,21 @@ namespace UnityEngine
         public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
-        // The pointer rests at the middle of the screen; the host says which object is under it (Host.hovered).
-        public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2, Screen.height / 2, 0); } }
+        static Vector3 last = mousePosition;
+
+        // The pointer is over the object the host says (Host.hovered): a UI object's position is in screen pixels, a world
+        // object's is seen through the main camera; with none it rests at the middle of the screen.
+        public static Vector3 mousePosition
+        {
+            get
+            {
+                var go = Host.hovered;
+                if (go == null) return new Vector3(Screen.width / 2, Screen.height / 2, 0);
+                if (go.GetComponentInParent<UIRoot>() != null || Camera.main == null) return go.transform.position;
+                var p = Camera.main.WorldToScreenPoint(go.transform.position);
+                return new Vector3(p.x, p.y, 0);
+            }
+        }
 
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
@@ -79,7 +92,9 @@ namespace UnityEngine
             {
                 case "Horizontal": return Axis(KeyCode.RightArrow, KeyCode.D) - Axis(KeyCode.LeftArrow, KeyCode.A);
                 case "Vertical": return Axis(KeyCode.UpArrow, KeyCode.W) - Axis(KeyCode.DownArrow, KeyCode.S);
-                case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
+                case "Mouse X": return (mousePosition.x - last.x) * 0.1f;   // the pointer's move since the last frame
+                case "Mouse Y": return (mousePosition.y - last.y) * 0.1f;
+                case "Mouse ScrollWheel": return 0f;
                 default: throw new ArgumentException("Input Axis " + axisName + " is not setup.");
             }
         }

@@ -689,8 +689,8 @@ namespace UnityEngine
             if (dt <= 0f) return;
             if (!hasPath) { velocity = Vector3.zero; return; }
             Vector3 to = destination - transform.position;
-            float step = Math.Min(speed * dt, to.magnitude - stoppingDistance);
-            if (step <= 0f) { velocity = Vector3.zero; return; }
+            float step = Math.Min(speed * dt, Math.Min(to.magnitude, to.magnitude - stoppingDistance + 0.001f));   // ends just inside the stopping distance
+            if (step <= 1e-4f) { velocity = Vector3.zero; return; }
             Vector3 dir = to.normalized;
             transform.position += dir * step;
             velocity = dir * (step / dt);

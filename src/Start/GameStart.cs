@@ -18,5 +18,7 @@ public static class GameStart
     // One builder per scene name that the code loads.
     public static void Register()
     {
+        MenuScenes.Register();
+        LevelScene.Register();
     }
 }
