@@ -95,7 +95,8 @@ namespace UnityEngine
         {
             var sb = new StringBuilder();
             sb.AppendLine(activeScene);
-            foreach (var root in Roots()) Print(root.transform, root.name, sb);
+            var roots = Roots().Select(r => r.transform).ToList();
+            foreach (var root in roots) Print(root, Step(root, roots), sb);
             return sb.ToString();
         }
 
@@ -684,9 +685,10 @@ namespace UnityEngine
         static GameObject Find(string path)
         {
             var parts = path.Split('/');
-            foreach (var root in Roots())
+            var roots = Roots().Select(r => r.transform).ToList();
+            foreach (var root in roots.Select(r => r.owner))
             {
-                if (root.name != parts[0]) continue;
+                if (Step(root.transform, roots) != parts[0]) continue;
                 var t = Descend(root.transform, parts, 1);
                 if (t != null) return t.owner;
             }
@@ -696,9 +698,10 @@ namespace UnityEngine
         static Transform Descend(Transform t, string[] parts, int i)
         {
             if (i == parts.Length) return t;
-            foreach (var child in t.children.ToArray())
+            var shown = Shown(t);
+            foreach (var child in shown)
             {
-                if (child.owner.destroyed || !child.owner.active || child.name != parts[i]) continue;
+                if (Step(child, shown) != parts[i]) continue;
                 var found = Descend(child, parts, i + 1);
                 if (found != null) return found;
             }
@@ -716,8 +719,20 @@ namespace UnityEngine
                 catch (Exception e) { LogException(e); }
                 if (text != null) sb.Append(path).Append(": ").AppendLine(text.Replace("\r", "").Replace("\n", "\\n"));
             }
-            foreach (var child in t.children.ToArray())
-                if (!child.owner.destroyed && child.owner.active) Print(child, path + "/" + child.name, sb);
+            var shown = Shown(t);
+            foreach (var child in shown) Print(child, path + "/" + Step(child, shown), sb);
+        }
+
+        static List<Transform> Shown(Transform t)
+        {
+            return t.children.Where(c => !c.owner.destroyed && c.owner.active).ToList();
+        }
+
+        // An object's name in a path: the n-th of same-named siblings (n from 2) is written name#n.
+        static string Step(Transform t, List<Transform> siblings)
+        {
+            int n = siblings.TakeWhile(s => s != t).Count(s => s.name == t.name) + 1;
+            return n == 1 ? t.name : t.name + "#" + n;
         }
 
         static KeyCode ParseKey(string name)

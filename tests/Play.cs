@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// Plays the game as a new user would: the start's scene builders, a fresh save folder, the shipped options,
+// and the typed commands of the README. What the game logs is kept to be read back.
+public static class Play
+{
+    static bool registered;
+    public static StringWriter log = new StringWriter();
+
+    public static void NewUser(string scene = "slash")
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString()));
+        string data = Path.Combine(Application.dataPath, "Data");
+        File.Copy(Path.Combine(data, "default_config.txt"), Path.Combine(data, "config.txt"), true);
+        File.Copy(Path.Combine(data, "KeyControlsDefault.csv"), Path.Combine(data, "KeyControls.csv"), true);
+        log = new StringWriter();
+        Console.SetOut(log);
+        Time.timeScale = 1;
+        if (!registered) GameStart.Register();
+        registered = true;
+        SceneManager.LoadScene(scene);
+        Host.Frames(1);
+    }
+
+    public static void Type(params string[] commands)
+    {
+        foreach (string command in commands) Host.Execute(command);
+    }
+
+    // The text that `screen` shows at path, or null when nothing is shown there.
+    public static string Shown(string path)
+    {
+        string line = Host.Screen().Split('\n').FirstOrDefault(l => l.StartsWith(path + ": "));
+        return line?.Substring(path.Length + 2);
+    }
+
+    public static string Errors()
+    {
+        return string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("Error:")));
+    }
+}
