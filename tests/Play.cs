@@ -11,7 +11,8 @@ public static class Play
     static bool registered;
     public static StringWriter log = new StringWriter();
 
-    public static void NewUser(string scene = "slash")
+    // A new user at the main menu, who may switch the tutorials off in the options, then goes to scene.
+    public static void NewUser(string scene = "slash", bool tutorials = true)
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString()));
         string data = Path.Combine(Application.dataPath, "Data");
@@ -22,6 +23,10 @@ public static class Play
         Time.timeScale = 1;
         if (!registered) GameStart.Register();
         registered = true;
+        SceneManager.LoadScene("slash");
+        Host.Frames(1);
+        if (!tutorials) Type("click UI Root/Menu/btnOptions", "click UI Root/Options/chkTutorials", "click UI Root/Options/btnBack");
+        if (scene == "slash") return;
         SceneManager.LoadScene(scene);
         Host.Frames(1);
     }

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void ANewUserReachesALevelThroughTheMapAndLivesASchoolDay()
+    {
+        Play.NewUser(tutorials: false);
+        Play.Type("click UI Root/Menu/btnMap", "click UI Root/Map/map/Midvale", "click UI Root/Scenario/btnPlay", "wait 3");
+        Assert.Equal("Midvale", SceneManager.GetActiveScene().name);
+        Assert.Equal("Monday, 9/5/2016", Play.Shown("UI Root/Clock/txt"));
+
+        var events = new List<SchoolEventType>();
+        bool sunset = false;
+        TimeManager.instance.newEvent += () => events.Add(TimeManager.instance.currentEvent);
+        TimeManager.instance.Sunset += () => sunset = true;
+        Play.Type("click UI Root/SpeedSelector/btnFastForward", "wait 800");
+
+        Assert.Equal(new[] { SchoolEventType.SchoolOpen, SchoolEventType.ClassEnd, SchoolEventType.BlockA, SchoolEventType.SchoolClose }, events);
+        Assert.True(sunset);
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("", Play.Errors());
+    }
+}
