@@ -1,5 +1,6 @@
 // Stand-in for Unity's rendering, audio, physics, navigation, animation, camera and resource parts: plain holders of
-// their values, with straight-line navigation, a trigger→state animator, clip-length audio and pointer raycasts.
+// their values, with straight-line navigation, falling bodies with collision messages, a trigger→state animator,
+// clip-length audio and pointer raycasts.
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -296,10 +297,17 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
 
-        /// <summary>The first enabled camera of the loaded objects whose object is tagged MainCamera.</summary>
+        static Camera lastMain;
+
+        /// <summary>The first enabled camera of the loaded objects whose object is tagged MainCamera (kept until it no longer is).</summary>
         public static Camera main
         {
-            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera"); }
+            get
+            {
+                if (lastMain == null || !lastMain.enabled || !lastMain.gameObject.activeInHierarchy || lastMain.gameObject.tag != "MainCamera")
+                    lastMain = FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
+                return lastMain;
+            }
         }
 
         float FocalLength { get { return Screen.height * 0.5f / (float)Math.Tan(fieldOfView * Math.PI / 360.0); } }
@@ -410,6 +418,44 @@ namespace UnityEngine
         const int DefaultRaycastLayers = ~(1 << 2);
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        /// <summary>
+        /// One physics step: each non-kinematic body falls and moves by its velocity and comes to rest on top of a
+        /// collider without a body that it reaches (the floor); OnCollisionEnter goes to both objects when such a
+        /// body's collider starts to overlap another collider (the UI's widgets are not in the world).
+        /// </summary>
+        internal static void Step(float dt, Component[] all)
+        {
+            var bodies = all.OfType<Rigidbody>().Where(b => !b.destroyed && !b.isKinematic && b.GetComponent<Collider>() != null && b.gameObject.activeInHierarchy).ToArray();
+            if (bodies.Length == 0 && touching.Count == 0) return;
+            var colliders = all.OfType<Collider>().Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && c.transform.root.GetComponent<UIRoot>() == null).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (var body in bodies)
+            {
+                var own = body.GetComponent<Collider>();
+                float from = own.bounds.center.y;
+                if (body.useGravity) body.velocity += gravity * dt;
+                body.transform.position += body.velocity * dt;
+                foreach (var other in colliders)
+                {
+                    if (other.gameObject == body.gameObject || !own.bounds.Intersects(other.bounds)) continue;
+                    Bounds b = own.bounds, o = other.bounds;
+                    if (other.GetComponent<Rigidbody>() == null && body.velocity.y <= 0f && o.max.y >= b.min.y && o.center.y <= from)
+                    {
+                        body.transform.position += new Vector3(0f, o.max.y - b.min.y, 0f);
+                        body.velocity = Vector3.zero;
+                    }
+                    if (!body.detectCollisions) continue;
+                    now.Add((own, other));
+                    if (touching.Contains((own, other))) continue;
+                    Host.SendMessage(body.gameObject, "OnCollisionEnter", new Collision { gameObject = other.gameObject });
+                    Host.SendMessage(other.gameObject, "OnCollisionEnter", new Collision { gameObject = body.gameObject });
+                }
+            }
+            touching = now;
+        }
 
         /// <summary>
         /// A ray from the pointer hits the object the host's pointer is over (Host.hovered) if it has an enabled
@@ -779,6 +825,9 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData)
         {
+            // WWW_SERVER (scheme://host:port), when set, takes the place of the URL's own server; path and query stay.
+            string server = Environment.GetEnvironmentVariable("WWW_SERVER");
+            if (!string.IsNullOrEmpty(server)) url = server.TrimEnd('/') + new Uri(url).PathAndQuery;
             var content = new ByteArrayContent(postData ?? new byte[0]);
             content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
             // A failed post is dropped, as the game never looks at the answer.

@@ -21,6 +21,7 @@ public static class Play
         log = new StringWriter();
         Console.SetOut(log);
         Time.timeScale = 1;
+        Loader.NewGame();   // the game's statics as a new process has them: no scenario played yet
         if (!registered) GameStart.Register();
         registered = true;
         SceneManager.LoadScene("slash");
