@@ -358,6 +358,7 @@ public class KeyManager : MonoBehaviour
     public static void ResetMap()
     {
         LoadFromCSV("KeyControlsDefault");
+        WriteToFile();
     }
 
 

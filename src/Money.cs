@@ -55,7 +55,7 @@ public struct BudgetReport
     {
         get
         {
-            return fromSchoolGrade + teacherSalaries + dailySupplies + hiringTeachers + cheatingBolt + failedPhoneCalls + otherSalaries + numUnenrolled;
+            return fromSchoolGrade + teacherSalaries + dailySupplies + hiringTeachers + cheatingBolt + failedPhoneCalls + otherSalaries + Money.instance.GetUnenrolledPenalty(numUnenrolled);
         }
     }
 
@@ -317,7 +317,7 @@ public class Money : MonoBehaviour, ISaver
         int supplies = instance.todaySupplyCost;
         int hirings = TeacherManager.instance.hiringCosts;
         int specialFaculty = SpecialFacultyManager.instance.GetTotalCost();
-        int unenrollments = instance.GetUnenrolledPenalty();
+        int unenrollments = instance.numUnenrolled;
         int cheatingBolts = instance.todayCheatingBoltCost;
         int phoneCalls = instance.todayPhoneCallCost;
         return new BudgetReport(TimeManager.instance.scaledRealTime.AddDays(-1), GetSchoolGrade(), grades, salaries, specialFaculty, unenrollments, supplies, hirings, cheatingBolts, phoneCalls, StudentManager.instance.students.Count);

@@ -109,14 +109,8 @@ public class ScenarioPanel : MonoBehaviour, IMusicProducer
     public void Achieve()
     {
         Scenario.Scenario scenario = ScenarioManager.currentScenario;
-        if (chkSandbox.isEnabled && chkSandbox.toggle)
-        {
-            scenario.isSandbox = true;
-        }
-        if (chkMillion.isEnabled && chkMillion.toggle)
-        {
-            scenario.isMillion = true;
-        }
+        scenario.isSandbox = chkSandbox.isEnabled && chkSandbox.toggle;
+        scenario.isMillion = chkMillion.isEnabled && chkMillion.toggle;
         LoadingScreen.scene = scenario.GetLevel();
         SceneManager.LoadScene("Loading");
     }

@@ -67,7 +67,7 @@ namespace UnityEngine
                 {
                     case "click": { var go = Resolve(rest); if (go != null) Click(go); break; }
                     case "hover": if (rest.Length == 0) { AsInput(Leave); Frame(); } else { var go = Resolve(rest); if (go != null) Hover(go); } break;
-                    case "key": { var key = ParseKey(rest); Input.Press(key); Frame(); Input.Release(key); break; }
+                    case "key": { var key = ParseKey(rest); Input.Press(key); if (key == KeyCode.Mouse1 && UICamera.isOverUI) RightClick(hovered); Frame(); Input.Release(key); break; }
                     case "hold":
                     {
                         int cut = rest.LastIndexOf(' ');
@@ -148,11 +148,14 @@ namespace UnityEngine
             }
             var snapshot = components.ToArray();
             if (Time.timeScale > 0)
+            {
                 foreach (var c in snapshot) if (c.started && Runnable(c)) Call(c, c.onFixedUpdate);
-            foreach (var c in snapshot)
-                if (!c.started && Runnable(c)) { c.started = true; Send(c, "Start", new object[0]); }
+                Physics.Step(Time.deltaTime, snapshot);
+            }
+            StartNew(snapshot);
             foreach (var c in snapshot) if (c.started && Runnable(c)) Call(c, c.onUpdate);
             Resume(false);
+            StartNew(components.ToArray());   // what Update and the coroutines woke has its Start before another's LateUpdate meets it
             foreach (var c in snapshot) if (c.started && Runnable(c)) Call(c, c.onLateUpdate);
             Resume(true);
             Input.EndFrame();
@@ -756,12 +759,28 @@ namespace UnityEngine
         }
 
         // What a player's hand does runs as part of the frame that follows: Destroy and LoadScene wait for that frame's end.
+        // What a frame shows has had its Start before the player's hand reaches it, as input comes within a later frame's Update.
+        static void StartNew(Component[] snapshot)
+        {
+            foreach (var c in snapshot)
+                if (!c.started && Runnable(c)) { c.started = true; Send(c, "Start", new object[0]); }
+        }
+
         static void AsInput(Action hand)
         {
             bool was = inFrame;
             inFrame = true;
+            StartNew(components.ToArray());
             try { hand(); }
             finally { inFrame = was; }
+        }
+
+        // The right button over a UI widget: NGUI sends its click with the touch id -2.
+        static void RightClick(GameObject go)
+        {
+            UICamera.currentTouchID = -2;
+            AsInput(() => { SendMessage(go, "OnPress", true); SendMessage(go, "OnClick"); SendMessage(go, "OnPress", false); });
+            UICamera.currentTouchID = -1;
         }
 
         static void Click(GameObject go)

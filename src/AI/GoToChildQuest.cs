@@ -20,7 +20,8 @@ namespace AI
 
 		protected override void End ()
 		{
-			me.quest.OnArrival ();
+			if (me.quest != null) // a quest is dropped when the student it names leaves the school
+				me.quest.OnArrival ();
             if (agent != null && agent.gameObject != null && agent.gameObject.activeSelf)
             {
                 agent.currentTask = new IdleTask(agent);

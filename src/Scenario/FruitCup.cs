@@ -212,7 +212,6 @@ namespace Scenario
         [Skip]
         void NoCoach()
         {
-            ++numPlayed;
             UpdateSpecialText();
         }
 

@@ -147,10 +147,15 @@ public static class LevelPrefabs
         if (type == typeof(Material)) return new Material(Shader.Find("Standard")) { name = name };
         string entry;
         if (type == typeof(GameObject) && (entries.TryGetValue(key, out entry) || entries.TryGetValue(name, out entry)))
-            return Template(Make(GameType(entry).Name, null, typeof(BoxCollider), typeof(UIButton), GameType(entry)));
+        {
+            var template = Make(GameType(entry).Name, null, typeof(BoxCollider), typeof(UIButton), GameType(entry));
+            if (entry == "PastReportsEntry") Add<UILabel>("Label", template.transform);   // the entry writes its date into the label among its children
+            return Template(template);
+        }
         if (type == typeof(GameObject) && name.StartsWith("btn")) return Made(Button(name, owner.transform, null, null).gameObject, queue);
         if (type == typeof(GameObject)) return name.EndsWith("Prefab") ? null : Made(Make(name, owner.transform), queue);
         if (type == typeof(Transform)) return Make(name, owner.transform).transform;
+        if (type == typeof(UIWidget) && name == "bg") type = typeof(UISprite);   // a panel's background is a sprite
         if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || typeof(SchoolAgent).IsAssignableFrom(type) || typeof(SchoolRoom).IsAssignableFrom(type)) return null;
         for (var p = owner.transform; p != null; p = p.parent)
         {

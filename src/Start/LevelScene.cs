@@ -115,7 +115,7 @@ public static class LevelScene
         {
             var bathroom = Room<Bathroom>("Bathroom " + gender, RoomType.Bathroom);
             bathroom.gender = gender;
-            Make("Stall", bathroom.transform, typeof(BathroomStall));
+            Make("Stall", bathroom.transform, typeof(BathroomStall)).GetComponent<Rigidbody>().isKinematic = true;
         }
         var cage = Room<SchoolRoom>("Cage", RoomType.Cage);
         cage.tag = "cage";
@@ -193,11 +193,46 @@ public static class LevelScene
         foreach (var m in managers.Values) LevelPrefabs.Wire(m.gameObject);
         LevelPrefabs.Wire(school.gameObject);
         LevelPrefabs.Wire(camera);
-        // What the scene file wires to the buttons: each panel's hide button, and the teacher panel's fire button.
+        // What the scene file wires to the buttons: each panel's hide button, and the teacher panel's fire, spell and laser buttons
+        // (the tutorial's arrows point at these two, the child panel's schedule tab and its track button).
         foreach (var panel in uiRoot.GetComponentsInChildren<Panel>(true)) EventDelegate.Add((panel.btnHide = panel.btnHide ?? Button("btnHide", panel.transform, null, null)).onClick, panel.Hide);
-        EventDelegate.Add((panels.teacherPanel.btnFire = Button("btnFire", panels.teacherPanel.transform, null, null)).onClick, panels.teacherPanel.Fire);
+        EventDelegate.Add(panels.teacherPanel.btnFire.onClick, panels.teacherPanel.Fire);
+        panels.teacherPanel.btnFire.gameObject.AddComponent<ButtonHireFire>();   // greyed outside the hiring window, as the hiring entries
+        // The teacher lists' sort buttons, each named after its method.
+        foreach (Component list in new Component[] { panels.teacherManagerPanel, panels.rechargePanel })
+            foreach (var sort in list.GetType().GetMethods().Where(m => m.Name.StartsWith("SortBy")))
+                Button(sort.Name, list.transform, null, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), list, sort));
+        var teacherEntry = panels.teacherManagerPanel.teacherEntryPrefab.GetComponent<TeacherEntry>();   // a row of the overview selects its teacher and has its own fire button
+        EventDelegate.Add(teacherEntry.GetComponent<UIButton>().onClick, teacherEntry.Select);
+        (teacherEntry.btnFire = Button("btnFire", teacherEntry.transform, null, null)).gameObject.AddComponent<TMPEntryFire>();
+        tutorial.btnTeacherPanelSpell = Button("btnSpell", panels.teacherPanel.transform, null, panels.teacherPanel.OpenSpellPanel).gameObject;
+        tutorial.btnTeacherPanelLaser = Button("btnLaser", panels.teacherPanel.transform, null, panels.teacherPanel.OpenLaserPanel).gameObject;
+        // The agents' track and pin buttons (a pineapple has no pin), the child panel's history and schedule tabs on their
+        // backgrounds and its quest button with the tooltip closed, and the student list's humanity column.
+        foreach (var agentPanel in uiRoot.GetComponentsInChildren<SchoolAgentPanel>(true))
+        {
+            if (agentPanel.transform.Find("btnTrack") == null) Button("btnTrack", agentPanel.transform, null, agentPanel.Track);
+            if (agentPanel.transform.Find("btnPin") == null && (agentPanel is ChildPanel || !(agentPanel is PineapplePanel))) Button("btnPin", agentPanel.transform, null, agentPanel.Pin);
+        }
+        var childPanel = panels.childPanel;
+        Button("btnHistory", childPanel.transform, null, childPanel.ShowHistoryPanel);
+        tutorial.btnSchedulePanel = Button("btnSchedule", childPanel.transform, null, childPanel.ShowSchedulePanel).gameObject;
+        tutorial.btnChildTarget = childPanel.transform.Find("btnTrack").gameObject;
+        Make("btnQuest", childPanel.transform, typeof(BoxCollider), typeof(ChildQuestButton));
+        foreach (var tab in new[] { childPanel.historyPanel, childPanel.schedulePanel }) tab.AddComponent<UISprite>();
+        var spellEntry = panels.spellPanel.spellEntryPrefab.GetComponent<SpellEntry>();
+        spellEntry.bg = spellEntry.bg.gameObject.AddComponent<UISprite>();   // the background a spell entry colours is a sprite
+        childPanel.questTooltip.gameObject.SetActive(false);
+        Make("btnHumanity", panels.studentManagerPanel.transform, typeof(BoxCollider), typeof(SMPHumanityButton));
         foreach (var union in new[] { panels.notificationPanel.unionPrefab, panels.notificationPanel.nonUnionPrefab })
             union.GetComponent<Notification.NotificationUnion>().localizerTag = union == panels.notificationPanel.unionPrefab ? "notification_union" : "notification_non_union";
+        // Each banner is the button that acts, with a button of its own that folds it.
+        foreach (var note in typeof(NotificationPanel).GetFields().Select(f => f.GetValue(panels.notificationPanel)).OfType<GameObject>().Select(g => g.GetComponent<Notification.Notification>()).Where(n => n != null))
+        {
+            note.banner.AddComponent<BoxCollider>();
+            note.bannerBtn = note.banner.AddComponent<UIButton>();
+            note.btnHide = Button("btnHide", note.banner.transform, null, null);
+        }
         Make("ScenarioManager", null, typeof(ScenarioManager));
         Make("Loader", null, typeof(Loader));
     }

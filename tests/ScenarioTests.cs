@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using Scenario;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The nine scenarios won and lost by their own rules, the morning autosave, continue and restart. A level's last day
+// is reached by the clock: once school is open the clock is set to just before that day's sunset,
+// or, on the day itself, the day runs to it.
+public class ScenarioTests
+{
+    // A level scene with its tutorial switched off in the pause menu's options, at fast speed, just after school opens.
+    static void Level(string scene)
+    {
+        Play.NewUser(scene);
+        Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnOptions", "click UI Root/optionsPanel/chkTutorials",
+            "click UI Root/optionsPanel/btnBack", "click UI Root/SpeedSelector/btnFastForward", "wait 20");
+    }
+
+    // The clock goes to ten seconds before the sunset of day and the sunset passes.
+    // On the day itself the day is lived at fast speed to its sunset.
+    static void SunsetOn(string day)
+    {
+        DateTime sunset = DateTime.Parse(day).Date + new TimeSpan(18, 0, 0);
+        if (TimeManager.instance.scaledRealTime.Date != sunset.Date)
+            TimeManager.instance.scaledRealTime = sunset.AddSeconds(-10);
+        for (int i = 0; i < 1000 && TimeManager.instance.scaledRealTime < sunset; i++) Play.Type("wait 1");
+        Play.Type("wait 1");
+    }
+
+    [Fact]
+    public void TheBasicsWithoutItsTutorialIsWonAtTheFirstSunsetAndTheNextLevelIsSaved()
+    {
+        Play.NewUser();
+        Play.Type("click UI Root/Menu/btnOptions", "click UI Root/Options/chkTutorials", "click UI Root/Options/btnBack", "click UI Root/Menu/btnNewGame", "wait 1");
+        Assert.Equal("Midvale", SceneManager.GetActiveScene().name);
+        Assert.Equal("The Basics", Play.Shown("UI Root/scenarioObjectivesPanel/txtTitle"));
+        Assert.Equal("$20000", Play.Shown("UI Root/budgetLabel/txtBudget"));
+        Play.Type("click UI Root/SpeedSelector/btnFastForward", "wait 20");
+
+        SunsetOn("2016-09-05");
+
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("You learned the basics!", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal(1, ES2.Load<int>(Util.saveFile + "?tag=freshLevel_index"));
+        Play.Type("click UI Root/endScreen/btnNext");
+        Assert.Equal("New Bellona", SceneManager.GetActiveScene().name);
+        Assert.Equal("Do Not Lose", Play.Shown("UI Root/Scenario/txtScenarioTitle"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Each level's own rule at its last day: a day's loss (Anana), short of the money (William), still solvent (Frederick),
+    // Ixmelix never teased (Rutherford), the school's grade short of 90 when the time is out (John, Henry).
+    [Theory]
+    [InlineData("Anana", "2016-09-27", "You lost.", "You lost money.", 15200)]
+    [InlineData("William", "2016-10-31", "You lost.", "After 11 days you earned only -$4800.", 35200)]
+    [InlineData("Frederick", "2016-12-02", "You won!", "You made it to Friday!", 9800)]
+    [InlineData("Rutherford_new", "2017-01-27", "You won!", "Ixmelix made it through the week!", 13000)]
+    [InlineData("John", "2017-03-06", "You lost.", "3 weeks passed without an A.", 19000)]
+    [InlineData("Henry", "2017-06-23", "You lost.", "Time ran out.", 19000)]
+    public void EachLevelEndsByItsOwnRuleAtItsLastSunset(string scene, string lastDay, string declaration, string explanation, int money)
+    {
+        Level(scene);
+
+        SunsetOn(lastDay);
+
+        Assert.Equal(declaration, Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal(explanation, Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal(money, Money.instance.fruitcoins);
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void MakeMoneyGoesOnBeforeItsLastDay()
+    {
+        Level("William");
+
+        SunsetOn("2016-10-28");
+
+        Assert.Null(Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.False(ScenarioManager.currentScenario.isDone);
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void FruitCupCountsAForfeitWithoutACoachAsALossAndBankruptcyEndsIt()
+    {
+        Level("Stephen");
+        foreach (string day in new[] { "2017-03-20", "2017-03-21" })
+        {
+            SunsetOn(day);
+            Play.Type("wait 50");
+        }
+        Assert.Null(Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("Won: 0 Lost: 2", Play.Shown("UI Root/scenarioObjectivesPanel/txtSpecialText"));
+
+        SunsetOn("2017-03-22");
+
+        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("You went bankrupt.", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void TheUnionsStrengthMovesEachSunset()
+    {
+        Level("Ayn");
+        Play.Type("click UI Root/scenarioObjectivesPanel/btn");
+        Assert.Equal("5 / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
+
+        SunsetOn("2017-04-03");
+
+        // Only the union's teachers taught that day, so their grades are the better ones.
+        Assert.Equal("6 / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    static string School()
+    {
+        return string.Join(", ", StudentManager.instance.students.Select(s => s.name).OrderBy(n => n)) + " | $" + Money.instance.fruitcoins
+            + " | " + TimeManager.instance.scaledRealTime.ToString("d") + " | " + Influence.instance.influence
+            + " | " + string.Join(", ", TeacherManager.instance.teachers.Select(t => t.getName() + " " + t.subjectType + " " + t.energy + " " + t.XP + " " + t.salary));
+    }
+
+    [Fact]
+    public void TheSchoolSavedEachMorningIsTheSchoolThatContinues()
+    {
+        Level("William");
+        Play.Type("click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide");
+        Assert.Single(TeacherManager.instance.teachers);
+        Assert.DoesNotContain("scenarioManager_index", ES2.GetTags(Util.saveFile));
+        SunsetOn("2016-10-17");
+        Play.Type("wait 46");
+
+        Assert.Equal("Saved.", Play.Shown("UI Root/SaveMessage/lbl"));
+        Assert.DoesNotContain("freshLevel_index", ES2.GetTags(Util.saveFile));
+        string school = School(), screen = Host.Screen();
+        Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnMainMenu", "click UI Root/Menu/btnContinue", "wait 1");
+
+        Assert.Equal("William", SceneManager.GetActiveScene().name);
+        Assert.Equal(Loader.LoadType.loadedGame, Loader.loadType);
+        Assert.Equal(school, School());
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void RestartingALevelStartsItFreshWithANewRoster()
+    {
+        Level("Anana");
+        string school = School();
+
+        Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnRestart", "click UI Root/confirmationPanel/btnYes", "wait 1");
+
+        Assert.Equal("Anana", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, ScenarioManager.instance.GetFreshIndex());
+        Assert.NotEqual(school, School());
+        Assert.Equal("$20000", Play.Shown("UI Root/budgetLabel/txtBudget"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void ScenarioDebugKeysDoNothingOutsideTheWindowsEditor()
+    {
+        Play.NewUser();
+
+        Play.Type("key Alpha5", "key Keypad5");
+
+        Assert.Equal(0, ScenarioManager.currentScenario.GetIndex());
+        Assert.Equal("New Game", Play.Shown("UI Root/Menu/btnNewGame/Label"));
+        Assert.Equal("", Play.Errors());
+    }
+}

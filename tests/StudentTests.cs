@@ -1,0 +1,301 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Special faculty and students, played from a level scene with the tutorials off.
+public class StudentTests
+{
+    const string Faculty = "UI Root/specialFacultyPanel/table/";
+
+    // A level with the shipped options but no tutorial, its ledger buttons ready.
+    static void Level(string scene)
+    {
+        Play.NewUser(scene);
+        Scenario.ScenarioManager.currentScenario.tutorialsEnabled = false;
+        TutorialManager.instance.gameObject.SetActive(false);
+        Time.timeScale = 1;
+    }
+
+    static void Hire(string job)
+    {
+        Play.Type("click UI Root/AdminButtons/specialFaculty", "click " + Faculty + job, "click UI Root/specialFacultyPanel/btnHide");
+    }
+
+    static void HireTeachers()
+    {
+        Play.Type("click UI Root/AdminButtons/hireTeachers");
+        foreach (var table in new[] { "englishTable", "historyTable", "mathTable", "scienceTable", "cantaloupianTable" })
+            if (Play.Shown("UI Root/hiringPanel/" + table + "/HiringEntry(Clone)/txtName") != null)
+                Play.Type("click UI Root/hiringPanel/" + table + "/HiringEntry(Clone)");
+        Play.Type("click UI Root/hiringPanel/btnHide");
+    }
+
+    // Game time passes, fast, until the condition holds (or the limit).
+    static bool WaitFor(Func<bool> condition, int seconds)
+    {
+        Play.Type("click UI Root/SpeedSelector/btnFastForward");
+        for (int i = 0; i < seconds && !condition(); i += 5) Play.Type("wait 5");
+        return condition();
+    }
+
+    static bool InBlock()
+    {
+        return SchoolEvent.isBlock(TimeManager.instance.currentEvent);
+    }
+
+    static Child ActiveChild(Func<Child, bool> also = null)
+    {
+        return StudentManager.instance.children.FirstOrDefault(c => c.gameObject.activeInHierarchy && (also == null || also(c)));
+    }
+
+    [Fact]
+    public void SpecialFacultyIsHiredForInfluenceAndFired()
+    {
+        Level("William");
+        Play.Type("key F");
+        Assert.Equal("Vice Principal", Play.Shown(Faculty + "vicePrincipal/txtTitle"));
+        Assert.Equal("Hire: 2 ▱ influence", Play.Shown(Faculty + "vicePrincipal/txtCost"));
+        Assert.Equal("Salary: $200", Play.Shown(Faculty + "vicePrincipal/txtSalary"));
+        Assert.Null(Play.Shown(Faculty + "librarian/txtTitle"));
+        Assert.Null(Play.Shown(Faculty + "policeOfficer/txtTitle"));
+
+        Play.Type("click " + Faculty + "vicePrincipal");
+        Assert.Equal("1", Play.Shown("UI Root/budgetLabel/txtInfluence"));
+        Assert.Equal("Fire", Play.Shown(Faculty + "vicePrincipal/txtButton"));
+        Assert.StartsWith("M", Play.Shown(Faculty + "vicePrincipal/txtName"));
+        Assert.Equal(-200, SpecialFacultyManager.instance.GetTotalCost());
+        Assert.True(((Scenario.MakeMoney)Scenario.ScenarioManager.currentScenario).hiredVicePrincipal);
+
+        Play.Type("click " + Faculty + "vicePrincipal");
+        Assert.Equal("Hire", Play.Shown(Faculty + "vicePrincipal/txtButton"));
+        Assert.Null(Play.Shown(Faculty + "vicePrincipal/txtName"));
+        Assert.Equal(0, SpecialFacultyManager.instance.GetTotalCost());
+
+        // One influence left: hiring again is refused.
+        Play.Type("click " + Faculty + "vicePrincipal");
+        Assert.Equal("Hire", Play.Shown(Faculty + "vicePrincipal/txtButton"));
+        Assert.Equal("1", Play.Shown("UI Root/budgetLabel/txtInfluence"));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void AScenarioWithoutFacultyOffersNone()
+    {
+        Level("Anana");
+        Assert.Null(Play.Shown("UI Root/AdminButtons/specialFaculty"));
+        Play.Type("key F");
+        Assert.False(PanelManager.instance.specialFacultyPanel.gameObject.activeSelf);
+        Assert.Empty(SpecialFacultyManager.instance.faculty);
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void FacultyIsHiredOnlyOutsideClassTime()
+    {
+        Level("Frederick");
+        HireTeachers();
+        Assert.True(WaitFor(InBlock, 600));
+        Hire("vicePrincipal");
+        Assert.Equal("3", Play.Shown("UI Root/budgetLabel/txtInfluence"));
+        Assert.False(SpecialFacultyManager.instance.Has(SpecialFaculty.SpecialFacultyType.vicePrincipal));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void VicePrincipalMovesAndHacksChildrenToTheirDesks()
+    {
+        Level("Frederick");
+        HireTeachers();
+        Hire("vicePrincipal");
+        Play.Type("click vicePrincipal");
+        Assert.Equal("vicePrincipal", SchoolAgentUI.SELECTED_AGENT.agent.name);
+
+        var vp = SpecialFacultyManager.instance.vicePrincipal;
+        Play.Type("hover School/" + SchoolRoomManager.instance.bathrooms[0].name, "key Mouse1");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<RTSMarker>());
+        Play.Type("hover School/" + SchoolRoomManager.instance.classrooms[0].name, "key Mouse1");
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<RTSMarker>());
+
+        Assert.True(WaitFor(() => InBlock() && ActiveChild(c => c.childUI.CanBeHacked(false)) != null, 600));
+        var child = ActiveChild(c => c.childUI.CanBeHacked(false));
+        Play.Type("hover " + child.name, "key Mouse1", "wait 1");
+        Assert.True(child.hacked);
+        Assert.True(vp.ram < VicePrincipal.maxRam);
+
+        // Unselected, the vice principal hacks on its own once the RAM is full again.
+        Play.Type("click UI Root/vicePrincipalPanel/btnHide");
+        Assert.True(WaitFor(() => StudentManager.instance.children.Count(c => c.hacked) > 1, 60));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void StudentsNearThePoliceOfficerLoseHumanity()
+    {
+        Level("Ayn");
+        Hire("policeOfficer");
+        Func<Pineapple> target = () => StudentManager.instance.pineapples.FirstOrDefault(p => p.gameObject.activeInHierarchy && p.humanPoints > 0);
+        Assert.True(WaitFor(() => target() != null, 300));
+        var pineapple = target();
+        int before = pineapple.humanPoints;
+        // The officer is sent after the pineapple, again while it walks on.
+        Play.Type("click policeOfficer");
+        Assert.True(WaitFor(() =>
+        {
+            Play.Type("hover " + pineapple.name, "key Mouse1");
+            return pineapple.humanPoints < before;
+        }, 90));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void TheLibrarianUnlocksTierTwoSpells()
+    {
+        Level("John");
+        Play.Type("click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide");
+        var teacher = TeacherManager.instance.teachers[0];
+        teacher.SetXP(9, false);
+        Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/2Quantification");
+        Assert.Contains(SpellType.Quantification, teacher.spellBook);
+        Assert.Contains("Quantification", Play.Shown("UI Root/spellPanel/table/3Trigonomancy/txtRequired"));
+
+        Play.Type("click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide");
+        Hire("librarian");
+        Play.Type("click GhostTeacher", "key E");
+        Assert.StartsWith("Click to learn (6", Play.Shown("UI Root/spellPanel/table/3Trigonomancy/txtClickToLearn"));
+        Play.Type("click UI Root/spellPanel/table/3Trigonomancy", "click UI Root/spellPanel/table/3Trigonomancy");
+        Assert.Equal(SpellType.Trigonomancy, teacher.spellType);
+
+        // Fired, the librarian takes the tier-2 spells along.
+        Play.Type("click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide");
+        Hire("librarian");
+        Assert.Equal(SpellType.Memorizer, teacher.spellType);
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void FruitbolIsForfeitedWithoutACoach()
+    {
+        Level("Stephen");
+        Assert.True(WaitFor(() => !TimeManager.instance.isDay, 1200));
+        Assert.True(Play.Errors() == "", Play.Errors());
+        Assert.Contains("No gym coach.", Host.Screen());
+    }
+
+    [Fact]
+    public void AChildIsInspected()
+    {
+        Level("Frederick");
+        HireTeachers();
+        Assert.True(WaitFor(() => ActiveChild() != null, 300));
+        var child = ActiveChild();
+        Play.Type("click " + child.name, "wait 0.1");
+        Assert.Equal(child.name + " (" + child.gender.ToString().ToUpper() + ")", Play.Shown("UI Root/childPanel/lblTitle"));
+        Assert.Equal(child.humanPoints + " humanity", Play.Shown("UI Root/childPanel/txtHumanity"));
+        Assert.Contains("Block A: ", Play.Shown("UI Root/childPanel/schedulePanel/txtChildSchedule") ?? Play.Shown("UI Root/childPanel/txtChildSchedule") ?? "");
+        Play.Type("click UI Root/childPanel/btnHistory");
+        Assert.True(PanelManager.instance.childPanel.historyPanel.activeSelf);
+        Play.Type("click UI Root/childPanel/btnSchedule");
+        Assert.False(PanelManager.instance.childPanel.historyPanel.activeSelf);
+        Assert.True(PanelManager.instance.childPanel.schedulePanel.activeSelf);
+        Play.Type("hover UI Root/childPanel/btnQuest");
+        Play.Type("click UI Root/childPanel/btnPin");
+        Assert.NotNull(Play.Shown("UI Root/pinPanel/table/" + child.name + "/txtName") ?? Host.Screen().Split('\n').FirstOrDefault(l => l.StartsWith("UI Root/pinPanel") && l.Contains(child.name)));
+        Play.Type("click UI Root/childPanel/btnTrack");
+        Assert.True(PlanarCameraController.instance.IsTrackingTarget(child.transform));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void APineappleIsInspected()
+    {
+        Level("Frederick");
+        Assert.True(WaitFor(() => StudentManager.instance.pineapples.Any(p => p.gameObject.activeInHierarchy), 300));
+        var pineapple = StudentManager.instance.pineapples.First(p => p.gameObject.activeInHierarchy);
+        Play.Type("click " + pineapple.name);
+        Assert.Equal(pineapple.name, Play.Shown("UI Root/pineapplePanel/lblTitle"));
+        Assert.Equal(5, pineapple.name.Length);
+        Assert.Equal(pineapple.humanPoints + " humanity", Play.Shown("UI Root/pineapplePanel/txtHumanity"));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void TheStudentListFiltersSearchesAndSorts()
+    {
+        Level("Frederick");
+        Play.Type("key C");
+        var names = StudentManager.instance.students.Select(s => s.name).ToList();
+        Assert.All(names, n => Assert.NotNull(Play.Shown("UI Root/studentManagerPanel/table/" + n + "/txtName")));
+        Assert.Equal("[FF0000]No[-]", Play.Shown("UI Root/studentManagerPanel/table/" + names[0] + "/txtMath"));
+
+        string first = StudentManager.instance.children[0].name;
+        Play.Type("set UI Root/studentManagerPanel/inSearch " + first.Substring(0, 3));
+        Assert.NotNull(Play.Shown("UI Root/studentManagerPanel/table/" + first + "/txtName"));
+        Assert.All(StudentManager.instance.students.Where(s => !s.name.ToLower().StartsWith(first.Substring(0, 3).ToLower())),
+            s => Assert.Null(Play.Shown("UI Root/studentManagerPanel/table/" + s.name + "/txtName")));
+        Play.Type("set UI Root/studentManagerPanel/inSearch zzz");
+        Assert.DoesNotContain("UI Root/studentManagerPanel/table/", Host.Screen());
+
+        Play.Type("set UI Root/studentManagerPanel/inSearch ", "click UI Root/studentManagerPanel/btnHumanity");
+        var shown = PanelManager.instance.studentManagerPanel.table.GetChildList().Select(t => int.Parse(Play.Shown("UI Root/studentManagerPanel/table/" + t.name + "/txtHumanity"))).ToList();
+        Assert.Equal(names.Count, shown.Count);
+        Assert.True(shown.SequenceEqual(shown.OrderBy(h => h)) || shown.SequenceEqual(shown.OrderByDescending(h => h)), string.Join(",", shown) + " / " + string.Join(",", PanelManager.instance.studentManagerPanel.table.GetChildList().Select(t => t.GetComponent<StudentEntry>().student.humanPoints)));
+
+        // No teacher yet: every student is unassigned; with one per subject, none is.
+        Play.Type("click UI Root/studentManagerPanel/chkShowUnassigned");
+        Assert.NotNull(Play.Shown("UI Root/studentManagerPanel/table/" + first + "/txtName"));
+        Play.Type("click UI Root/studentManagerPanel/btnHide");
+        HireTeachers();
+        Play.Type("key C", "click UI Root/studentManagerPanel/chkShowUnassigned");
+        Assert.DoesNotContain("UI Root/studentManagerPanel/table/", Host.Screen());
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void AChildMorphsAtZeroAndAPineappleAtAHundred()
+    {
+        Level("Frederick");
+        var child = StudentManager.instance.children[0];
+        string name = child.name;
+        child.humanPoints = 1;
+        Play.Type("wait 0.1");
+        Assert.Contains(child, StudentManager.instance.students);
+        child.humanPoints -= 1;
+        Play.Type("wait 0.1");
+        Assert.DoesNotContain(child, StudentManager.instance.students);
+        var pineapple = StudentManager.instance.pineapples.Single(p => p.name == name);
+        Assert.Contains(name + " became a pineapple!", Host.Screen());
+
+        pineapple.humanPoints = 99;
+        Assert.Contains(pineapple, StudentManager.instance.students);
+        pineapple.humanPoints += 1;
+        Play.Type("wait 0.1");
+        Assert.Single(StudentManager.instance.children, c => c.name == name);
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void ChildQuestsResolveOverTheDay()
+    {
+        Level("Frederick");
+        HireTeachers();
+        var children = StudentManager.instance.children.ToList();
+        var quests = children.ToDictionary(c => c, c => c.quest);
+        Assert.True(WaitFor(() => children.Any(c => c.quest != quests[c]), 600));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void AFriendEntrySelectsTheFriend()
+    {
+        Level("Frederick");
+        Assert.True(WaitFor(() => ActiveChild(c => c.attributes.Any(a => a is ChildAttributes.FriendAttribute)) != null, 300));
+        var child = ActiveChild(c => c.attributes.Any(a => a is ChildAttributes.FriendAttribute));
+        Play.Type("click " + child.name);
+        var entry = Host.Screen().Split('\n').First(l => l.StartsWith("UI Root/childPanel/tblSocAttributes/Friend of "));
+        string friend = entry.Substring("UI Root/childPanel/tblSocAttributes/Friend of ".Length).Split('/')[0];
+        Play.Type("click UI Root/childPanel/tblSocAttributes/Friend of " + friend);
+        Assert.Equal(friend + " (", Play.Shown("UI Root/childPanel/lblTitle").Substring(0, friend.Length + 2));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+}
