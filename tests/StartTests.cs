@@ -23,4 +23,20 @@ public class StartTests
         Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("", Play.Errors());
     }
+
+    [Fact]
+    public void TheClockRunsThroughTheNightToTheNextDaysSunrise()
+    {
+        Play.NewUser("Frederick", tutorials: false);
+        var raised = new List<string>();
+        TimeManager.instance.Sunset += () => raised.Add("Sunset " + TimeManager.instance.scaledRealTime.ToString("ddd HH:mm"));
+        TimeManager.instance.Sunrise += () => raised.Add("Sunrise " + TimeManager.instance.scaledRealTime.ToString("ddd HH:mm"));
+        TimeManager.instance.newEvent += () => { if (raised.Count == 2) raised.Add(TimeManager.instance.currentEvent.ToString()); };
+        Play.Type("click UI Root/SpeedSelector/btnFastForward");
+        for (int i = 0; i < 400 && raised.Count < 3; i++) Play.Type("wait 5");
+
+        Assert.Equal(new[] { "Sunset Mon 18:00", "Sunrise Tue 06:30", "SchoolOpen" }, raised);
+        Assert.Equal("Tuesday, 11/29/2016", Play.Shown("UI Root/Clock/txt"));
+        Assert.Equal("", Play.Errors());
+    }
 }

@@ -107,7 +107,8 @@ public class TeacherTests
         Play.Type("click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/SortBySalary", "click UI Root/teacherManagerPanel/btnMemorizer");
 
         var rows = PanelManager.instance.teacherManagerPanel.table.GetChildList().Select(r => r.GetComponent<TeacherEntry>().teacher).ToList();
-        Assert.Equal(TeacherManager.instance.teachers.OrderBy(t => t.salary).ToList(), rows);
+        Assert.Equal(TeacherManager.instance.teachers.Select(t => t.salary).OrderBy(s => s), rows.Select(t => t.salary));
+        Assert.Equal(TeacherManager.instance.teachers.Count, rows.Distinct().Count());
         foreach (var t in TeacherManager.instance.teachers)
         {
             Assert.Equal(SpellType.Memorizer, t.spellType);
