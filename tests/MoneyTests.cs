@@ -77,8 +77,11 @@ public class MoneyTests
     }
 
     // A parent calls by chance (1 in 5 at each school open, class end and lunch) once classes are staffed.
-    [Fact]
-    public void AnUnansweredParentCallIsListedThenChargedAtSunset()
+    // The parent is satisfied when the child has the grade asked for by the evening, and charges the budget otherwise.
+    [Theory]
+    [InlineData(100, 0)]
+    [InlineData(0, -500)]
+    public void AParentCallIsListedThenSettledAtSunset(int grade, int charge)
     {
         for (int i = 0; i < 8 && (i == 0 || SchoolQuestManager.instance.activeEvents.Count == 0); i++)
         {
@@ -86,17 +89,20 @@ public class MoneyTests
             Play.Type("click UI Root/AdminButtons/schoolQuests");
             WaitUntil(() => SchoolQuestManager.instance.activeEvents.Count > 0 || Scheduler.ClassesHappened() && TimeManager.instance.scaledRealTime.Hour >= 15);
         }
-        var call = SchoolQuestManager.instance.activeEvents.Values.Single();
+        var call = SchoolQuestManager.instance.activeEvents.Values.First();
         Assert.Equal("-$500", Play.Shown("UI Root/homeEventPanel/table/call" + call.uniqueID + "/txtPenalty"));
         WaitUntil(() => TimeManager.instance.scaledRealTime.Hour == 17 && TimeManager.instance.scaledRealTime.Minute >= 50);
         int before = Money.instance.fruitcoins, cost = Money.instance.GetSunsetCost(), calls = SchoolQuestManager.instance.activeEvents.Count;
+        foreach (var child in SchoolQuestManager.instance.activeEvents.Values.Select(q => q.getChild()))   // another parent may have called since
+            foreach (var subject in child.grades.Keys.ToList())
+                child.grades[subject] = new GradeData { subjectType = subject, grade = grade };
 
         WaitUntil(() => Money.instance.budgetReports.Count == 1);
 
-        Assert.Equal(before + cost - 500 * calls, Money.instance.fruitcoins);   // another parent may have called since
+        Assert.Equal(before + cost + charge * calls, Money.instance.fruitcoins);
         Assert.Null(Play.Shown("UI Root/homeEventPanel/table/call" + call.uniqueID + "/txtPenalty"));
-        Assert.Equal(calls, SchoolQuestManager.instance.failedQuests.Count);
-        Assert.Equal("-$500", SchoolQuestManager.instance.failedQuests[0].penalty);
+        Assert.Equal(charge == 0 ? 0 : calls, SchoolQuestManager.instance.failedQuests.Count);
+        Assert.NotNull(Play.Shown("UI Root/notificationPanel/table/Notification" + (charge == 0 ? "Won" : "Failed") + "SchoolQuest(Clone)/txtNotification"));
         Assert.Equal("", Play.Errors());
     }
 
