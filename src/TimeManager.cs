@@ -48,6 +48,7 @@ public class TimeManager : MonoBehaviour, ISaver
     public DateTime scaledRealTime { get; set; }
     public SchoolEventType currentEvent { get; set; }
     public bool isDay { get; private set; }
+    DateTime nightEnd;
     public bool isWeekend { get; private set; }
 
     /// <summary>
@@ -119,13 +120,14 @@ public class TimeManager : MonoBehaviour, ISaver
         if (isDay && scaledRealTime.TimeOfDay >= sunsetTime)
         {
             isDay = false;
+            nightEnd = scaledRealTime.Date + nightEndTime;
             new SchoolEvent(SchoolEventType.dailyinfluence, scaledRealTime).invoke();
             if (Sunset != null)
                 Sunset();
         }
-        else if (!isDay && scaledRealTime.TimeOfDay >= nightEndTime && !FruitbolOn())
+        else if (!isDay && scaledRealTime >= nightEnd && !FruitbolOn())   // a match may last past midnight
         {
-            StartDay(NextSchoolDay(scaledRealTime));
+            StartDay(NextSchoolDay(nightEnd));
         }
     }
 

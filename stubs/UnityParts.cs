@@ -628,16 +628,19 @@ namespace UnityEngine
     /// <summary>
     /// A small state machine given by the scene builder: controller maps a trigger or bool name to the state it
     /// leads to, and a state name to the state it passes to once it has run stateLength seconds (as an animation
-    /// clip that ends). SetBool(name, false) follows the entry "!name".
+    /// clip that ends). SetBool(name, false) follows the entry "!name". events maps a state to the methods its
+    /// clip's animation events call, sent to this object's components at even steps through the state's run.
     /// </summary>
     public class Animator : Behaviour
     {
         public Dictionary<string, string> controller = new Dictionary<string, string>();
+        public Dictionary<string, string[]> events = new Dictionary<string, string[]>();
         public string state = "";
         public float stateLength = 1f;
         public float speed { get; set; } = 1f;
         [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         float inState;
+        int sent;
         bool stopped;
 
         public void SetTrigger(string name) { Go(name); }
@@ -661,6 +664,7 @@ namespace UnityEngine
             {
                 state = next;
                 inState = 0f;
+                sent = 0;
                 stopped = false;
             }
         }
@@ -669,11 +673,16 @@ namespace UnityEngine
         {
             if (stopped || controller == null) return;
             inState += Time.deltaTime * speed;
+            string[] methods;
+            if (events != null && events.TryGetValue(state, out methods))
+                while (sent < methods.Length && inState >= stateLength * sent / methods.Length)
+                    Host.SendMessage(gameObject, methods[sent++]);
             string next;
             if (inState >= stateLength && controller.TryGetValue(state, out next) && next != state)
             {
                 state = next;
                 inState = 0f;
+                sent = 0;
             }
         }
     }

@@ -17,7 +17,7 @@ public class LevelControlTests
 
 
     [Fact]
-    public void ArrowsPanAndTheZoomKeyZooms()
+    public void ArrowsPanTheZoomKeyZoomsAndTheMiddleButtonOrbits()
     {
         Level();
         var cam = Camera.main.transform;
@@ -27,6 +27,10 @@ public class LevelControlTests
         float height = cam.position.y;
         Play.Type("hold Equals 1");
         Assert.True(cam.position.y < height);
+        // The middle button held with the pointer on a room: as the view turns, the room moves under the pointer, which drags on.
+        float yaw = cam.eulerAngles.y;
+        Play.Type("hover School/4 Classroom", "hold Mouse2 1");
+        Assert.NotEqual(yaw, cam.eulerAngles.y);
         Assert.Equal("", Play.Errors());
     }
 
@@ -47,6 +51,15 @@ public class LevelControlTests
         Assert.True(Time.timeScale < 1f);
         Play.Type("key Space");
         Assert.Equal(0f, Time.timeScale);
+        Play.Type("key Period");
+        Assert.Equal(0.5f, Time.timeScale);
+        Play.Type("key Period", "key Period");
+        Assert.Equal(3f, Time.timeScale);
+        Play.Type("key Comma");
+        Assert.Equal(1f, Time.timeScale);
+        Play.Type("click UI Root/SpeedSelector/btnSlowMo", "key F3");
+        Assert.Equal(1f, Time.timeScale);
+        Play.Type("key Space");
         Assert.Equal("Monday, 9/5/2016", Play.Shown("UI Root/Clock/txt"));
         Assert.Equal("", Play.Errors());
     }
@@ -60,6 +73,11 @@ public class LevelControlTests
         Assert.NotNull(Play.Shown("UI Root/pausePanel/txtFact"));
         Play.Type("click UI Root/pausePanel/btnResume");
         Assert.Null(Play.Shown("UI Root/pausePanel/txtFact"));
+        Assert.Equal(1f, Time.timeScale);
+        Play.Type("key Escape", "click UI Root/pausePanel/btnOptions");
+        Assert.Equal("English", Play.Shown("UI Root/optionsPanel/drpLanguages").Split(' ')[0]);
+        Assert.Equal(0f, Time.timeScale);
+        Play.Type("click UI Root/optionsPanel/btnBack");
         Assert.Equal(1f, Time.timeScale);
         Play.Type("key Escape", "click UI Root/pausePanel/btnNewBellona");
         Assert.Equal("Leave this school and go back to the map?", Play.Shown("UI Root/confirmationPanel/txt"));
@@ -133,6 +151,42 @@ public class LevelControlTests
         Assert.True(PanelManager.instance.hiringPanel.gameObject.activeSelf);
         Play.Type("click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "wait 1");
         Assert.Null(Play.Shown("UI Root/notificationPanel/table/NotificationNoTeachers(Clone)/txtNotification"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void ARightClickHidesABannerAndSchoolOpenClearsTheRest()
+    {
+        Level("William");
+        const string table = "UI Root/notificationPanel/table/";
+        Play.Type("key H", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide", "wait 1");
+        Assert.Equal("A subject has no teacher.", Play.Shown(table + "NotificationSubjects(Clone)/txtNotification"));
+        Play.Type("hover " + table + "NotificationSubjects(Clone)", "key Mouse1");
+        Assert.Null(Play.Shown(table + "NotificationSubjects(Clone)/txtNotification"));
+        Assert.Equal("Some students have no class.", Play.Shown(table + "NotificationUnassignedStudents(Clone)/txtNotification"));
+        for (int i = 0; i < 60 && TimeManager.instance.currentEvent != SchoolEventType.SchoolOpen; i++) Play.Type("wait 1");
+        Play.Type("wait 1");
+        Assert.DoesNotContain(table, Host.Screen());
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void MouseoversShowWhoIsThereAndTheOfficeSelectsTheVicePrincipal()
+    {
+        Level("Frederick");
+        Play.Type("key H", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide",
+            "key F", "click UI Root/specialFacultyPanel/table/vicePrincipal", "click UI Root/specialFacultyPanel/btnHide");
+        Play.Type("click School/" + Object.FindObjectOfType<Office>().name);
+        Assert.Equal("Vice Principal", Play.Shown("UI Root/vicePrincipalPanel/txtTitle"));
+        Play.Type("hover GhostTeacher");
+        Assert.Equal(TeacherManager.instance.teachers[0].getName(), Play.Shown("UI Root/teacherMouseover/txtName"));
+        Play.Type("click UI Root/SpeedSelector/btnFastForward");
+        for (int i = 0; i < 60 && !StudentManager.instance.children.Any(c => c.gameObject.activeInHierarchy && c.quest != null); i++) Play.Type("wait 5");
+        var child = StudentManager.instance.children.First(c => c.gameObject.activeInHierarchy && c.quest != null);
+        Play.Type("click UI Root/SpeedSelector/btnPause", "hover " + child.name);
+        Assert.Equal(child.getName(), Play.Shown("UI Root/childMouseover/txtName"));
+        Assert.Equal(child.quest.getName(), Play.Shown("UI Root/childMouseover/txtQuest"));
+        Assert.Equal("˧ " + child.humanPoints, Play.Shown("UI Root/childMouseover/txtHumanity"));
         Assert.Equal("", Play.Errors());
     }
 

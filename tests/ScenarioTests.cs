@@ -51,6 +51,59 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // With its tutorial, The Basics ends five seconds after the Televiser lesson's box shows: won if the teacher still casts
+    // Televiser then, lost if the player has switched to another spell. The tutorial is followed as it asks over three days.
+    [Theory]
+    [InlineData("2Televiser", "You won!", "You learned the basics!")]
+    [InlineData("1Memorizer", "You lost.", "You ran out of time.")]
+    public void TheBasicsWithItsTutorialEndsByTheSpellCastAfterTheTeleviserLesson(string spell, string declaration, string explanation)
+    {
+        Play.NewUser();
+        Play.Type("click UI Root/Menu/btnNewGame", "wait 1", "click UI Root/TutorialManager/popupOK/btn", "hold UpArrow 1", "key Equals", "wait 1",
+            "hold Mouse2 1", "click UI Root/SpeedSelector/btnFastForward");
+        Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
+        Play.Type("wait 10");
+        Play.Type("click " + StudentManager.instance.pineapples.First(p => p.gameObject.activeSelf).name, "wait 1", "click UI Root/pineapplePanel/btnHide", "wait 1");
+        Play.Type("click " + StudentManager.instance.children.First(c => c.gameObject.activeSelf).name, "wait 1", "click UI Root/TutorialManager/popupOK/btn",
+            "click UI Root/childPanel/btnPin", "click UI Root/childPanel/btnHide", "wait 1", "click UI Root/AdminButtons/students", "wait 1");
+        Play.Type("click UI Root/studentManagerPanel/table/" + PanelManager.instance.studentManagerPanel.table.GetChildList()[0].name, "click UI Root/studentManagerPanel/btnHide", "wait 1");
+        Play.Type("click GhostTeacher", "click UI Root/TutorialManager/popupOK/btn", "click UI Root/TutorialManager/popupOK/btn", "key E", "click UI Root/spellPanel/table/1Memorizer",
+            "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide", "click UI Root/SpeedSelector/btnFastForward");
+        Assert.Equal("Wait for the ▩ spell.", Play.Shown("UI Root/TutorialManager/popup/txt"));
+        Day(DayOfWeek.Tuesday);
+        Assert.Equal("The game saves each morning.", Play.Shown("UI Root/TutorialManager/popupOK/txt"));
+        Play.Type("click UI Root/TutorialManager/popupOK/btn", "wait 1", "click GhostTeacher", "key E", "click UI Root/spellPanel/table/2Quantification",
+            "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide", "click UI Root/SpeedSelector/btnFastForward");
+        Until(() => Play.Shown("UI Root/TutorialManager/popupOK/txt") != null);
+        Assert.Equal("The ▩ spell failed. Low ˦ energy means less success.", Play.Shown("UI Root/TutorialManager/popupOK/txt"));
+        Play.Type("click UI Root/TutorialManager/popupOK/btn", "click UI Root/SpeedSelector/btnFastForward");
+        Day(DayOfWeek.Wednesday);
+        Assert.Equal("Success depends on ˦ energy.", Play.Shown("UI Root/TutorialManager/popup/txt"));
+        Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/2Televiser", "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide",
+            "click UI Root/SpeedSelector/btnFastForward");
+        Until(() => Play.Shown("UI Root/TutorialManager/popup/txt") == "Not bad. Try a better ▩ spell next time.");
+
+        Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/" + spell, "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide", "wait 6");
+
+        Assert.Equal(declaration, Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal(explanation, Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Game time passes at fast speed, which the player sets again when a tutorial box has let time go at regular speed.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++)
+            Play.Type(Time.timeScale == 1 ? "click UI Root/SpeedSelector/btnFastForward" : "wait 1");
+    }
+
+    // Game time passes to the morning's school opening on day.
+    static void Day(DayOfWeek day)
+    {
+        Until(() => TimeManager.instance.scaledRealTime.DayOfWeek == day && TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
+        Play.Type("wait 10");
+    }
+
     // Each level's own rule at its last day: a day's loss (Anana), short of the money (William), still solvent (Frederick),
     // Ixmelix never teased (Rutherford), the school's grade short of 90 when the time is out (John, Henry).
     [Theory]
@@ -69,6 +122,22 @@ public class ScenarioTests
         Assert.Equal(declaration, Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal(explanation, Play.Shown("UI Root/endScreen/txtExplanation"));
         Assert.Equal(money, Money.instance.fruitcoins);
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Ixmelix, a cross-dresser, is teased before the first class: the notification shows, and the next sunset loses the level.
+    [Fact]
+    public void RutherfordIsLostOnceIxmelixIsTeased()
+    {
+        Level("Rutherford_new");
+        const string notification = "UI Root/notificationPanel/table/NotificationIxmelix(Clone)/txtNotification";
+        for (int i = 0; i < 100 && Play.Shown(notification) == null; i++) Play.Type("wait 1");
+        Assert.Equal("Ixmelix is in trouble!", Play.Shown(notification));
+
+        SunsetOn("2017-01-24");
+
+        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("Ixmelix was teased.", Play.Shown("UI Root/endScreen/txtExplanation"));
         Assert.Equal("", Play.Errors());
     }
 

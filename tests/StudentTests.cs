@@ -174,16 +174,23 @@ public class StudentTests
     }
 
     [Fact]
-    public void FruitbolIsForfeitedWithoutACoach()
+    public void TheGymSelectsAHiredCoachWhoLetsTheMatchGoAhead()
     {
         Level("Stephen");
+        string gym = "School/" + UnityEngine.Object.FindObjectOfType<Gym>().name;
+        Play.Type("click " + gym);
+        Assert.Null(SchoolAgentUI.SELECTED_AGENT);
+        Hire("gymCoach");
+        Play.Type("click " + gym);
+        Assert.Equal("Gym Coach", Play.Shown("UI Root/coachPanel/txtTitle"));
+        // With a coach, the evening's match is forfeited for another cause: no child has the grades to play.
         Assert.True(WaitFor(() => !TimeManager.instance.isDay, 1200));
+        Assert.Contains("Fruitbol match forfeited. Not enough children to play.", Host.Screen());
         Assert.True(Play.Errors() == "", Play.Errors());
-        Assert.Contains("No gym coach.", Host.Screen());
     }
 
     [Fact]
-    public void AChildIsInspected()
+    public void AChildIsInspectedAndItsPinEntryTracksIt()
     {
         Level("Frederick");
         HireTeachers();
@@ -192,17 +199,20 @@ public class StudentTests
         Play.Type("click " + child.name, "wait 0.1");
         Assert.Equal(child.name + " (" + child.gender.ToString().ToUpper() + ")", Play.Shown("UI Root/childPanel/lblTitle"));
         Assert.Equal(child.humanPoints + " humanity", Play.Shown("UI Root/childPanel/txtHumanity"));
-        Assert.Contains("Block A: ", Play.Shown("UI Root/childPanel/schedulePanel/txtChildSchedule") ?? Play.Shown("UI Root/childPanel/txtChildSchedule") ?? "");
+        Assert.Null(Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
         Play.Type("click UI Root/childPanel/btnHistory");
-        Assert.True(PanelManager.instance.childPanel.historyPanel.activeSelf);
+        Assert.Contains(child.history.Last().Split((char)10).Last(), Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
         Play.Type("click UI Root/childPanel/btnSchedule");
-        Assert.False(PanelManager.instance.childPanel.historyPanel.activeSelf);
-        Assert.True(PanelManager.instance.childPanel.schedulePanel.activeSelf);
-        Play.Type("hover UI Root/childPanel/btnQuest");
-        Play.Type("click UI Root/childPanel/btnPin");
-        Assert.NotNull(Play.Shown("UI Root/pinPanel/table/" + child.name + "/txtName") ?? Host.Screen().Split('\n').FirstOrDefault(l => l.StartsWith("UI Root/pinPanel") && l.Contains(child.name)));
-        Play.Type("click UI Root/childPanel/btnTrack");
+        Assert.Null(Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
+        Assert.StartsWith("Block A: ", Play.Shown("UI Root/childPanel/schedulePanel/txtChildSchedule"));
+
+        Play.Type("click UI Root/childPanel/btnPin", "click UI Root/childPanel/btnHide");
+        Assert.Equal(child.name, Play.Shown("UI Root/pinPanel/table/ChildPinPanelEntry(Clone)/txtName"));
+        Assert.Null(Play.Shown("UI Root/childPanel/lblTitle"));
+        Play.Type("click UI Root/pinPanel/table/ChildPinPanelEntry(Clone)", "wait 10");
+        Assert.StartsWith(child.name, Play.Shown("UI Root/childPanel/lblTitle"));
         Assert.True(PlanarCameraController.instance.IsTrackingTarget(child.transform));
+        Assert.True(Mathf.Abs(Camera.main.transform.position.x - child.transform.position.x) < 1f);   // the view, facing north, is over the child
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 
@@ -228,6 +238,12 @@ public class StudentTests
         Assert.All(names, n => Assert.NotNull(Play.Shown("UI Root/studentManagerPanel/table/" + n + "/txtName")));
         Assert.Equal("[FF0000]No[-]", Play.Shown("UI Root/studentManagerPanel/table/" + names[0] + "/txtMath"));
 
+        // Sorted by humanity while the clock stands (an entry hidden by a search stops following its student's humanity).
+        Play.Type("click UI Root/SpeedSelector/btnPause", "click UI Root/studentManagerPanel/btnHumanity");
+        var shown = PanelManager.instance.studentManagerPanel.table.GetChildList().Select(t => int.Parse(Play.Shown("UI Root/studentManagerPanel/table/" + t.name + "/txtHumanity"))).ToList();
+        Assert.Equal(names.Count, shown.Count);
+        Assert.True(shown.SequenceEqual(shown.OrderBy(h => h)) || shown.SequenceEqual(shown.OrderByDescending(h => h)), string.Join(",", shown));
+
         string first = StudentManager.instance.children[0].name;
         Play.Type("set UI Root/studentManagerPanel/inSearch " + first.Substring(0, 3));
         Assert.NotNull(Play.Shown("UI Root/studentManagerPanel/table/" + first + "/txtName"));
@@ -235,11 +251,8 @@ public class StudentTests
             s => Assert.Null(Play.Shown("UI Root/studentManagerPanel/table/" + s.name + "/txtName")));
         Play.Type("set UI Root/studentManagerPanel/inSearch zzz");
         Assert.DoesNotContain("UI Root/studentManagerPanel/table/", Host.Screen());
-
-        Play.Type("set UI Root/studentManagerPanel/inSearch ", "click UI Root/studentManagerPanel/btnHumanity");
-        var shown = PanelManager.instance.studentManagerPanel.table.GetChildList().Select(t => int.Parse(Play.Shown("UI Root/studentManagerPanel/table/" + t.name + "/txtHumanity"))).ToList();
-        Assert.Equal(names.Count, shown.Count);
-        Assert.True(shown.SequenceEqual(shown.OrderBy(h => h)) || shown.SequenceEqual(shown.OrderByDescending(h => h)), string.Join(",", shown) + " / " + string.Join(",", PanelManager.instance.studentManagerPanel.table.GetChildList().Select(t => t.GetComponent<StudentEntry>().student.humanPoints)));
+        Play.Type("set UI Root/studentManagerPanel/inSearch ");
+        Assert.Equal(names.Count, PanelManager.instance.studentManagerPanel.table.GetChildList().Count);
 
         // No teacher yet: every student is unassigned; with one per subject, none is.
         Play.Type("click UI Root/studentManagerPanel/chkShowUnassigned");
@@ -265,6 +278,8 @@ public class StudentTests
         Assert.DoesNotContain(child, StudentManager.instance.students);
         var pineapple = StudentManager.instance.pineapples.Single(p => p.name == name);
         Assert.Contains(name + " became a pineapple!", Host.Screen());
+        Play.Type("click UI Root/notificationPanel/table/NotificationPineapple(Clone)/banner");
+        Assert.Equal(pineapple.getName(), Play.Shown("UI Root/pineapplePanel/lblTitle"));
 
         pineapple.humanPoints = 99;
         Assert.Contains(pineapple, StudentManager.instance.students);
@@ -274,14 +289,35 @@ public class StudentTests
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 
+    // A bubble on screen, then the child it tells of, as its panel shows it.
+    static Child Bubble(string words, Func<Child, bool> told)
+    {
+        Play.Type("click UI Root/SpeedSelector/btnFastForward");   // a bubble shows for 1.5 s
+        for (int i = 0; i < 900 && !(Host.Screen().Contains("/txt: " + words + "\n") && ActiveChild(told) != null); i++) Play.Type("wait 1");
+        var child = ActiveChild(told);
+        Play.Type("click UI Root/SpeedSelector/btnPause", "click " + child.name, "click UI Root/childPanel/btnHistory");
+        return child;
+    }
+
     [Fact]
-    public void ChildQuestsResolveOverTheDay()
+    public void AChildWhoFailsToMakeAFriendSaysSoAndItsHistoryTells()
     {
         Level("Frederick");
         HireTeachers();
-        var children = StudentManager.instance.children.ToList();
-        var quests = children.ToDictionary(c => c, c => c.quest);
-        Assert.True(WaitFor(() => children.Any(c => c.quest != quests[c]), 600));
+        var child = Bubble(":( !", c => c.history.Any(h => h.Contains("Could not make a friend")));
+        Assert.Contains("Could not make a friend: ", Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    [Fact]
+    public void ATeasedChildIsMarkedByItsTeaser()
+    {
+        Level("Frederick");
+        HireTeachers();
+        var child = Bubble("u suk", c => c.attributes.Any(a => a is ChildAttributes.TeasedByAttribute));
+        var line = Host.Screen().Split('\n').First(l => l.StartsWith("UI Root/childPanel/tblSocAttributes/Teased by "));
+        string teaser = line.Substring("UI Root/childPanel/tblSocAttributes/Teased by ".Length).Split('/')[0];
+        Assert.Contains("Was teased by " + teaser + ".", Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 

@@ -163,6 +163,28 @@ public class TeacherTests
         Assert.Equal("", Play.Errors());
     }
 
+    // The cast's animation raises the events that start the sonnet streams to the desks; they fade away, and the teacher's
+    // animation ends, so a laser may be fired again.
+    [Fact]
+    public void AnIambicSynecdocheCastStreamsSonnetsToTheDesksThatFadeAway()
+    {
+        Hire("William", "english");
+        First.ForceEnergy(100);
+        First.SetXP(3);
+        Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/2Iambic Synecdoche", "click UI Root/spellPanel/btnHide");
+        Assert.Equal(SpellType.IambicSynecdoche, First.spellType);
+        var streams = First.GetComponentInChildren<IambicSynecdoche>().sonnetStreams;
+
+        Play.Type("click UI Root/SpeedSelector/btnFastForward");
+        for (int i = 0; i < 400 && streams.Count == 0; i++) Play.Type("wait 1");
+        Assert.Equal(First.GetClassroom().desks.Length, streams.Count(c => c != null));
+        for (int i = 0; i < 20 && streams.Any(c => c != null); i++) Play.Type("wait 1");
+
+        Assert.All(streams, c => Assert.True(c == null));
+        Assert.True(First.isAvailable);
+        Assert.Equal("", Play.Errors());
+    }
+
     [Fact]
     public void ASupplyIsEquippedForItsCostAndClearedByARightClick()
     {
@@ -191,22 +213,101 @@ public class TeacherTests
         Assert.Equal("", Play.Errors());
     }
 
+    // A child the selected teacher's laser may hit, whose name is a path, as the time passes (bounded).
+    static Child Target()
+    {
+        for (int i = 0; i < 60; i++)
+        {
+            var roots = UnityEngine.Object.FindObjectsOfType<Child>().Where(c => c.transform.parent == null).ToList();
+            var child = roots.FirstOrDefault(c => First.laser.IsValidTarget(First, c) && roots.Count(o => o.name == c.name) == 1);
+            if (child != null) return child;
+            Play.Type("wait 5");
+        }
+        return null;
+    }
+
     [Fact]
     public void TheNegatoryLaserCostsEnergyAndRerollsTheChildsQuest()
     {
         Hire("William", "math");
-        Child child = null;
-        while (child == null)   // the children come by bus and set off on their quests
-        {
-            Play.Type("wait 5");
-            var roots = UnityEngine.Object.FindObjectsOfType<Child>().Where(c => c.transform.parent == null).ToList();
-            child = roots.FirstOrDefault(c => c.quest != null && roots.Count(o => o.name == c.name) == 1);
-        }
+        Play.Type("click GhostTeacher");
+        Child child = Target();   // the children come by bus and set off on their quests
+        var quest = child.quest;
         int energy = First.energy;
 
-        Play.Type("click GhostTeacher", "hover " + child.name, "key Mouse1", "wait 0.5");
+        Play.Type("hover " + child.name);
+        Assert.Equal("lasers", Play.Shown("UI Root/childMouseover/zapIcon"));
+        Play.Type("key Mouse1", "wait 0.5");
 
         Assert.Equal(energy - 2, First.energy);
+        Assert.NotSame(quest, child.quest);
+        Assert.Equal("", Play.Errors());
+    }
+
+    [Fact]
+    public void ALaserWithoutEnoughEnergyIsRefusedWithABanner()
+    {
+        Hire("William", "math");
+        Play.Type("click GhostTeacher");
+        Child child = Target();
+        var quest = child.quest;
+        First.ForceEnergy(1);   // the Negatory laser costs 2
+
+        Play.Type("hover " + child.name, "key Mouse1", "wait 0.5");
+
+        Assert.Equal(1, First.energy);
+        Assert.Same(quest, child.quest);
+        Assert.NotNull(Play.Shown("UI Root/notificationPanel/table/NotificationNoEnergyLaser(Clone)/txtNotification"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // After a block is taught (children hold grades in math), the teacher learns the laser with XP, fires it at a child
+    // it may hit, and its beam ends before the teacher is free to fire again.
+    [Theory]
+    [InlineData("Anti-Tease Laser")]
+    [InlineData("Cheating Laser")]
+    [InlineData("Unfriender Laser")]
+    [InlineData("Pineapple Laser")]
+    public void EachLaserCostsItsEnergyAndWorksOnTheChild(string laser)
+    {
+        Hire("William", "math");
+        First.ForceEnergy(100);
+        ToFirstCast();
+        First.SetXP(3);
+        Play.Type("click GhostTeacher", "key L", "click UI Root/laserPanel/table/" + laser, "click UI Root/laserPanel/table/" + laser, "click UI Root/laserPanel/btnHide");
+        Child child = Target();
+        int energy = First.energy, money = Money.instance.fruitcoins, before = -1, after = -1;
+        var teasedBy = child.attributes.FirstOrDefault(a => a is ChildAttributes.TeasedByAttribute);
+        var friend = child.getMyHumanFriends().FirstOrDefault();
+        int grade = child.grades.ContainsKey(First.subjectType) ? child.grades[First.subjectType].grade : 0;
+        First.EnergyAction += e => before = child.humanPoints;   // the laser's cost is paid just before its effect
+        child.OnHumanity += () => { if (before >= 0 && after < 0) after = child.humanPoints; };
+
+        Play.Type("hover " + child.name, "key Mouse1", "wait 0.5");
+
+        Assert.Equal(energy - First.laser.getEnergy(), First.energy);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<LaserUI.LaserBeam>());
+        if (laser == "Anti-Tease Laser")
+        {
+            Assert.DoesNotContain(teasedBy, child.attributes);
+            Assert.Equal(Math.Min(100, before + 2), after);
+        }
+        else if (laser == "Cheating Laser")
+        {
+            bool bolt = Play.Shown("UI Root/notificationPanel/table/NotificationCheatingBolt(Clone)/txtNotification") != null;   // one shot in three
+            Assert.Equal(bolt ? money - 500 : money, Money.instance.fruitcoins);
+            Assert.Equal(bolt ? grade : grade + 10, child.grades[First.subjectType].grade);
+        }
+        else if (laser == "Unfriender Laser")
+        {
+            Assert.False(child.IsSocialWith<ChildAttributes.FriendAttribute>(friend));
+            Assert.False(friend.IsSocialWith<ChildAttributes.FriendAttribute>(child));
+        }
+        else Assert.Equal(before - 10, after);
+
+        Play.Type("wait 2");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<LaserUI.LaserBeam>());
+        Assert.True(First.isAvailable);
         Assert.Equal("", Play.Errors());
     }
 

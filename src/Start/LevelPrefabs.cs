@@ -70,6 +70,9 @@ public static class LevelPrefabs
             animator.controller[spell] = rig + "_" + spell;
             animator.controller[rig + "_" + spell] = rig + "_idle";
         }
+        animator.events[rig + "_quantification"] = new[] { "fadeInPrimitives", "primitivesGlowAndOrbit", "energyRings", "nova" };
+        animator.events[rig + "_iambic"] = new[] { "IambicSynecdoche_StartEffect" };
+        animator.events[rig + "_fizzle"] = new[] { "Fizzle" };
         return Template(go);
     }
 

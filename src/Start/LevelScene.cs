@@ -63,7 +63,7 @@ public static class LevelScene
         objectives.unionPanel.gameObject.SetActive(false);
         panels.budgetPanel.pastReports = Add<PastReportsPanel>("pastReports", panels.budgetPanel.transform).gameObject;
         panels.budgetPanel.pastReports.SetActive(false);
-        foreach (var job in Enum.GetNames(typeof(Fruitbol.BollerStats.BollerJobType))) Add<Fruitbol.FruitbolSelectionEntry>(job, panels.fruitbolSelectionScreen.transform);
+        foreach (var job in Enum.GetNames(typeof(Fruitbol.BollerStats.BollerJobType))) Make(job, panels.fruitbolSelectionScreen.transform, typeof(UIWidget)).AddComponent<Fruitbol.FruitbolSelectionEntry>();
         for (int i = 1; i <= 3; i++) Add<Fruitbol.FruitbolPineappleSelectionEntry>("pineapple " + i, panels.fruitbolSelectionScreen.transform);
         panels.timelinePanel.blockButtons = Enum.GetNames(typeof(Block)).Select(b => Button(b, panels.timelinePanel.transform, "", null)).ToList();
         // The options window the pause panel opens: beside it, closed, with its language list first and its sub-windows closed.
@@ -127,7 +127,11 @@ public static class LevelScene
         int desks = (scenario.GetNumStudents() + scenario.GetNumBlocks() - 1) / scenario.GetNumBlocks() + 3;
         for (int i = 1; i <= classrooms; i++)
         {
+            // Classrooms stand close together in rows of three, as a pupil crosses about 14 units in the five minutes
+            // between bells; the cafeteria stands beside them, and the other rooms keep to the grid past them.
             var classroom = Room<Classroom>("Classroom " + i, RoomType.Classroom);
+            classroom.transform.position = new Vector3((i - 1) % 3 * 7f, 0f, cell + (i - 1) / 3 * 7f);
+            classroom.GetComponent<BoxCollider>().size = new Vector3(6f, 4f, 6f);
             for (int d = 0; d < desks; d++)
             {
                 var desk = Add<Desk>("Desk " + (d + 1), classroom.transform);
@@ -138,18 +142,35 @@ public static class LevelScene
         if (scenario.AllowLunch())
         {
             var cafeteria = Room<Cafeteria>("Cafeteria", RoomType.Cafeteria);
+            cafeteria.transform.position = new Vector3(23f, 0f, cell + 5f);
             foreach (var list in new[] { cafeteria.pots, cafeteria.food, cafeteria.pans }) list.Add(Make("pot", cafeteria.transform));
             for (int i = 0; i < scenario.GetNumStudents(); i++)
                 Add<CafeteriaSeat>("Seat " + (i + 1), cafeteria.transform).transform.localPosition = new Vector3(i % 10 - 4.5f, 0f, i / 10 - 4.5f);
         }
+        rooms = 5 * ((int)((cell + (classrooms - 1) / 3 * 7f + 8f) / cell) + 2);
         if (scenario.AllowVicePrincipal() || scenario.AllowCop()) Room<Office>("Office", RoomType.Office);
         if (scenario.AllowLibrarian()) Room<Library>("Library", RoomType.Library);
         if (gym)
         {
-            Room<Gym>("Gym", RoomType.Gym);
+            // The gym: high enough that a lobbed fruit flies inside it; the home court and the away court on either side of
+            // the net, boxes of their own (the gym's Start turns some off), each with a strip by the net where its fruit starts
+            // and one at the back where its bollers line up.
+            var gymRoom = Room<Gym>("Gym", RoomType.Gym);
+            gymRoom.GetComponent<BoxCollider>().size = new Vector3(cell - 2, 16f, cell - 2);
+            gymRoom.GetComponent<BoxCollider>().center = new Vector3(0f, 8f, 0f);
+            foreach (var (field, z, depth) in new[] { ("homeCourt", -2.5f, 5f), ("awayCourt", 2.5f, 5f), ("homeCourtFruit", -1f, 1f), ("awayCourtFruit", 1f, 1f), ("homeCourtBoller", -4f, 1f), ("awayCourtBoller", 4f, 1f) })
+            {
+                var court = Make(field, gymRoom.transform).AddComponent<BoxCollider>();
+                court.transform.localPosition = new Vector3(0f, 0f, z);
+                court.size = new Vector3(cell - 4, 0.2f, depth);
+                Set(gymRoom, field, court);
+            }
+            var net = Make("net", gymRoom.transform).AddComponent<BoxCollider>();
+            net.gameObject.layer = 9;
+            net.size = new Vector3(cell - 2, 1.1f, 0.1f);
+            net.center = new Vector3(0f, 0.55f, 0f);
             foreach (var gender in new[] { Gender.m, Gender.f }) Room<LockerRoom>("Locker Room " + gender, RoomType.LockerRoom).gender = gender;
             Make("Fruitbol Outside", school, typeof(BoxCollider)).tag = "fruitbol outside plane";
-            Make("net", school, typeof(BoxCollider)).layer = 9;
             var fruitbol = (Fruitbol.FruitbolManager)managers[typeof(Fruitbol.FruitbolManager)];
             fruitbol.pineapplePrefab = LevelPrefabs.Plain("fruitbolPineapple", typeof(Fruitbol.FruitbolPineapple)).GetComponent<Fruitbol.FruitbolPineapple>();
             Func<string, Fruitbol.Boller> boller = n => LevelPrefabs.Faculty(n, null, typeof(Fruitbol.Boller)).GetComponent<Fruitbol.Boller>();
@@ -193,6 +214,9 @@ public static class LevelScene
         foreach (var m in managers.Values) LevelPrefabs.Wire(m.gameObject);
         LevelPrefabs.Wire(school.gameObject);
         LevelPrefabs.Wire(camera);
+        var props = (SpellPropsManager)managers[typeof(SpellPropsManager)];
+        props.sonnetCurve.CreatePoints(Vector3.zero, Vector3.up, Vector3.forward);   // the sonnet streams' template: start, arc, end
+        props.sonnetLetter.gameObject.AddComponent<CurveFollower>();   // a letter rides its stream
         // What the scene file wires to the buttons: each panel's hide button, and the teacher panel's fire, spell and laser buttons
         // (the tutorial's arrows point at these two, the child panel's schedule tab and its track button).
         foreach (var panel in uiRoot.GetComponentsInChildren<Panel>(true)) EventDelegate.Add((panel.btnHide = panel.btnHide ?? Button("btnHide", panel.transform, null, null)).onClick, panel.Hide);
@@ -220,6 +244,8 @@ public static class LevelScene
         tutorial.btnChildTarget = childPanel.transform.Find("btnTrack").gameObject;
         Make("btnQuest", childPanel.transform, typeof(BoxCollider), typeof(ChildQuestButton));
         foreach (var tab in new[] { childPanel.historyPanel, childPanel.schedulePanel }) tab.AddComponent<UISprite>();
+        foreach (var text in new Component[] { childPanel.txtChildHistory, childPanel.scrollHistory }) text.transform.parent = childPanel.historyPanel.transform;   // each tab holds its text
+        childPanel.txtChildSchedule.transform.parent = childPanel.schedulePanel.transform;
         var spellEntry = panels.spellPanel.spellEntryPrefab.GetComponent<SpellEntry>();
         spellEntry.bg = spellEntry.bg.gameObject.AddComponent<UISprite>();   // the background a spell entry colours is a sprite
         childPanel.questTooltip.gameObject.SetActive(false);
