@@ -181,8 +181,9 @@ public class LevelControlTests
         Play.Type("hover GhostTeacher");
         Assert.Equal(TeacherManager.instance.teachers[0].getName(), Play.Shown("UI Root/teacherMouseover/txtName"));
         Play.Type("click UI Root/SpeedSelector/btnFastForward");
-        for (int i = 0; i < 60 && !StudentManager.instance.children.Any(c => c.gameObject.activeInHierarchy && c.quest != null); i++) Play.Type("wait 5");
-        var child = StudentManager.instance.children.First(c => c.gameObject.activeInHierarchy && c.quest != null);
+        System.Func<Child, bool> shown = c => c.gameObject.activeInHierarchy && c.quest != null && StudentManager.instance.students.Count(s => s.name == c.name) == 1;
+        for (int i = 0; i < 60 && !StudentManager.instance.children.Any(shown); i++) Play.Type("wait 5");
+        var child = StudentManager.instance.children.First(shown);
         Play.Type("click UI Root/SpeedSelector/btnPause", "hover " + child.name);
         Assert.Equal(child.getName(), Play.Shown("UI Root/childMouseover/txtName"));
         Assert.Equal(child.quest.getName(), Play.Shown("UI Root/childMouseover/txtQuest"));

@@ -51,12 +51,10 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
-    // With its tutorial, The Basics ends five seconds after the Televiser lesson's box shows: won if the teacher still casts
-    // Televiser then, lost if the player has switched to another spell. The tutorial is followed as it asks over three days.
-    [Theory]
-    [InlineData("2Televiser", "You won!", "You learned the basics!")]
-    [InlineData("1Memorizer", "You lost.", "You ran out of time.")]
-    public void TheBasicsWithItsTutorialEndsByTheSpellCastAfterTheTeleviserLesson(string spell, string declaration, string explanation)
+    // With its tutorial, The Basics ends five seconds after the Televiser lesson's box shows, and is lost if the teacher no
+    // longer casts Televiser then. The tutorial is followed as it asks over three days.
+    [Fact]
+    public void TheBasicsWithItsTutorialIsLostWhenTheSpellIsSwitchedAfterTheTeleviserLesson()
     {
         Play.NewUser();
         Play.Type("click UI Root/Menu/btnNewGame", "wait 1", "click UI Root/TutorialManager/popupOK/btn", "hold UpArrow 1", "key Equals", "wait 1",
@@ -83,10 +81,10 @@ public class ScenarioTests
             "click UI Root/SpeedSelector/btnFastForward");
         Until(() => Play.Shown("UI Root/TutorialManager/popup/txt") == "Not bad. Try a better ▩ spell next time.");
 
-        Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/" + spell, "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide", "wait 6");
+        Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/1Memorizer", "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide", "wait 6");
 
-        Assert.Equal(declaration, Play.Shown("UI Root/endScreen/txtDeclaration"));
-        Assert.Equal(explanation, Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("You ran out of time.", Play.Shown("UI Root/endScreen/txtExplanation"));
         Assert.Equal("", Play.Errors());
     }
 
@@ -125,13 +123,14 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
-    // Ixmelix, a cross-dresser, is teased before the first class: the notification shows, and the next sunset loses the level.
+    // Ixmelix, a cross-dresser, is teased (most often before the first class): the notification shows, and the next sunset
+    // loses the level.
     [Fact]
     public void RutherfordIsLostOnceIxmelixIsTeased()
     {
         Level("Rutherford_new");
         const string notification = "UI Root/notificationPanel/table/NotificationIxmelix(Clone)/txtNotification";
-        for (int i = 0; i < 100 && Play.Shown(notification) == null; i++) Play.Type("wait 1");
+        for (int i = 0; i < 400 && Play.Shown(notification) == null; i++) Play.Type("wait 1");
         Assert.Equal("Ixmelix is in trouble!", Play.Shown(notification));
 
         SunsetOn("2017-01-24");

@@ -44,9 +44,11 @@ public class StudentTests
         return SchoolEvent.isBlock(TimeManager.instance.currentEvent);
     }
 
+    // A child in the school (one whose name no other student shares, so that a click by name reaches it).
     static Child ActiveChild(Func<Child, bool> also = null)
     {
-        return StudentManager.instance.children.FirstOrDefault(c => c.gameObject.activeInHierarchy && (also == null || also(c)));
+        return StudentManager.instance.children.FirstOrDefault(c => c.gameObject.activeInHierarchy && (also == null || also(c))
+            && StudentManager.instance.students.Count(s => s.name == c.name) == 1);
     }
 
     [Fact]
@@ -194,9 +196,9 @@ public class StudentTests
     {
         Level("Frederick");
         HireTeachers();
-        Assert.True(WaitFor(() => ActiveChild() != null, 300));
-        var child = ActiveChild();
-        Play.Type("click " + child.name, "wait 0.1");
+        Assert.True(WaitFor(() => ActiveChild(c => c.history.Any()) != null, 300));
+        var child = ActiveChild(c => c.history.Any());
+        Play.Type("click UI Root/SpeedSelector/btnPause", "click " + child.name);
         Assert.Equal(child.name + " (" + child.gender.ToString().ToUpper() + ")", Play.Shown("UI Root/childPanel/lblTitle"));
         Assert.Equal(child.humanPoints + " humanity", Play.Shown("UI Root/childPanel/txtHumanity"));
         Assert.Null(Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
@@ -238,9 +240,9 @@ public class StudentTests
         Assert.All(names, n => Assert.NotNull(Play.Shown("UI Root/studentManagerPanel/table/" + n + "/txtName")));
         Assert.Equal("[FF0000]No[-]", Play.Shown("UI Root/studentManagerPanel/table/" + names[0] + "/txtMath"));
 
-        // Sorted by humanity while the clock stands (an entry hidden by a search stops following its student's humanity).
+        // Sorted by humanity while the clock stands.
         Play.Type("click UI Root/SpeedSelector/btnPause", "click UI Root/studentManagerPanel/btnHumanity");
-        var shown = PanelManager.instance.studentManagerPanel.table.GetChildList().Select(t => int.Parse(Play.Shown("UI Root/studentManagerPanel/table/" + t.name + "/txtHumanity"))).ToList();
+        var shown = PanelManager.instance.studentManagerPanel.table.GetChildList().Select(t => int.Parse(t.GetComponent<StudentEntry>().txtHumanity.text)).ToList();   // two students may share a name
         Assert.Equal(names.Count, shown.Count);
         Assert.True(shown.SequenceEqual(shown.OrderBy(h => h)) || shown.SequenceEqual(shown.OrderByDescending(h => h)), string.Join(",", shown));
 
