@@ -217,6 +217,7 @@ public static class LevelScene
         var props = (SpellPropsManager)managers[typeof(SpellPropsManager)];
         props.sonnetCurve.CreatePoints(Vector3.zero, Vector3.up, Vector3.forward);   // the sonnet streams' template: start, arc, end
         props.sonnetLetter.gameObject.AddComponent<CurveFollower>();   // a letter rides its stream
+        Make("hand", props.invisibleHand.transform, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));   // the invisible hand's skin, which fades
         // What the scene file wires to the buttons: each panel's hide button, and the teacher panel's fire, spell and laser buttons
         // (the tutorial's arrows point at these two, the child panel's schedule tab and its track button).
         foreach (var panel in uiRoot.GetComponentsInChildren<Panel>(true)) EventDelegate.Add((panel.btnHide = panel.btnHide ?? Button("btnHide", panel.transform, null, null)).onClick, panel.Hide);
