@@ -31,6 +31,7 @@ public class LessonPlanSpellManager : MonoBehaviour
 
     void Start()
     {
+        StartCoroutine(StartLate());
     }
 
     SpellEffect GetEffect(string hp, string gr)

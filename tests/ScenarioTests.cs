@@ -172,7 +172,7 @@ public class ScenarioTests
     }
 
     [Fact]
-    public void TheUnionsStrengthMovesEachSunset()
+    public void TheUnionsStrengthMovesEachSunsetUntilTheSchoolIsBankrupt()
     {
         Level("Ayn");
         Play.Type("click UI Root/scenarioObjectivesPanel/btn");
@@ -182,6 +182,16 @@ public class ScenarioTests
 
         // Only the union's teachers taught that day, so their grades are the better ones.
         Assert.Equal("6 / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
+        Assert.Null(Play.Shown("UI Root/endScreen/txtDeclaration"));
+
+        // Their F for the 100 pupils and their salaries cost $12000 a day or more: the second sunset, which still
+        // moves the union's strength, is bankrupt long before it could reach 10.
+        Day(DayOfWeek.Tuesday);
+        SunsetOn("2017-04-04");
+
+        Assert.Equal("7 / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
+        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("You went bankrupt.", Play.Shown("UI Root/endScreen/txtExplanation"));
         Assert.Equal("", Play.Errors());
     }
 

@@ -114,6 +114,7 @@ public class TeacherTests
             Assert.Equal(SpellType.Memorizer, t.spellType);
             Assert.Equal("memorizer", Play.Shown("UI Root/teacherManagerPanel/table/" + t.getName() + "/spellIcon"));
         }
+        Assert.Equal(10, LessonPlanSpellManager.instance.spells[SpellType.Memorizer].cost);   // fewer than five blocks a day: Memorizer costs less
         Assert.Equal("", Play.Errors());
     }
 
