@@ -9,10 +9,9 @@ public class LevelControlTests
     // A new user switches the tutorials off in the main menu's options, then the level loads as from the map.
     static void Level(string level = "Midvale")
     {
-        Play.NewUser();
-        Play.Type("click UI Root/Menu/btnOptions", "click UI Root/Options/chkTutorials", "click UI Root/Options/btnBack");
-        if (level == "Midvale") Play.Type("click UI Root/Menu/btnNewGame", "wait 1");
-        else { SceneManager.LoadScene(level); Host.Frames(1); Play.Type("wait 1"); }
+        Play.NewUser(level == "Midvale" ? "slash" : level, tutorials: false);
+        if (level == "Midvale") Play.Type("click UI Root/Menu/btnNewGame");
+        Play.Type("wait 1");
     }
 
 

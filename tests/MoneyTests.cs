@@ -9,10 +9,7 @@ public class MoneyTests
     // A new user switches the tutorials off in the main menu's options, then the level loads and runs at fast speed.
     static void Level(string level, params string[] hire)
     {
-        Play.NewUser();
-        Play.Type("click UI Root/Menu/btnOptions", "click UI Root/Options/chkTutorials");
-        SceneManager.LoadScene(level);
-        Host.Frames(1);
+        Play.NewUser(level, tutorials: false);
         Play.Type("click UI Root/AdminButtons/hireTeachers");
         foreach (string table in hire) Play.Type("click UI Root/hiringPanel/" + table + "/HiringEntry(Clone)");
         Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/SpeedSelector/btnFastForward");

@@ -11,10 +11,7 @@ public class StudentTests
     // A level with the shipped options but no tutorial, its ledger buttons ready.
     static void Level(string scene)
     {
-        Play.NewUser(scene);
-        Scenario.ScenarioManager.currentScenario.tutorialsEnabled = false;
-        TutorialManager.instance.gameObject.SetActive(false);
-        Time.timeScale = 1;
+        Play.NewUser(scene, tutorials: false);
     }
 
     static void Hire(string job)
