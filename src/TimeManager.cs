@@ -109,7 +109,8 @@ public class TimeManager : MonoBehaviour, ISaver
             schedule.RemoveAt(0);
             if (SchoolEvent.isBlock(e.eventType))
                 morning = false;
-            currentEvent = e.eventType;
+            if (e.eventType != SchoolEventType.WeekEnd)   // the week's end only sets isWeekend: Friday's dismissal goes on
+                currentEvent = e.eventType;
             e.invoke();
             if (newEvent != null)
                 newEvent();

@@ -152,6 +152,54 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // William is won by a B- day: the player hires the more rested teacher of each subject, cuts every salary to the least,
+    // has all cast Memorizer and hires the vice principal, whose auto-hack sends wandering pupils to class. A day graded 80
+    // or more pays $75 a pupil, which is the $1000 at the first sunset; a day short of it (C+ or less) is restarted.
+    [Fact]
+    public void MakeMoneyIsWonOnceTheSchoolEarnsItsThousand()
+    {
+        Level("William");
+        Func<string, int> energy = entry => int.Parse(Play.Shown("UI Root/hiringPanel/" + entry + "/energyBar/txt"));
+        for (int attempt = 0; attempt < 15 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; attempt++)
+        {
+            if (attempt > 0)
+                Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnRestart", "click UI Root/confirmationPanel/btnYes", "wait 1",
+                    "click UI Root/SpeedSelector/btnFastForward");
+            Play.Type("click UI Root/AdminButtons/hireTeachers");
+            foreach (string entry in new[] { "englishTable/HiringEntry(Clone)", "mathTable/HiringEntry(Clone)" })
+                Play.Type("click UI Root/hiringPanel/" + (energy(entry) >= energy(entry + "#2") ? entry : entry + "#2"));
+            Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
+                "set UI Root/teacherManagerPanel/salarySlider 0", "click UI Root/teacherManagerPanel/btnSetAllSalaries", "click UI Root/teacherManagerPanel/btnHide",
+                "click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/vicePrincipal", "click UI Root/specialFacultyPanel/btnHide");
+            Assert.Equal(new[] { 80, 80 }, TeacherManager.instance.teachers.Select(t => t.salary));
+            SunsetOn("2016-10-17");
+        }
+
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.True(Money.instance.fruitcoins >= 41000);
+        Assert.Equal("You earned $" + (Money.instance.fruitcoins - 40000) + "!", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Friday's week end (4 PM) comes while the buses still take pupils home: their dismissal goes on, so none stays at
+    // school over the weekend and Monday's buses bring them all.
+    [Fact]
+    public void FridaysWeekEndLetsTheDismissalFinishAndMondaysBusesBringEveryPupil()
+    {
+        Level("William");
+        Play.Type("click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/englishTable/HiringEntry(Clone)",
+            "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide");
+        foreach (DayOfWeek day in new[] { DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday }) Day(day);
+        Until(() => TimeManager.instance.scaledRealTime.Hour >= 17);
+
+        Assert.True(TimeManager.instance.isWeekend);
+        Assert.DoesNotContain(StudentManager.instance.students, s => s.gameObject.activeSelf);
+        Day(DayOfWeek.Monday);
+        Until(() => TimeManager.instance.currentEvent == SchoolEventType.BlockA);
+        Assert.All(StudentManager.instance.students, s => Assert.True(s.gameObject.activeSelf));
+        Assert.Equal("", Play.Errors());
+    }
+
     [Fact]
     public void FruitCupCountsAForfeitWithoutACoachAsALossAndBankruptcyEndsIt()
     {
