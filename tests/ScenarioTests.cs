@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Fruitbol;
 using Scenario;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -216,6 +217,46 @@ public class ScenarioTests
 
         Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("You went bankrupt.", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // A gym coach and a teacher for each of the five subjects on Memorizer keep the school solvent for four sunsets, but
+    // few pupils pass all five classes. At each sunset the player sends out a team of one, the first pupil the change
+    // panel lists, whom the other school's six mostly knock out; a sunset at which no pupil passes, or no pineapple is
+    // left, is forfeited and counts as a loss too. Should the lone player win a match, the level is begun again (at
+    // most three times).
+    [Fact]
+    public void FruitCupIsLostByThreeMatchesLost()
+    {
+        const string selection = "UI Root/fruitbolSelectionScreen/";
+        Level("Stephen");
+        for (int attempt = 0; attempt < 3 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; attempt++)
+        {
+            if (attempt > 0)
+                Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnRestart", "click UI Root/confirmationPanel/btnYes", "wait 1",
+                    "click UI Root/SpeedSelector/btnFastForward");
+            Play.Type("click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/gymCoach", "click UI Root/specialFacultyPanel/btnHide",
+                "click UI Root/AdminButtons/hireTeachers");
+            foreach (string subject in new[] { "math", "english", "history", "science", "cantaloupian" })
+                Play.Type("click UI Root/hiringPanel/" + subject + "Table/HiringEntry(Clone)");
+            Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
+                "click UI Root/teacherManagerPanel/btnHide");
+            var manager = FruitbolManager.instance;
+            for (int sunset = 0; sunset < 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null && manager.winner != FruitbolManager.Winner.home; sunset++)
+            {
+                int reports = Money.instance.budgetReports.Count;
+                for (int i = 0; i < 300 && Money.instance.budgetReports.Count == reports; i++) Play.Type("wait 5");
+                Play.Type("wait 3");
+                if (Play.Shown(selection + "txtAway") == null) continue;
+                Play.Type("click " + selection + "keyGrip/btnChange", "click UI Root/fruitbolChangePanel/table/FruitbolChangeEntry(Clone)", "click " + selection + "btnPlay");
+                for (int i = 0; i < 60 && !manager.btnLaunch.gameObject.activeSelf; i++) Play.Type("wait 1");
+                Play.Type("click UI Root/btnLaunch");
+                for (int i = 0; i < 200 && manager.gameState != FruitbolManager.GameState.noGame; i++) Play.Type("wait 1");
+            }
+        }
+
+        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("You lost 3 matches.", Play.Shown("UI Root/endScreen/txtExplanation"));
         Assert.Equal("", Play.Errors());
     }
 

@@ -361,9 +361,11 @@ namespace Fruitbol {
         }
 
         /// <summary>
-        /// Ends with isForfeit true, so no influence changes and no winner message appears.
+        /// Ends with isForfeit true, so no influence changes and no winner message appears. The last
+        /// match's teams are cleared first, so the winner read at its end is none.
         /// </summary>
         private void Forfeit() {
+            bollers.Clear();
             PanelManager.instance.notificationPanel.AddNotification<Notification.NotificationForfeitFruitbol>();
             End(true);
         }

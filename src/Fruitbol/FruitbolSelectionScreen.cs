@@ -6,7 +6,7 @@ namespace Fruitbol
     /// <summary>
     /// Opened by FruitbolManager before a match. Each of its FruitbolSelectionEntry children stands
     /// for one job, filled through the change panel; its FruitbolPineappleSelectionEntry children
-    /// get random pineapples of the school. Play starts the match once every job has a student.
+    /// get random pineapples of the school. Play starts the match once a job has a student.
     /// </summary>
     public class FruitbolSelectionScreen : Panel
     {
@@ -48,16 +48,16 @@ namespace Fruitbol
         }
 
         /// <summary>
-        /// Play shows only while every job has a student.
+        /// Play shows while a job has a student: the manager opens this screen whenever one pupil may play.
         /// </summary>
         public void TogglePlayButton()
         {
-            btnPlay.gameObject.SetActive(GetComponentsInChildren<FruitbolSelectionEntry>().All(e => e.hasChild));
+            btnPlay.gameObject.SetActive(GetComponentsInChildren<FruitbolSelectionEntry>().Any(e => e.hasChild));
         }
 
         void Play()
         {
-            BollerStats[] children = GetComponentsInChildren<FruitbolSelectionEntry>().Select(e => e.boller).ToArray();
+            BollerStats[] children = GetComponentsInChildren<FruitbolSelectionEntry>().Where(e => e.hasChild).Select(e => e.boller).ToArray();
             Fruit[] fruits = GetComponentsInChildren<FruitbolPineappleSelectionEntry>().Where(e => e.hasPineapple).Select(e => e.fruit).ToArray();
             PanelManager.instance.fruitbolChangePanel.gameObject.SetActive(false);
             Hide();
