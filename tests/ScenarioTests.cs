@@ -153,6 +153,35 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // Anana is won by hiring a Cantaloupian and a Math teacher on Memorizer each morning and firing them once school has
+    // closed: no salary is paid at the sunset, so the day's net is what the grades bring. Children back late from lunch fail
+    // their block, which may leave the grade short of D+, so a lost level is restarted, at most three times.
+    [Fact]
+    public void DoNotLoseIsWonWhenNoDayLosesMoney()
+    {
+        Level("Anana");
+        for (int tries = 0; tries < 4 && Play.Shown("UI Root/endScreen/txtDeclaration") != "You won!"; tries++)
+        {
+            if (tries > 0) Play.Type("click UI Root/endScreen/btnNext", "wait 1");
+            for (var day = DayOfWeek.Monday; day <= DayOfWeek.Tuesday && Play.Shown("UI Root/endScreen/txtDeclaration") == null; day++)
+            {
+                Day(day);
+                Play.Type("click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)",
+                    "click UI Root/hiringPanel/cantaloupianTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers",
+                    "click UI Root/teacherManagerPanel/btnMemorizer", "click UI Root/teacherManagerPanel/btnHide");
+                Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
+                foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
+                    Play.Type("click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/table/" + teacher.getName() + "/btnFire",
+                        "click UI Root/teacherManagerPanel/btnHide");
+                Until(() => !TimeManager.instance.isDay);
+            }
+        }
+
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("You kept the school in the black!", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
     // William is won by a B- day: the player hires the more rested teacher of each subject, cuts every salary to the least,
     // has all cast Memorizer and hires the vice principal, whose auto-hack sends wandering pupils to class. A day graded 80
     // or more pays $75 a pupil, which is the $1000 at the first sunset; a day short of it (C+ or less) is restarted.
