@@ -89,6 +89,13 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // The level begun again from the pause menu, at fast speed.
+    static void Restart()
+    {
+        Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnRestart", "click UI Root/confirmationPanel/btnYes", "wait 1",
+            "click UI Root/SpeedSelector/btnFastForward");
+    }
+
     // Game time passes at fast speed, which the player sets again when a tutorial box has let time go at regular speed.
     static void Until(Func<bool> done)
     {
@@ -193,8 +200,7 @@ public class ScenarioTests
         for (int attempt = 0; attempt < 15 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; attempt++)
         {
             if (attempt > 0)
-                Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnRestart", "click UI Root/confirmationPanel/btnYes", "wait 1",
-                    "click UI Root/SpeedSelector/btnFastForward");
+                Restart();
             Play.Type("click UI Root/AdminButtons/hireTeachers");
             foreach (string entry in new[] { "englishTable/HiringEntry(Clone)", "mathTable/HiringEntry(Clone)" })
                 Play.Type("click UI Root/hiringPanel/" + (energy(entry) >= energy(entry + "#2") ? entry : entry + "#2"));
@@ -262,8 +268,7 @@ public class ScenarioTests
         for (int attempt = 0; attempt < 3 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; attempt++)
         {
             if (attempt > 0)
-                Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnRestart", "click UI Root/confirmationPanel/btnYes", "wait 1",
-                    "click UI Root/SpeedSelector/btnFastForward");
+                Restart();
             Play.Type("click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/gymCoach", "click UI Root/specialFacultyPanel/btnHide",
                 "click UI Root/AdminButtons/hireTeachers");
             foreach (string subject in new[] { "math", "english", "history", "science", "cantaloupian" })
