@@ -40,7 +40,7 @@ namespace UnityEngine
         static bool inFrame, sceneJustLoaded, tooltipShown;
         static string pendingScene;
         static AsyncOperation pendingOp;
-        static float hoverStart;
+        static double hoverStart;
 
         // ---- the game's start and the tests ----
 
@@ -139,9 +139,9 @@ namespace UnityEngine
             sceneJustLoaded = false;
             Time.frameCount++;
             Time.deltaTime = Time.step * Time.timeScale;
-            Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += Time.step;
-            if (hovered != null && !tooltipShown && Time.realtimeSinceStartup - hoverStart >= tooltipDelay - 1e-4f)
+            Time.elapsed += Time.deltaTime;
+            Time.realElapsed += Time.step;
+            if (hovered != null && !tooltipShown && Time.realElapsed - hoverStart >= tooltipDelay - 1e-4f)
             {
                 tooltipShown = true;
                 SendMessage(hovered, "OnTooltip", true);
@@ -430,7 +430,7 @@ namespace UnityEngine
                 if (yielded is IEnumerator inner) { co.stack.Push(inner); continue; }
                 co.waitingFor = yielded;
                 co.yieldFrame = Time.frameCount;
-                if (yielded is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
+                if (yielded is WaitForSeconds w) co.resumeAt = Time.elapsed + w.seconds;
                 return;
             }
         }
@@ -444,7 +444,7 @@ namespace UnityEngine
                 var w = co.waitingFor;
                 if (endOfFrame) { if (w is WaitForEndOfFrame) Step(co); continue; }
                 if (w is WaitForEndOfFrame || co.yieldFrame >= Time.frameCount) continue;
-                if (w is WaitForSeconds && Time.time + 1e-4f < co.resumeAt) continue;
+                if (w is WaitForSeconds && Time.elapsed + 1e-4f < co.resumeAt) continue;
                 if (w is Coroutine other && !other.done) continue;
                 if (w is AsyncOperation op && !op.isDone) continue;
                 Step(co);
@@ -812,7 +812,7 @@ namespace UnityEngine
                 {
                     Leave();
                     hovered = go;
-                    hoverStart = Time.realtimeSinceStartup;
+                    hoverStart = Time.realElapsed;
                     SendMessage(go, "OnHover", true);
                     SendMessage(go, "OnMouseEnter");
                 });

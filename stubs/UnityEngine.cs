@@ -378,7 +378,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingFor;
         internal int yieldFrame;
-        internal float resumeAt;
+        internal double resumeAt;
         internal bool done;
     }
 

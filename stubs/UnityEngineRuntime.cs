@@ -11,11 +11,14 @@ namespace UnityEngine
         internal const float step = 0.05f;
         static float scale = 1f;
 
-        public static float time { get; internal set; }
+        // The clocks are kept in double: the tests live many levels in one process, longer than a float keeps a 0.05 s step.
+        internal static double elapsed, realElapsed;
+
+        public static float time { get { return (float)elapsed; } }
         public static float deltaTime { get; internal set; } = step;
         public static float unscaledDeltaTime { get { return step; } }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float realtimeSinceStartup { get; internal set; }
+        public static float realtimeSinceStartup { get { return (float)realElapsed; } }
         internal static int frameCount { get; set; }
 
         public static float timeScale

@@ -542,9 +542,10 @@ namespace UnityEngine
     {
         AudioClip _clip;
         bool playing, paused;
-        float position, startedAt, oneShotsEndAt;
+        float position;
+        double startedAt, oneShotsEndAt;
 
-        static float Now { get { return Time.realtimeSinceStartup; } }
+        static double Now { get { return Time.realElapsed; } }
 
         public float volume { get; set; } = 1f;
 
@@ -561,7 +562,7 @@ namespace UnityEngine
             get
             {
                 if (!ClipPlaying()) return playing && !paused ? 0f : position;
-                return paused ? position : position + Now - startedAt;
+                return paused ? position : (float)(position + Now - startedAt);
             }
             set { position = value; startedAt = Now; }
         }

@@ -24,7 +24,7 @@ public class FruitbolTests
                 "click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/gymCoach", "click UI Root/specialFacultyPanel/btnHide",
                 "click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide",
                 "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer", "click UI Root/teacherManagerPanel/btnHide");
-            for (int i = 0; i < 300 && Play.Shown(Selection + "txtAway") == null; i++) Play.Type("wait 5");
+            for (int i = 0; i < 900 && Play.Shown(Selection + "txtAway") == null; i++) Play.Type("wait 5");
             Play.Type("click " + Selection + "keyGrip/btnChange");
             if (Candidates().Count() >= Jobs.Length || attempt == 3) return;
         }

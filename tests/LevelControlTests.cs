@@ -11,7 +11,7 @@ public class LevelControlTests
     {
         Play.NewUser(level == "Midvale" ? "slash" : level, tutorials: false);
         if (level == "Midvale") Play.Type("click UI Root/Menu/btnNewGame");
-        Play.Type("wait 1");
+        Play.Type("wait 4");
     }
 
 

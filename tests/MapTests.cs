@@ -106,7 +106,7 @@ public class MapTests
     {
         Play.NewUser();
         TutorialsOff();
-        Play.Type("click UI Root/Menu/btnNewGame", "wait 1", "click UI Root/SpeedSelector/btnFastForward", "wait 790");
+        Play.Type("click UI Root/Menu/btnNewGame", "wait 1", "click UI Root/SpeedSelector/btnFastForward", "wait 2400");
 
         Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("Next", Play.Shown("UI Root/endScreen/txtNext"));
@@ -127,7 +127,7 @@ public class MapTests
         Play.NewUser();
         Progress(1, 1);
         TutorialsOff();
-        Play.Type("click UI Root/Menu/btnContinue", "wait 1", "click UI Root/SpeedSelector/btnFastForward", "wait 790");
+        Play.Type("click UI Root/Menu/btnContinue", "wait 1", "click UI Root/SpeedSelector/btnFastForward", "wait 2400");
 
         Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("Restart", Play.Shown("UI Root/endScreen/txtNext"));

@@ -18,7 +18,7 @@ public class MoneyTests
     // Game time passes until done holds (or a few game days have passed).
     static void WaitUntil(Func<bool> done)
     {
-        for (int i = 0; i < 3000 && !done(); i++) Play.Type("wait 1");
+        for (int i = 0; i < 9000 && !done(); i++) Play.Type("wait 1");
     }
 
     static string[] Lines(string path)

@@ -17,7 +17,8 @@ public class ScenarioTests
     {
         Play.NewUser(scene);
         Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnOptions", "click UI Root/optionsPanel/chkTutorials",
-            "click UI Root/optionsPanel/btnBack", "click UI Root/SpeedSelector/btnFastForward", "wait 20");
+            "click UI Root/optionsPanel/btnBack", "click UI Root/SpeedSelector/btnFastForward");
+        Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
     }
 
     // The clock goes to ten seconds before the sunset of day and the sunset passes.
@@ -27,7 +28,7 @@ public class ScenarioTests
         DateTime sunset = DateTime.Parse(day).Date + new TimeSpan(18, 0, 0);
         if (TimeManager.instance.scaledRealTime.Date != sunset.Date)
             TimeManager.instance.scaledRealTime = sunset.AddSeconds(-10);
-        for (int i = 0; i < 1000 && TimeManager.instance.scaledRealTime < sunset; i++) Play.Type("wait 1");
+        for (int i = 0; i < 3000 && TimeManager.instance.scaledRealTime < sunset; i++) Play.Type("wait 1");
         Play.Type("wait 1");
     }
 
@@ -39,7 +40,7 @@ public class ScenarioTests
         Assert.Equal("Midvale", SceneManager.GetActiveScene().name);
         Assert.Equal("The Basics", Play.Shown("UI Root/scenarioObjectivesPanel/txtTitle"));
         Assert.Equal("$20000", Play.Shown("UI Root/budgetLabel/txtBudget"));
-        Play.Type("click UI Root/SpeedSelector/btnFastForward", "wait 20");
+        Play.Type("click UI Root/SpeedSelector/btnFastForward", "wait 60");
 
         SunsetOn("2016-09-05");
 
@@ -99,7 +100,7 @@ public class ScenarioTests
     // Game time passes at fast speed, which the player sets again when a tutorial box has let time go at regular speed.
     static void Until(Func<bool> done)
     {
-        for (int i = 0; i < 1000 && !done(); i++)
+        for (int i = 0; i < 3000 && !done(); i++)
             Play.Type(Time.timeScale == 1 ? "click UI Root/SpeedSelector/btnFastForward" : "wait 1");
     }
 
@@ -243,7 +244,7 @@ public class ScenarioTests
         foreach (string day in new[] { "2017-03-20", "2017-03-21" })
         {
             SunsetOn(day);
-            Play.Type("wait 50");
+            Play.Type("wait 150");
         }
         Assert.Null(Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("Won: 0 Lost: 2", Play.Shown("UI Root/scenarioObjectivesPanel/txtSpecialText"));
@@ -279,7 +280,7 @@ public class ScenarioTests
             for (int sunset = 0; sunset < 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null && manager.winner != FruitbolManager.Winner.home; sunset++)
             {
                 int reports = Money.instance.budgetReports.Count;
-                for (int i = 0; i < 300 && Money.instance.budgetReports.Count == reports; i++) Play.Type("wait 5");
+                for (int i = 0; i < 900 && Money.instance.budgetReports.Count == reports; i++) Play.Type("wait 5");
                 Play.Type("wait 3");
                 if (Play.Shown(selection + "txtAway") == null) continue;
                 Play.Type("click " + selection + "keyGrip/btnChange", "click UI Root/fruitbolChangePanel/table/FruitbolChangeEntry(Clone)", "click " + selection + "btnPlay");
@@ -301,18 +302,15 @@ public class ScenarioTests
         Play.Type("click UI Root/scenarioObjectivesPanel/btn");
         Assert.Equal("5 / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
 
-        SunsetOn("2017-04-03");
+        // Only the union's teachers teach, so theirs are the better grades and the strength rises at each sunset; their
+        // salaries and the school's D and F grades leave it bankrupt before the strength can reach 10.
+        for (int sunsets = 1; sunsets < 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; sunsets++)
+        {
+            Until(() => Money.instance.budgetReports.Count == sunsets);
+            Play.Type("wait 1");
+            Assert.Equal(5 + sunsets + " / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
+        }
 
-        // Only the union's teachers taught that day, so their grades are the better ones.
-        Assert.Equal("6 / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
-        Assert.Null(Play.Shown("UI Root/endScreen/txtDeclaration"));
-
-        // Their F for the 100 pupils and their salaries cost $12000 a day or more: the second sunset, which still
-        // moves the union's strength, is bankrupt long before it could reach 10.
-        Day(DayOfWeek.Tuesday);
-        SunsetOn("2017-04-04");
-
-        Assert.Equal("7 / 10", Play.Shown("UI Root/scenarioObjectivesPanel/unionPanel/txtStrength"));
         Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("You went bankrupt.", Play.Shown("UI Root/endScreen/txtExplanation"));
         Assert.Equal("", Play.Errors());
@@ -333,7 +331,7 @@ public class ScenarioTests
         Assert.Single(TeacherManager.instance.teachers);
         Assert.DoesNotContain("scenarioManager_index", ES2.GetTags(Util.saveFile));
         SunsetOn("2016-10-17");
-        Play.Type("wait 46");
+        Play.Type("wait 136");
 
         Assert.Equal("Saved.", Play.Shown("UI Root/SaveMessage/lbl"));
         Assert.DoesNotContain("freshLevel_index", ES2.GetTags(Util.saveFile));

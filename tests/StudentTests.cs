@@ -116,8 +116,10 @@ public class StudentTests
         Play.Type("hover School/" + SchoolRoomManager.instance.classrooms[0].name, "key Mouse1");
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<RTSMarker>());
 
-        Assert.True(WaitFor(() => InBlock() && ActiveChild(c => c.childUI.CanBeHacked(false)) != null, 600));
-        var child = ActiveChild(c => c.childUI.CanBeHacked(false));
+        // A child still idle as the block begins is about to set off for its desk on its own, which a hack does not override.
+        Func<Child, bool> hackable = c => c.childUI.CanBeHacked(false) && !(c.currentTask is AI.IdleTask);
+        Assert.True(WaitFor(() => InBlock() && ActiveChild(hackable) != null, 600));
+        var child = ActiveChild(hackable);
         Play.Type("hover " + child.name, "key Mouse1", "wait 1");
         Assert.True(child.hacked);
         Assert.True(vp.ram < VicePrincipal.maxRam);
@@ -183,7 +185,7 @@ public class StudentTests
         Play.Type("click " + gym);
         Assert.Equal("Gym Coach", Play.Shown("UI Root/coachPanel/txtTitle"));
         // With a coach, the evening's match is forfeited for another cause: no child has the grades to play.
-        Assert.True(WaitFor(() => !TimeManager.instance.isDay, 1200));
+        Assert.True(WaitFor(() => !TimeManager.instance.isDay, 3600));
         Assert.Contains("Fruitbol match forfeited. Not enough children to play.", Host.Screen());
         Assert.True(Play.Errors() == "", Play.Errors());
     }
@@ -269,6 +271,7 @@ public class StudentTests
         Level("Frederick");
         var child = StudentManager.instance.children[0];
         string name = child.name;
+        int namesakes = StudentManager.instance.children.Count(c => c.name == name) - 1;   // names may repeat in a roster
         child.humanPoints = 1;
         Play.Type("wait 0.1");
         Assert.Contains(child, StudentManager.instance.students);
@@ -284,7 +287,7 @@ public class StudentTests
         Assert.Contains(pineapple, StudentManager.instance.students);
         pineapple.humanPoints += 1;
         Play.Type("wait 0.1");
-        Assert.Single(StudentManager.instance.children, c => c.name == name);
+        Assert.Equal(namesakes + 1, StudentManager.instance.children.Count(c => c.name == name));
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 

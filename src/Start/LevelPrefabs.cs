@@ -49,6 +49,7 @@ public static class LevelPrefabs
     {
         var go = Make(name, null, agent, ui);
         var student = go.GetComponent<Student>();
+        go.GetComponent<SchoolAgentUI>().agent = student;   // as the prefab holds it, before the UI's Start: a pupil first seen as it steps off a bus
         student.mesh = Make("mesh", go.transform, new[] { typeof(Animator) }.Concat(animation).ToArray()).transform;
         student.mesh.GetComponent<StudentAnimation>().student = student;
         student.mesh.GetComponent<Animator>().controller = new Dictionary<string, string> { { "sit", "sit" }, { "unseat", "idle" } };
