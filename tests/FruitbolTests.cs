@@ -11,9 +11,9 @@ public class FruitbolTests
     static readonly string[] Jobs = Enum.GetNames(typeof(BollerStats.BollerJobType));
 
     // Day one with the tutorials off, a gym coach and a Math teacher on Memorizer, fast-forwarded to the selection screen.
-    // In the built school few pupils reach their seats before a later block's bell, so with one subject taught those in its
-    // first block can pass all their classes; when fewer than six pass, no team can be filled and the level is begun again
-    // (at most three times).
+    // Most pupils' traits cost them grades, so with five subjects taught few pass all their classes; with one subject taught
+    // far more pass (about 14 against 4 at the first sunset). When fewer than six pass, no team can be filled and the level
+    // is begun again (at most three times).
     static void SelectionDay()
     {
         for (int attempt = 1; ; attempt++)
