@@ -1,7 +1,7 @@
 /*
  * The game clock. scaledRealTime runs 20 game seconds per second of scaled time, so the 5 minutes
- * between a bell and the next block give pupils 15 seconds to walk to their next room, and
- * Time.timeScale gives the speeds: paused 0, slow motion 0.5, regular 1 and fast forward 3. From school open to
+ * between a bell and the next block give pupils 15 seconds to walk to their next room. Time.timeScale
+ * gives the speeds: paused 0, slow motion 0.5, regular 1 and fast forward 3. From school open to
  * the first block it runs at the scenario's SchoolOpenTimeCompression game seconds per second
  * instead, so the buses have time to unload. A school day: sunrise and DayStart at 6:30, the
  * scenario's events (school open 6:45, the bells, blocks and lunch, school close 3:40 PM, Friday's

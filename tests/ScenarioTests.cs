@@ -162,8 +162,8 @@ public class ScenarioTests
     }
 
     // Anana is won by hiring a Cantaloupian and a Math teacher on Memorizer each morning and firing them once school has
-    // closed: no salary is paid at the sunset, so the day's net is what the grades bring. Children back late from lunch fail
-    // their block, which may leave the grade short of D+, so a lost level is restarted, at most three times.
+    // closed: no salary is paid at the sunset, so the day's net is what the grades bring. A day graded short of D+ loses
+    // money, so a lost level is restarted, at most three times.
     [Fact]
     public void DoNotLoseIsWonWhenNoDayLosesMoney()
     {
