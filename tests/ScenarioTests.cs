@@ -316,6 +316,134 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // Ayn is lost to the union when the school stays solvent for five sunsets. Each morning the player hires the more rested
+    // candidate of each subject into the second classroom and fires them once school has closed, so their salary is never
+    // paid; books go into the English teachers' spells and polygons into the Math teachers'. Before each class a teacher
+    // casts Memorizer if its energy allows, else Televiser: the union's keep 60 energy for the days ahead until Friday, the
+    // others (and on Friday the union's) keep the 5 a Televiser needs for each class left. Parents' calls are ignored while
+    // there is influence. A bankrupt level is begun again, at most three times.
+    [Fact]
+    public void TheUnionTakesOverAfterFiveSunsetsOfItsBetterGrades()
+    {
+        Level("Ayn");
+        for (int attempt = 0; attempt < 3 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") == "You went bankrupt."); attempt++)
+        {
+            if (attempt > 0)
+                Restart();
+            for (int day = 1; day <= 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; day++)
+            {
+                Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
+                Play.Type("wait 10");
+                AynHire();
+                foreach (Teacher teacher in TeacherManager.instance.teachers.Where(t => day == 1 || !(t is UnionTeacher)).ToList())
+                    if (teacher.subjectType == SubjectType.English || teacher.subjectType == SubjectType.Math)
+                        AynEquip(teacher, teacher.subjectType == SubjectType.English ? "Book" : "Polygon");
+                bool inClass = false;
+                for (int classes = 0; classes < 5 && TimeManager.instance.currentEvent != SchoolEventType.SchoolClose; )
+                {
+                    if (!inClass)
+                    {
+                        AynIgnoreCalls();
+                        foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
+                        {
+                            int keep = teacher is UnionTeacher && day < 5 ? 60 : 1 + 5 * (4 - classes);
+                            AynSetSpell(teacher, teacher.energy - 20 >= keep ? "Memorizer" : "Televiser");
+                        }
+                    }
+                    Until(() => SchoolEvent.isBlock(TimeManager.instance.currentEvent) != inClass || TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
+                    if (inClass) classes++;
+                    inClass = !inClass;
+                }
+                Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
+                foreach (Teacher teacher in TeacherManager.instance.nonUnionizedTeachers.ToList())
+                    Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher) + "/btnFire", "click UI Root/teacherManagerPanel/btnHide");
+                for (int i = 0; i < 3000 && Money.instance.budgetReports.Count < day && Play.Shown("UI Root/endScreen/txtDeclaration") == null; i++)
+                {
+                    AynIgnoreCalls();
+                    Play.Type(Time.timeScale == 1 ? "click UI Root/SpeedSelector/btnFastForward" : "wait 1");
+                }
+                Play.Type("wait 1");
+            }
+        }
+
+        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("The union took over.", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.True(Money.instance.fruitcoins > 0);
+        Assert.Equal("", Play.Errors());
+    }
+
+    // The teacher's row in the teachers panel (name#n for the n-th of rows with the same name).
+    static string AynRow(Teacher teacher)
+    {
+        Transform row = PanelManager.instance.teacherManagerPanel.entries[teacher].transform, table = row.parent;
+        int n = 0;
+        for (int i = 0; i < table.childCount && (i == 0 || table.GetChild(i - 1) != row); i++)
+            if (table.GetChild(i).name == row.name) n++;
+        return "UI Root/teacherManagerPanel/table/" + row.name + (n > 1 ? "#" + n : "");
+    }
+
+    // The teacher's spell panel opens from its row; the returned path is the row of spell in it.
+    static string AynOpenSpells(Teacher teacher, string spell)
+    {
+        if (!PanelManager.instance.teacherManagerPanel.gameObject.activeSelf)
+            Play.Type("click UI Root/AdminButtons/teachers");
+        Play.Type("click " + AynRow(teacher), "key E");
+        string line = Host.Screen().Split('\n').First(l => l.StartsWith("UI Root/spellPanel/table/") && l.Contains(spell + "/txtSpellName: "));
+        return line.Substring(0, line.IndexOf("/txtSpellName: "));
+    }
+
+    static void AynCloseSpells()
+    {
+        Play.Type("click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide");
+        if (PanelManager.instance.teacherManagerPanel.gameObject.activeSelf)
+            Play.Type("click UI Root/teacherManagerPanel/btnHide");
+    }
+
+    static void AynSetSpell(Teacher teacher, string spell)
+    {
+        if (teacher.spellType.ToString() == spell)
+            return;
+        Play.Type("click " + AynOpenSpells(teacher, spell));
+        AynCloseSpells();
+        Assert.Equal(spell, teacher.spellType.ToString());
+    }
+
+    // The supply goes into the slot of the teacher's Memorizer and of its Televiser.
+    static void AynEquip(Teacher teacher, string supply)
+    {
+        foreach (string spell in new[] { "Memorizer", "Televiser" })
+        {
+            Play.Type("click " + AynOpenSpells(teacher, spell) + "/table/SupplySpellSlot(Clone)");
+            string line = Host.Screen().Split('\n').First(l => l.StartsWith("UI Root/supplyPanel/") && l.Contains("/txtName: " + supply));
+            Play.Type("click " + line.Substring(0, line.IndexOf("/txtName: ")));
+            AynCloseSpells();
+        }
+    }
+
+    // Of the two candidates of each subject, the one with more energy.
+    static void AynHire()
+    {
+        Func<string, int> energy = entry => int.Parse(Play.Shown("UI Root/hiringPanel/" + entry + "/energyBar/txt"));
+        Play.Type("click UI Root/AdminButtons/hireTeachers");
+        foreach (string subject in new[] { "cantaloupian", "english", "history", "math", "science" })
+        {
+            string entry = subject + "Table/HiringEntry(Clone)";
+            Play.Type("click UI Root/hiringPanel/" + (energy(entry) >= energy(entry + "#2") ? entry : entry + "#2"));
+        }
+        Play.Type("click UI Root/hiringPanel/btnHide");
+    }
+
+    static void AynIgnoreCalls()
+    {
+        var calls = SchoolQuestManager.instance.activeEvents.Values.ToList();
+        if (calls.Count == 0 || Influence.instance.influence < 1)
+            return;
+        Play.Type("click UI Root/AdminButtons/schoolQuests");
+        foreach (var call in calls.Take(Influence.instance.influence))
+            Play.Type("click UI Root/homeEventPanel/table/call" + call.uniqueID);
+        Play.Type("click UI Root/homeEventPanel/btnHide");
+    }
+
     static string School()
     {
         return string.Join(", ", StudentManager.instance.students.Select(s => s.name).OrderBy(n => n)) + " | $" + Money.instance.fruitcoins
