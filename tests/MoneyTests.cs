@@ -89,10 +89,11 @@ public class MoneyTests
         var call = SchoolQuestManager.instance.activeEvents.Values.First();
         Assert.Equal("-$500", Play.Shown("UI Root/homeEventPanel/table/call" + call.uniqueID + "/txtPenalty"));
         WaitUntil(() => TimeManager.instance.scaledRealTime.Hour == 17 && TimeManager.instance.scaledRealTime.Minute >= 50);
-        int before = Money.instance.fruitcoins, cost = Money.instance.GetSunsetCost(), calls = SchoolQuestManager.instance.activeEvents.Count;
+        int before = Money.instance.fruitcoins, calls = SchoolQuestManager.instance.activeEvents.Count;
         foreach (var child in SchoolQuestManager.instance.activeEvents.Values.Select(q => q.getChild()))   // another parent may have called since
             foreach (var subject in child.grades.Keys.ToList())
                 child.grades[subject] = new GradeData { subjectType = subject, grade = grade };
+        int cost = Money.instance.GetSunsetCost();   // the new grades may move the school grade's reward
 
         WaitUntil(() => Money.instance.budgetReports.Count == 1);
 
