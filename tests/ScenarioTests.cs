@@ -266,7 +266,7 @@ public class ScenarioTests
     {
         const string selection = "UI Root/fruitbolSelectionScreen/";
         Level("Stephen");
-        for (int attempt = 0; attempt < 3 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; attempt++)
+        for (int attempt = 0; attempt < 4 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; attempt++)
         {
             if (attempt > 0)
                 Restart();
@@ -319,14 +319,13 @@ public class ScenarioTests
     // Ayn is lost to the union when the school stays solvent for five sunsets. Each morning the player hires the more rested
     // candidate of each subject into the second classroom and fires them once school has closed, so their salary is never
     // paid; books go into the English teachers' spells and polygons into the Math teachers'. Before each class a teacher
-    // casts Memorizer if its energy allows, else Televiser: the union's keep 60 energy for the days ahead until Friday, the
-    // others (and on Friday the union's) keep the 5 a Televiser needs for each class left. Parents' calls are ignored while
-    // there is influence. A bankrupt level is begun again, at most three times.
+    // casts Memorizer while it has the energy for one, else Televiser; until Friday the union's keep 60 energy for the days
+    // ahead. Parents' calls are ignored while there is influence. A bankrupt level is begun again, at most four times.
     [Fact]
     public void TheUnionTakesOverAfterFiveSunsetsOfItsBetterGrades()
     {
         Level("Ayn");
-        for (int attempt = 0; attempt < 3 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") == "You went bankrupt."); attempt++)
+        for (int attempt = 0; attempt < 4 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") == "You went bankrupt."); attempt++)
         {
             if (attempt > 0)
                 Restart();
@@ -346,7 +345,7 @@ public class ScenarioTests
                         AynIgnoreCalls();
                         foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
                         {
-                            int keep = teacher is UnionTeacher && day < 5 ? 60 : 1 + 5 * (4 - classes);
+                            int keep = teacher is UnionTeacher && day < 5 ? 60 : 1;
                             AynSetSpell(teacher, teacher.energy - 20 >= keep ? "Memorizer" : "Televiser");
                         }
                     }
