@@ -44,6 +44,14 @@ public static class Play
         return line?.Substring(path.Length + 2);
     }
 
+    // Of the two candidates in a table of the open hiring panel, the one with more energy.
+    public static string MoreRested(string table)
+    {
+        string entry = "UI Root/hiringPanel/" + table + "/HiringEntry(Clone)";
+        Func<string, int> energy = path => int.Parse(Shown(path + "/energyBar/txt"));
+        return energy(entry) >= energy(entry + "#2") ? entry : entry + "#2";
+    }
+
     public static string Errors()
     {
         return string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("Error:")));

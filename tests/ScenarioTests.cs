@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Fruitbol;
@@ -197,14 +198,13 @@ public class ScenarioTests
     public void MakeMoneyIsWonOnceTheSchoolEarnsItsThousand()
     {
         Level("William");
-        Func<string, int> energy = entry => int.Parse(Play.Shown("UI Root/hiringPanel/" + entry + "/energyBar/txt"));
         for (int attempt = 0; attempt < 15 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; attempt++)
         {
             if (attempt > 0)
                 Restart();
             Play.Type("click UI Root/AdminButtons/hireTeachers");
-            foreach (string entry in new[] { "englishTable/HiringEntry(Clone)", "mathTable/HiringEntry(Clone)" })
-                Play.Type("click UI Root/hiringPanel/" + (energy(entry) >= energy(entry + "#2") ? entry : entry + "#2"));
+            foreach (string table in new[] { "englishTable", "mathTable" })
+                Play.Type("click " + Play.MoreRested(table));
             Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
                 "set UI Root/teacherManagerPanel/salarySlider 0", "click UI Root/teacherManagerPanel/btnSetAllSalaries", "click UI Root/teacherManagerPanel/btnHide",
                 "click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/vicePrincipal", "click UI Root/specialFacultyPanel/btnHide");
@@ -316,16 +316,41 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
-    // Ayn is lost to the union when the school stays solvent for five sunsets. Each morning the player hires the more rested
-    // candidate of each subject into the second classroom and fires them once school has closed, so their salary is never
-    // paid; books go into the English teachers' spells and polygons into the Math teachers'. Before each class a teacher
-    // casts Memorizer while it has the energy for one, else Televiser; until Friday the union's keep 60 energy for the days
-    // ahead. Parents' calls are ignored while there is influence. A bankrupt level is begun again, at most four times.
+    // Ayn is lost to the union when the school stays solvent for five sunsets while the union's grades lead: the player
+    // fires all the day's hires once school has closed, so their salaries are never paid.
     [Fact]
     public void TheUnionTakesOverAfterFiveSunsetsOfItsBetterGrades()
     {
+        AynWeek(60, hires => hires);
+
+        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("The union took over.", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.True(Money.instance.fruitcoins > 0);
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Ayn is won when the non-union grades are as good as the union's at five sunsets: the player keeps the day's hire with
+    // the best grade, on the lowest salary, and fires the others; on Monday the union's teachers cast no Memorizer.
+    [Fact]
+    public void TheUnionIsBrokenByFiveSunsetsOfBetterNonUnionGrades()
+    {
+        AynWeek(100, hires => hires.OrderByDescending(t => t.grade).Skip(1));
+
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("The union is gone!", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Five days of Ayn. Each morning the player fires the teacher kept from the day before and hires the more rested
+    // candidate of each subject into the second classroom; books go into the English teachers' spells and polygons into
+    // the Math teachers'. Before each class a teacher casts Memorizer while it has the energy for one, else Televiser;
+    // until Friday the union's keep energy for the days ahead: mondayKeep on Monday, then 60. Once school has closed the
+    // player fires the hires that toFire picks and puts the others on the lowest salary. Parents' calls are ignored while
+    // there is influence. A bankrupt level is begun again, at most six times.
+    static void AynWeek(int mondayKeep, Func<IEnumerable<Teacher>, IEnumerable<Teacher>> toFire)
+    {
         Level("Ayn");
-        for (int attempt = 0; attempt < 4 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") == "You went bankrupt."); attempt++)
+        for (int attempt = 0; attempt < 6 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") == "You went bankrupt."); attempt++)
         {
             if (attempt > 0)
                 Restart();
@@ -333,6 +358,7 @@ public class ScenarioTests
             {
                 Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
                 Play.Type("wait 10");
+                AynFire(TeacherManager.instance.nonUnionizedTeachers);
                 AynHire();
                 foreach (Teacher teacher in TeacherManager.instance.teachers.Where(t => day == 1 || !(t is UnionTeacher)).ToList())
                     if (teacher.subjectType == SubjectType.English || teacher.subjectType == SubjectType.Math)
@@ -345,7 +371,7 @@ public class ScenarioTests
                         AynIgnoreCalls();
                         foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
                         {
-                            int keep = teacher is UnionTeacher && day < 5 ? 60 : 1;
+                            int keep = !(teacher is UnionTeacher) || day == 5 ? 1 : day == 1 ? mondayKeep : 60;
                             AynSetSpell(teacher, teacher.energy - 20 >= keep ? "Memorizer" : "Televiser");
                         }
                     }
@@ -354,8 +380,10 @@ public class ScenarioTests
                     inClass = !inClass;
                 }
                 Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
+                AynFire(toFire(TeacherManager.instance.nonUnionizedTeachers));
                 foreach (Teacher teacher in TeacherManager.instance.nonUnionizedTeachers.ToList())
-                    Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher) + "/btnFire", "click UI Root/teacherManagerPanel/btnHide");
+                    Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher), "set UI Root/teacherPanel/salarySlider 0",
+                        "click UI Root/teacherPanel/btnHide", "click UI Root/teacherManagerPanel/btnHide");
                 for (int i = 0; i < 3000 && Money.instance.budgetReports.Count < day && Play.Shown("UI Root/endScreen/txtDeclaration") == null; i++)
                 {
                     AynIgnoreCalls();
@@ -364,11 +392,12 @@ public class ScenarioTests
                 Play.Type("wait 1");
             }
         }
+    }
 
-        Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
-        Assert.Equal("The union took over.", Play.Shown("UI Root/endScreen/txtExplanation"));
-        Assert.True(Money.instance.fruitcoins > 0);
-        Assert.Equal("", Play.Errors());
+    static void AynFire(IEnumerable<Teacher> teachers)
+    {
+        foreach (Teacher teacher in teachers.ToList())
+            Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher) + "/btnFire", "click UI Root/teacherManagerPanel/btnHide");
     }
 
     // The teacher's row in the teachers panel (name#n for the n-th of rows with the same name).
@@ -422,13 +451,9 @@ public class ScenarioTests
     // Of the two candidates of each subject, the one with more energy.
     static void AynHire()
     {
-        Func<string, int> energy = entry => int.Parse(Play.Shown("UI Root/hiringPanel/" + entry + "/energyBar/txt"));
         Play.Type("click UI Root/AdminButtons/hireTeachers");
         foreach (string subject in new[] { "cantaloupian", "english", "history", "math", "science" })
-        {
-            string entry = subject + "Table/HiringEntry(Clone)";
-            Play.Type("click UI Root/hiringPanel/" + (energy(entry) >= energy(entry + "#2") ? entry : entry + "#2"));
-        }
+            Play.Type("click " + Play.MoreRested(subject + "Table"));
         Play.Type("click UI Root/hiringPanel/btnHide");
     }
 

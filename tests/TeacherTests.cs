@@ -136,7 +136,11 @@ public class TeacherTests
     [Fact]
     public void ASuccessfulCastCostsEnergyEarnsXPAndReportsOverTheRoom()
     {
-        Hire("Anana", "math");   // the first day of Anana forces success
+        // With the tutorials off no day forces success; the more rested math candidate all but always keeps the 70 energy
+        // after the Televiser's 5 that no draw can fail.
+        Play.NewUser("Anana", tutorials: false);
+        Play.Type("click UI Root/AdminButtons/hireTeachers");
+        Play.Type("click " + Play.MoreRested("mathTable"), "click UI Root/hiringPanel/btnHide");
         int energy = First.energy;
 
         ToFirstCast();
