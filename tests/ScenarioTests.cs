@@ -150,6 +150,25 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // In John a subject taught by one teacher has classes of 21, overcrowded: +5 humanity and -5 grades at each cast; a
+    // second teacher of the subject splits them.
+    [Fact]
+    public void JohnsClassesAreOvercrowdedWhereASubjectHasOneTeacher()
+    {
+        Level("John");
+        Play.Type("click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)#2", "wait 1",
+            "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/englishTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide");
+        Until(() => SchoolEvent.isBlock(TimeManager.instance.currentEvent));
+        Until(() => TimeManager.instance.currentEvent == SchoolEventType.ClassEnd);
+        Play.Type("wait 1");
+
+        const string panel = "UI Root/classroomPanel/ClassroomPanel(Clone)";
+        Assert.Null(Play.Shown(panel + "/txtOvercrowded"));
+        Assert.Null(Play.Shown(panel + "#2/txtOvercrowded"));
+        Assert.Equal("Overcrowded: 21 students, more than 12. +5 ˧ humanity, -5 ˥ grades.", Play.Shown(panel + "#3/txtOvercrowded"));
+        Assert.Equal("", Play.Errors());
+    }
+
     [Fact]
     public void MakeMoneyGoesOnBeforeItsLastDay()
     {
@@ -346,25 +365,30 @@ public class ScenarioTests
     // the Math teachers'. Before each class a teacher casts Memorizer while it has the energy for one, else Televiser;
     // until Friday the union's keep energy for the days ahead: mondayKeep on Monday, then 60. Once school has closed the
     // player fires the hires that toFire picks and puts the others on the lowest salary. Parents' calls are ignored while
-    // there is influence. A bankrupt level is begun again, at most six times.
+    // there is influence. A level bankrupt at a sunset, or by the morning's hiring or a class's supplies, is begun again,
+    // at most six times.
     static void AynWeek(int mondayKeep, Func<IEnumerable<Teacher>, IEnumerable<Teacher>> toFire)
     {
+        const string declaration = "UI Root/endScreen/txtDeclaration";
         Level("Ayn");
         for (int attempt = 0; attempt < 6 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") == "You went bankrupt."); attempt++)
         {
             if (attempt > 0)
                 Restart();
-            for (int day = 1; day <= 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; day++)
+            for (int day = 1; day <= 5 && Play.Shown(declaration) == null; day++)
             {
                 Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
                 Play.Type("wait 10");
                 AynFire(TeacherManager.instance.nonUnionizedTeachers);
                 AynHire();
+                if (Play.Shown(declaration) != null)
+                    break;
                 foreach (Teacher teacher in TeacherManager.instance.teachers.Where(t => day == 1 || !(t is UnionTeacher)).ToList())
                     if (teacher.subjectType == SubjectType.English || teacher.subjectType == SubjectType.Math)
                         AynEquip(teacher, teacher.subjectType == SubjectType.English ? "Book" : "Polygon");
                 bool inClass = false;
-                for (int classes = 0; classes < 5 && TimeManager.instance.currentEvent != SchoolEventType.SchoolClose; )
+                for (int classes = 0; classes < 5 && TimeManager.instance.currentEvent != SchoolEventType.SchoolClose
+                    && Play.Shown(declaration) == null; )
                 {
                     if (!inClass)
                     {
@@ -375,16 +399,19 @@ public class ScenarioTests
                             AynSetSpell(teacher, teacher.energy - 20 >= keep ? "Memorizer" : "Televiser");
                         }
                     }
-                    Until(() => SchoolEvent.isBlock(TimeManager.instance.currentEvent) != inClass || TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
+                    Until(() => SchoolEvent.isBlock(TimeManager.instance.currentEvent) != inClass || TimeManager.instance.currentEvent == SchoolEventType.SchoolClose
+                        || PanelManager.instance.endScreen.gameObject.activeSelf);
                     if (inClass) classes++;
                     inClass = !inClass;
                 }
+                if (Play.Shown(declaration) != null)
+                    break;
                 Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
                 AynFire(toFire(TeacherManager.instance.nonUnionizedTeachers));
                 foreach (Teacher teacher in TeacherManager.instance.nonUnionizedTeachers.ToList())
                     Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher), "set UI Root/teacherPanel/salarySlider 0",
                         "click UI Root/teacherPanel/btnHide", "click UI Root/teacherManagerPanel/btnHide");
-                for (int i = 0; i < 3000 && Money.instance.budgetReports.Count < day && Play.Shown("UI Root/endScreen/txtDeclaration") == null; i++)
+                for (int i = 0; i < 3000 && Money.instance.budgetReports.Count < day && Play.Shown(declaration) == null; i++)
                 {
                     AynIgnoreCalls();
                     Play.Type(Time.timeScale == 1 ? "click UI Root/SpeedSelector/btnFastForward" : "wait 1");

@@ -123,7 +123,9 @@ public static class LevelScene
         roomManager.cage = cage.GetComponent<BoxCollider>();
 
         int subjects = 5 - scenario.GetRestrictedSubjects().Count;
-        int classrooms = scenario is DestroyTheUnion ? 2 * subjects : subjects;
+        // Ayn's hires and John's second teacher of a subject (its classes are overcrowded where a subject has one) need
+        // a second classroom for each subject.
+        int classrooms = scenario is DestroyTheUnion || scenario is PodOne ? 2 * subjects : subjects;
         int desks = (scenario.GetNumStudents() + scenario.GetNumBlocks() - 1) / scenario.GetNumBlocks() + 3;
         for (int i = 1; i <= classrooms; i++)
         {
