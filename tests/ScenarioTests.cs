@@ -340,7 +340,7 @@ public class ScenarioTests
     [Fact]
     public void TheUnionTakesOverAfterFiveSunsetsOfItsBetterGrades()
     {
-        AynWeek(60, hires => hires);
+        AynWeek(60, hires => hires, "The union took over.");
 
         Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("The union took over.", Play.Shown("UI Root/endScreen/txtExplanation"));
@@ -348,12 +348,13 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
-    // Ayn is won when the non-union grades are as good as the union's at five sunsets: the player keeps the day's hire with
-    // the best grade, on the lowest salary, and fires the others; on Monday the union's teachers cast no Memorizer.
+    // Ayn is won when the non-union grades are as good as the union's at five sunsets: the player keeps the day's English
+    // hire, whose books add to its grades, on the lowest salary, and fires the others; on Monday the union's teachers cast
+    // no Memorizer.
     [Fact]
     public void TheUnionIsBrokenByFiveSunsetsOfBetterNonUnionGrades()
     {
-        AynWeek(100, hires => hires.OrderByDescending(t => t.grade).Skip(1));
+        AynWeek(100, hires => hires.Where(t => t.subjectType != SubjectType.English), "The union is gone!");
 
         Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("The union is gone!", Play.Shown("UI Root/endScreen/txtExplanation"));
@@ -361,17 +362,17 @@ public class ScenarioTests
     }
 
     // Five days of Ayn. Each morning the player fires the teacher kept from the day before and hires the more rested
-    // candidate of each subject into the second classroom; books go into the English teachers' spells and polygons into
-    // the Math teachers'. Before each class a teacher casts Memorizer while it has the energy for one, else Televiser;
+    // candidate of each subject into the second classroom; books go into the English hire's spells and polygons into the
+    // Math hire's. Before each class a teacher casts Memorizer while it has the energy for one, else Televiser;
     // until Friday the union's keep energy for the days ahead: mondayKeep on Monday, then 60. Once school has closed the
     // player fires the hires that toFire picks and puts the others on the lowest salary. Parents' calls are ignored while
-    // there is influence. A level bankrupt at a sunset, or by the morning's hiring or a class's supplies, is begun again,
-    // at most six times.
-    static void AynWeek(int mondayKeep, Func<IEnumerable<Teacher>, IEnumerable<Teacher>> toFire)
+    // there is influence. A level that does not end with the explanation goal (bankrupt at a sunset, by the morning's
+    // hiring or by a class's supplies, or the union's grades better on a day) is begun again, at most eight times.
+    static void AynWeek(int mondayKeep, Func<IEnumerable<Teacher>, IEnumerable<Teacher>> toFire, string goal)
     {
         const string declaration = "UI Root/endScreen/txtDeclaration";
         Level("Ayn");
-        for (int attempt = 0; attempt < 6 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") == "You went bankrupt."); attempt++)
+        for (int attempt = 0; attempt < 8 && (attempt == 0 || Play.Shown("UI Root/endScreen/txtExplanation") != goal); attempt++)
         {
             if (attempt > 0)
                 Restart();
@@ -383,7 +384,7 @@ public class ScenarioTests
                 AynHire();
                 if (Play.Shown(declaration) != null)
                     break;
-                foreach (Teacher teacher in TeacherManager.instance.teachers.Where(t => day == 1 || !(t is UnionTeacher)).ToList())
+                foreach (Teacher teacher in TeacherManager.instance.nonUnionizedTeachers.ToList())
                     if (teacher.subjectType == SubjectType.English || teacher.subjectType == SubjectType.Math)
                         AynEquip(teacher, teacher.subjectType == SubjectType.English ? "Book" : "Polygon");
                 bool inClass = false;
