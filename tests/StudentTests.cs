@@ -116,8 +116,8 @@ public class StudentTests
         Play.Type("hover School/" + SchoolRoomManager.instance.classrooms[0].name, "key Mouse1");
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<RTSMarker>());
 
-        // A child still idle as the block begins is about to set off for its desk on its own, which a hack does not override.
-        Func<Child, bool> hackable = c => c.childUI.CanBeHacked(false) && !(c.currentTask is AI.IdleTask);
+        // A child bound for a quest instead of class is what a hack is for; one idle or bound for its room may reach its desk on its own first.
+        Func<Child, bool> hackable = c => c.childUI.CanBeHacked(false) && (c.currentTask is AI.GoToChildQuest || c.currentTask is AI.GoToMinorChildQuest);
         Assert.True(WaitFor(() => InBlock() && ActiveChild(hackable) != null, 600));
         var child = ActiveChild(hackable);
         Play.Type("hover " + child.name, "key Mouse1", "wait 1");
