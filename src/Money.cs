@@ -320,7 +320,7 @@ public class Money : MonoBehaviour, ISaver
         int unenrollments = instance.numUnenrolled;
         int cheatingBolts = instance.todayCheatingBoltCost;
         int phoneCalls = instance.todayPhoneCallCost;
-        return new BudgetReport(TimeManager.instance.scaledRealTime.AddDays(-1), GetSchoolGrade(), grades, salaries, specialFaculty, unenrollments, supplies, hirings, cheatingBolts, phoneCalls, StudentManager.instance.students.Count);
+        return new BudgetReport(TimeManager.instance.scaledRealTime, GetSchoolGrade(), grades, salaries, specialFaculty, unenrollments, supplies, hirings, cheatingBolts, phoneCalls, StudentManager.instance.students.Count);
     }
 
     public int GetTotal()

@@ -63,6 +63,7 @@ public class MoneyTests
         BudgetReport report = Money.instance.budgetReports.Single();
         Assert.Equal(36, report.numUnenrolled);
 
+        Assert.Equal("Mon, Nov 28", Play.Shown("UI Root/budgetPanel/pastReports/table/" + report.dateTime.DayOfYear + " Report/Label"));
         Play.Type("click UI Root/budgetPanel/pastReports/table/" + report.dateTime.DayOfYear + " Report");
         Assert.Equal(Util.GetMoneyString(report.fromSchoolGrade), Play.Shown("UI Root/budgetPanel/txtSchoolGrade"));
         Assert.Equal(new[] { "Teacher salaries", "Teacher hiring costs", "36 unenrolled students" }, Lines("UI Root/budgetPanel/txtOtherExplanations"));

@@ -267,6 +267,8 @@ public class ScenarioTests
         }
         Assert.Null(Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("Won: 0 Lost: 2", Play.Shown("UI Root/scenarioObjectivesPanel/txtSpecialText"));
+        Play.Type("click UI Root/scenarioObjectivesPanel/btn");
+        Assert.Equal("[b]Win 3 of 5 matches.", Play.Shown("UI Root/scenarioObjectivesPanel/panel/txtShortDescription"));
 
         SunsetOn("2017-03-22");
 
