@@ -169,6 +169,32 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // John is won by two teachers of each subject, so that no class is overcrowded, all on Memorizer with their subject's
+    // textbook: its energy cost lets each teach all five blocks, and its cost in humanity turns the children into pineapples,
+    // whose grades no trait holds down, until a day's grades make an A.
+    [Fact]
+    public void JohnIsWonByAnAOnceMemorizerHasTurnedTheChildrenIntoPineapples()
+    {
+        Level("John");
+        Play.Type("click UI Root/AdminButtons/hireTeachers");
+        foreach (string subject in new[] { "cantaloupian", "english", "history", "math", "science" })
+            Play.Type("click UI Root/hiringPanel/" + subject + "Table/HiringEntry(Clone)", "click UI Root/hiringPanel/" + subject + "Table/HiringEntry(Clone)");
+        Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
+            "click UI Root/teacherManagerPanel/btnHide");
+        foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
+            AynEquip(teacher, teacher.subjectType == SubjectType.Cantaloupian ? "Kantaloepa Iliniutit" : teacher.subject.getName() + " Textbook");
+        for (int day = 0; day < 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; day++)
+        {
+            Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
+            Assert.All(TeacherManager.instance.teachers, t => Assert.True(t.energy > 0));
+            Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen || Play.Shown("UI Root/endScreen/txtDeclaration") != null);
+        }
+
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.StartsWith("Your school grade is A", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
     [Fact]
     public void MakeMoneyGoesOnBeforeItsLastDay()
     {
@@ -399,7 +425,7 @@ public class ScenarioTests
                         foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
                         {
                             int keep = !(teacher is UnionTeacher) || day == 5 ? 1 : day == 1 ? mondayKeep : 60;
-                            AynSetSpell(teacher, teacher.energy - 20 >= keep ? "Memorizer" : "Televiser");
+                            AynSetSpell(teacher, teacher.energy - 5 >= keep ? "Memorizer" : "Televiser");
                         }
                     }
                     Until(() => SchoolEvent.isBlock(TimeManager.instance.currentEvent) != inClass || TimeManager.instance.currentEvent == SchoolEventType.SchoolClose

@@ -114,7 +114,7 @@ public class TeacherTests
             Assert.Equal(SpellType.Memorizer, t.spellType);
             Assert.Equal("memorizer", Play.Shown("UI Root/teacherManagerPanel/table/" + t.getName() + "/spellIcon"));
         }
-        Assert.Equal(10, LessonPlanSpellManager.instance.spells[SpellType.Memorizer].cost);   // fewer than five blocks a day: Memorizer costs less
+        Assert.Equal(10, LessonPlanSpellManager.instance.spells[SpellType.Memorizer].cost);   // fewer than five blocks a day: Memorizer costs 10
         Assert.Equal("", Play.Errors());
     }
 
@@ -136,8 +136,8 @@ public class TeacherTests
     [Fact]
     public void ASuccessfulCastCostsEnergyEarnsXPAndReportsOverTheRoom()
     {
-        // With the tutorials off no day forces success; the more rested math candidate all but always keeps the 70 energy
-        // after the Televiser's 5 that no draw can fail.
+        // With the tutorials off no day forces success; the more rested math candidate all but always has the 70 energy,
+        // with the 5 that Televiser gives, that no draw can fail.
         Play.NewUser("Anana", tutorials: false);
         Play.Type("click UI Root/AdminButtons/hireTeachers");
         Play.Type("click " + Play.MoreRested("mathTable"), "click UI Root/hiringPanel/btnHide");
@@ -145,7 +145,7 @@ public class TeacherTests
 
         ToFirstCast();
 
-        Assert.Equal(energy - 5, First.energy);
+        Assert.Equal(energy + 5, First.energy);
         Assert.Equal(1, First.XP);
         Assert.Equal("Success", Play.Shown("UI Root/classroomPanel/ClassroomPanel(Clone)/txtSuccess"));
         Assert.NotNull(Play.Shown("UI Root/classroomPanel/ClassroomPanel(Clone)/txtGrade"));
@@ -157,7 +157,8 @@ public class TeacherTests
     public void ACastWithNoEnergyLeftFails()
     {
         Hire("William", "math");
-        First.ForceEnergy(3);   // a teacher worn out: Televiser costs 5
+        First.ForceEnergy(3);   // a teacher worn out: Memorizer costs 10 here
+        Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/1Memorizer", "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide");
 
         ToFirstCast();
 
