@@ -11,8 +11,7 @@ public class FruitbolTests
     static readonly string[] Jobs = Enum.GetNames(typeof(BollerStats.BollerJobType));
 
     // Day one with the tutorials off, a gym coach and a Math teacher on Memorizer, fast-forwarded to the selection screen.
-    // Most pupils' traits cost them grades, so with five subjects taught few pass all their classes; with one subject taught
-    // far more pass (about 14 against 4 at the first sunset). When fewer than six pass, no team can be filled and the level
+    // With one subject taught a pupil has one class to pass. When fewer than six pass, no team can be filled and the level
     // is begun again (at most three times).
     static void SelectionDay()
     {

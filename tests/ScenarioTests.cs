@@ -303,10 +303,10 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
-    // A gym coach and a teacher for each of the five subjects on Memorizer keep the school solvent for four sunsets, but
-    // few pupils pass all five classes. At each sunset the player sends out a team of one, the first pupil the change
-    // panel lists, whom the other school's six mostly knock out; a sunset at which no pupil passes, or no pineapple is
-    // left, is forfeited and counts as a loss too. Should the lone player win a match, the level is begun again (at
+    // A gym coach and a teacher for each of the five subjects on Memorizer keep the school solvent for four sunsets, while
+    // Memorizer turns the children into pineapples. At each sunset the player sends out a team of one, the first pupil the
+    // change panel lists, whom the other school's six mostly knock out; a sunset at which no pupil passes, or no pineapple
+    // is left, is forfeited and counts as a loss too. Should the lone player win a match, the level is begun again (at
     // most three times).
     [Fact]
     public void FruitCupIsLostByThreeMatchesLost()
