@@ -134,10 +134,10 @@ public class TeacherTests
     }
 
     [Fact]
-    public void ASuccessfulCastCostsEnergyEarnsXPAndReportsOverTheRoom()
+    public void ASuccessfulTeleviserGivesEnergyEarnsXPAndReportsOverTheRoom()
     {
-        // With the tutorials off no day forces success; the more rested math candidate all but always has the 70 energy,
-        // with the 5 that Televiser gives, that no draw can fail.
+        // With the tutorials off no day forces success; Televiser gives 5 energy, so the more rested math candidate all but
+        // always casts with the 70 or more that no draw can fail.
         Play.NewUser("Anana", tutorials: false);
         Play.Type("click UI Root/AdminButtons/hireTeachers");
         Play.Type("click " + Play.MoreRested("mathTable"), "click UI Root/hiringPanel/btnHide");
