@@ -341,7 +341,7 @@ public class TeacherTests
         int energy = First.energy;
         while (!PanelManager.instance.rechargePanel.gameObject.activeSelf) Play.Type("wait 10");
 
-        Assert.Equal(energy + 10, First.energy);
+        Assert.Equal(Math.Min(100, energy + 10), First.energy);   // energy tops out at 100
         Assert.Equal("+10", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtEnergy"));
         Assert.Equal("-$100", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtSalary"));
         Assert.Equal("", Play.Errors());
