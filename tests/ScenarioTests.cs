@@ -170,8 +170,9 @@ public class ScenarioTests
     }
 
     // John is won by two teachers of each subject, so that no class is overcrowded, all on Memorizer with their subject's
-    // textbook: its energy cost lets each teach all five blocks, and its cost in humanity turns the children into pineapples,
-    // whose grades no trait holds down, until a day's grades make an A.
+    // textbook and at the top salary: a night's recharge pays for all five blocks with energy to spare, so that the casts
+    // succeed, and Memorizer's cost in humanity turns the children into pineapples, whose grades no trait holds down, until
+    // a day's grades make an A.
     [Fact]
     public void JohnIsWonByAnAOnceMemorizerHasTurnedTheChildrenIntoPineapples()
     {
@@ -182,7 +183,11 @@ public class ScenarioTests
         Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
             "click UI Root/teacherManagerPanel/btnHide");
         foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
+        {
             AynEquip(teacher, teacher.subjectType == SubjectType.Cantaloupian ? "Kantaloepa Iliniutit" : teacher.subject.getName() + " Textbook");
+            Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher), "set UI Root/teacherPanel/salarySlider 1",
+                "click UI Root/teacherPanel/btnHide", "click UI Root/teacherManagerPanel/btnHide");
+        }
         for (int day = 0; day < 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; day++)
         {
             Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
