@@ -181,13 +181,10 @@ public class ScenarioTests
         foreach (string subject in new[] { "cantaloupian", "english", "history", "math", "science" })
             Play.Type("click UI Root/hiringPanel/" + subject + "Table/HiringEntry(Clone)", "click UI Root/hiringPanel/" + subject + "Table/HiringEntry(Clone)");
         Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
-            "click UI Root/teacherManagerPanel/btnHide");
+            "set UI Root/teacherManagerPanel/salarySlider 1", "click UI Root/teacherManagerPanel/btnSetAllSalaries", "click UI Root/teacherManagerPanel/btnHide");
         foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
-        {
             AynEquip(teacher, teacher.subjectType == SubjectType.Cantaloupian ? "Kantaloepa Iliniutit" : teacher.subject.getName() + " Textbook");
-            Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher), "set UI Root/teacherPanel/salarySlider 1",
-                "click UI Root/teacherPanel/btnHide", "click UI Root/teacherManagerPanel/btnHide");
-        }
+        Assert.All(TeacherManager.instance.teachers, t => Assert.Equal(400, t.salary));
         for (int day = 0; day < 5 && Play.Shown("UI Root/endScreen/txtDeclaration") == null; day++)
         {
             Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolClose);
