@@ -822,6 +822,7 @@ public abstract class Student : SchoolAgent
     public void SetName(string first, string last)
     {
         myName = new Name(first, last);
+        name = myName.ToString();
     }
 
     public void OnClassEnd(SchoolEvent e)

@@ -113,12 +113,11 @@ public class ScenarioTests
     }
 
     // Each level's own rule at its last day: a day's loss (Anana), short of the money (William), still solvent (Frederick),
-    // Ixmelix never teased (Rutherford), the school's grade short of 90 when the time is out (John, Henry).
+    // the school's grade short of 90 when the time is out (John, Henry).
     [Theory]
     [InlineData("Anana", "2016-09-27", "You lost.", "You lost money.", 15200)]
     [InlineData("William", "2016-10-31", "You lost.", "After 11 days you earned only -$4800.", 35200)]
     [InlineData("Frederick", "2016-12-02", "You won!", "You made it to Friday!", 9800)]
-    [InlineData("Rutherford_new", "2017-01-27", "You won!", "Ixmelix made it through the week!", 13000)]
     [InlineData("John", "2017-03-06", "You lost.", "3 weeks passed without an A.", 19000)]
     [InlineData("Henry", "2017-06-23", "You lost.", "Time ran out.", 19000)]
     public void EachLevelEndsByItsOwnRuleAtItsLastSunset(string scene, string lastDay, string declaration, string explanation, int money)
@@ -147,6 +146,41 @@ public class ScenarioTests
 
         Assert.Equal("You lost.", Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.Equal("Ixmelix was teased.", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Rutherford is won over its week by play. One teacher of each subject casts Memorizer at the top salary, and whenever
+    // Ixmelix stands teased in the school, a free teacher with the XP for it fires the Anti-Tease Laser at him, pointed at
+    // by the name that the student list shows, until Memorizer's cost in humanity has turned him into a pineapple.
+    [Fact]
+    public void RutherfordIsWonByTheAntiTeaseLaserWhileIxmelixIsAChild()
+    {
+        const string ixmelix = "Ixmelix Smith";
+        Level("Rutherford_new");
+        AynHire();
+        Play.Type("click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer", "set UI Root/teacherManagerPanel/salarySlider 1",
+            "click UI Root/teacherManagerPanel/btnSetAllSalaries", "click UI Root/teacherManagerPanel/btnHide", "click UI Root/AdminButtons/students");
+        Assert.Equal(ixmelix, Play.Shown("UI Root/studentManagerPanel/table/" + ixmelix + "/txtName"));
+        Play.Type("click UI Root/studentManagerPanel/btnHide");
+        var rutherford = (IxmelixScenario)ScenarioManager.currentScenario;
+        int shots = 0;
+        while (!rutherford.isDone && shots < 200)
+        {
+            Teacher teacher = null;
+            Until(() => rutherford.isDone || rutherford.isChild && rutherford.IsIxmelixTeased() && rutherford.ixmelix.gameObject.activeSelf
+                && (teacher = TeacherManager.instance.teachers.FirstOrDefault(t => t.isAvailable && t.energy >= 2 && (t.XP >= 1 || t.laser is Lasers.AntiTeasingLaser))) != null);
+            if (teacher == null)
+                continue;
+            Play.Type("click UI Root/AdminButtons/teachers", "click " + AynRow(teacher), "click UI Root/teacherManagerPanel/btnHide");
+            if (!(teacher.laser is Lasers.AntiTeasingLaser))
+                Play.Type("key L", "click UI Root/laserPanel/table/Anti-Tease Laser", "click UI Root/laserPanel/table/Anti-Tease Laser", "click UI Root/laserPanel/btnHide");
+            Play.Type("hover " + ixmelix, "key Mouse1", "wait 0.5", "click UI Root/teacherPanel/btnHide");
+            shots++;
+        }
+
+        Assert.InRange(shots, 1, 199);
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("Ixmelix made it through the week!", Play.Shown("UI Root/endScreen/txtExplanation"));
         Assert.Equal("", Play.Errors());
     }
 
