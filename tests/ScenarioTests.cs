@@ -231,6 +231,71 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
+    // Henry is won by an A at a sunset with no pineapple left. The player hires the librarian, the vice principal and the
+    // more rested teacher of each subject at the top salary; before each class the teachers are set as HenryPlan says.
+    // The pineapples are children by the second sunset, and the third day's advanced spells bring the A; a level not won
+    // by its fourth sunset is begun again.
+    [Fact]
+    public void HenryIsWonByAnAOnceThePineapplesAreChildren()
+    {
+        Level("Henry");
+        for (int attempt = 0; attempt < 3 && Play.Shown("UI Root/endScreen/txtDeclaration") != "You won!"; attempt++)
+        {
+            if (attempt > 0)
+            {
+                Restart();
+                Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
+            }
+            Play.Type("click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/librarian",
+                "click UI Root/specialFacultyPanel/table/vicePrincipal", "click UI Root/specialFacultyPanel/btnHide");
+            AynHire();
+            Play.Type("click UI Root/AdminButtons/teachers", "set UI Root/teacherManagerPanel/salarySlider 1", "click UI Root/teacherManagerPanel/btnSetAllSalaries",
+                "click UI Root/teacherManagerPanel/btnHide");
+            var henry = ScenarioManager.currentScenario;
+            while (!henry.isDone && Money.instance.budgetReports.Count < 4)
+            {
+                Until(() => henry.isDone || TimeManager.instance.currentEvent == SchoolEventType.ClassEnd);
+                foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
+                    HenryPlan(teacher);
+                Until(() => henry.isDone || TimeManager.instance.currentEvent != SchoolEventType.ClassEnd);
+            }
+        }
+
+        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+        Assert.Equal("No pineapple left behind!", Play.Shown("UI Root/endScreen/txtExplanation"));
+        Assert.Empty(StudentManager.instance.pineapples);
+        Assert.True(Money.instance.budgetReports.Last().schoolGrade >= 90);
+        Assert.Equal("", Play.Errors());
+    }
+
+    // The teacher learns what its XP allows of its subject's two spells. While pineapples remain it casts Televiser with its
+    // subject's humanity supply, if it has one; then the better spell it knows, with its textbook and Juice (Books in English).
+    static void HenryPlan(Teacher teacher)
+    {
+        var spells = LessonPlanSpellManager.instance.spells;
+        var subjectSpells = spells.Values.Where(s => s.subject != null && s.subject.subjectType == teacher.subjectType).OrderBy(s => s.prereq != null).ToList();
+        foreach (var spell in subjectSpells)
+            if (!teacher.spellBook.Contains(spell.spellType) && teacher.XP >= spell.xpCost && (spell.prereq == null || teacher.spellBook.Contains(spell.prereq.spellType)))
+            {
+                Play.Type("click " + AynOpenSpells(teacher, spell.getName()));
+                AynCloseSpells();
+            }
+        bool pineapples = StudentManager.instance.pineapples.Count > 0;
+        var best = pineapples ? spells[SpellType.Televiser] : subjectSpells.Last(s => teacher.spellBook.Contains(s.spellType));
+        string textbook = teacher.subjectType == SubjectType.Cantaloupian ? "Kantaloepa Iliniutit" : teacher.subject.getName() + " Textbook";
+        string[] supplies = !pineapples ? new[] { textbook, teacher.subjectType == SubjectType.English ? "Books" : "Juice" }
+            : teacher.subjectType == SubjectType.Cantaloupian ? new[] { "Kantaloepalaane Vulkslid" } : teacher.subjectType == SubjectType.English ? new[] { "Books" }
+            : teacher.subjectType == SubjectType.History ? new[] { "Neocolonialism" } : new string[0];
+        if (teacher.spellType != best.spellType)
+        {
+            Play.Type("click " + AynOpenSpells(teacher, best.getName()));
+            AynCloseSpells();
+        }
+        for (int slot = 0; slot < supplies.Length; slot++)
+            if (teacher.supplyTypeMap[best.spellType][slot] == Supplies.SupplyType.EMPTY)
+                Equip(teacher, best.getName(), "SupplySpellSlot(Clone)" + (slot > 0 ? "#2" : ""), supplies[slot]);
+    }
+
     [Fact]
     public void MakeMoneyGoesOnBeforeItsLastDay()
     {
@@ -532,12 +597,16 @@ public class ScenarioTests
     static void AynEquip(Teacher teacher, string supply)
     {
         foreach (string spell in new[] { "Memorizer", "Televiser" })
-        {
-            Play.Type("click " + AynOpenSpells(teacher, spell) + "/table/SupplySpellSlot(Clone)");
-            string line = Host.Screen().Split('\n').First(l => l.StartsWith("UI Root/supplyPanel/") && l.Contains("/txtName: " + supply));
-            Play.Type("click " + line.Substring(0, line.IndexOf("/txtName: ")));
-            AynCloseSpells();
-        }
+            Equip(teacher, spell, "SupplySpellSlot(Clone)", supply);
+    }
+
+    // The supply goes into the slot of the teacher's spell, chosen in the supply panel that the slot opens.
+    static void Equip(Teacher teacher, string spell, string slot, string supply)
+    {
+        Play.Type("click " + AynOpenSpells(teacher, spell) + "/table/" + slot);
+        string line = Host.Screen().Split('\n').First(l => l.StartsWith("UI Root/supplyPanel/") && l.Contains("/txtName: " + supply));
+        Play.Type("click " + line.Substring(0, line.IndexOf("/txtName: ")));
+        AynCloseSpells();
     }
 
     // Of the two candidates of each subject, the one with more energy.
