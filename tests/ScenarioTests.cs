@@ -234,7 +234,7 @@ public class ScenarioTests
     // Henry is won by an A at a sunset with no pineapple left. The player hires the librarian, the vice principal and the
     // more rested teacher of each subject at the top salary; before each class the teachers are set as HenryPlan says.
     // The pineapples are children by the second sunset, and the third day's advanced spells bring the A; a level not won
-    // by its fourth sunset is begun again.
+    // by its fourth sunset is begun again, at most twice.
     [Fact]
     public void HenryIsWonByAnAOnceThePineapplesAreChildren()
     {
