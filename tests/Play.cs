@@ -22,7 +22,6 @@ public static class Play
         Console.SetOut(log);
         Time.timeScale = 1;
         Loader.NewGame();   // the game's statics as a new process has them: no scenario played yet
-        CreditsScreen.gaveUp = true;   // and no last level won
         if (!registered) GameStart.Register();
         registered = true;
         SceneManager.LoadScene("slash");

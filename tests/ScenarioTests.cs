@@ -238,34 +238,39 @@ public class ScenarioTests
     [Fact]
     public void HenryIsWonByAnAOnceThePineapplesAreChildren()
     {
-        Level("Henry");
-        for (int attempt = 0; attempt < 3 && Play.Shown("UI Root/endScreen/txtDeclaration") != "You won!"; attempt++)
+        try
         {
-            if (attempt > 0)
+            Level("Henry");
+            for (int attempt = 0; attempt < 3 && Play.Shown("UI Root/endScreen/txtDeclaration") != "You won!"; attempt++)
             {
-                Restart();
-                Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
+                if (attempt > 0)
+                {
+                    Restart();
+                    Until(() => TimeManager.instance.currentEvent == SchoolEventType.SchoolOpen);
+                }
+                Play.Type("click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/librarian",
+                    "click UI Root/specialFacultyPanel/table/vicePrincipal", "click UI Root/specialFacultyPanel/btnHide");
+                AynHire();
+                Play.Type("click UI Root/AdminButtons/teachers", "set UI Root/teacherManagerPanel/salarySlider 1", "click UI Root/teacherManagerPanel/btnSetAllSalaries",
+                    "click UI Root/teacherManagerPanel/btnHide");
+                var henry = ScenarioManager.currentScenario;
+                while (!henry.isDone && Money.instance.budgetReports.Count < 4)
+                {
+                    Until(() => henry.isDone || TimeManager.instance.currentEvent == SchoolEventType.ClassEnd);
+                    foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
+                        HenryPlan(teacher);
+                    Until(() => henry.isDone || TimeManager.instance.currentEvent != SchoolEventType.ClassEnd);
+                }
             }
-            Play.Type("click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/librarian",
-                "click UI Root/specialFacultyPanel/table/vicePrincipal", "click UI Root/specialFacultyPanel/btnHide");
-            AynHire();
-            Play.Type("click UI Root/AdminButtons/teachers", "set UI Root/teacherManagerPanel/salarySlider 1", "click UI Root/teacherManagerPanel/btnSetAllSalaries",
-                "click UI Root/teacherManagerPanel/btnHide");
-            var henry = ScenarioManager.currentScenario;
-            while (!henry.isDone && Money.instance.budgetReports.Count < 4)
-            {
-                Until(() => henry.isDone || TimeManager.instance.currentEvent == SchoolEventType.ClassEnd);
-                foreach (Teacher teacher in TeacherManager.instance.teachers.ToList())
-                    HenryPlan(teacher);
-                Until(() => henry.isDone || TimeManager.instance.currentEvent != SchoolEventType.ClassEnd);
-            }
-        }
 
-        Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
-        Assert.Equal("No pineapple left behind!", Play.Shown("UI Root/endScreen/txtExplanation"));
-        Assert.Empty(StudentManager.instance.pineapples);
-        Assert.True(Money.instance.budgetReports.Last().schoolGrade >= 90);
-        Assert.Equal("", Play.Errors());
+            Assert.Equal("You won!", Play.Shown("UI Root/endScreen/txtDeclaration"));
+            Assert.Equal("No pineapple left behind!", Play.Shown("UI Root/endScreen/txtExplanation"));
+            Assert.Empty(StudentManager.instance.pineapples);
+            Assert.True(Money.instance.budgetReports.Last().schoolGrade >= 90);
+            Assert.False(CreditsScreen.gaveUp);   // Henry is the last level: its credits are a winner's
+            Assert.Equal("", Play.Errors());
+        }
+        finally { CreditsScreen.gaveUp = true; }
     }
 
     // The teacher learns what its XP allows of its subject's two spells. While pineapples remain it casts Televiser with its
