@@ -112,7 +112,7 @@ public class LoftCurves : MonoBehaviour
 			int j = 0;
 			// Rewrites each sample in place as (pos.x − x, pos.y + y, pos.z − z), where pos is
 			// this transform's position.
-			points.ForEach(t => {points[j++] = transform.position - new Vector3(t.x, -t.y, t.z);});
+			for (; j < points.Count; j++) points[j] = transform.position - new Vector3(points[j].x, -points[j].y, points[j].z);
 
 			DrawShape (points.ToArray (), i);
 
