@@ -193,17 +193,18 @@ public class LoftCurves : MonoBehaviour
 				// eh is the curve a vertex came from and eh2 its sample index. The denominator
 				// equals curveSamples in both branches, e.g. (22−1)/2 = 10 for row 0, so the
 				// along-curve coordinate runs 0 to 1 times the repeat. The other coordinate is eh
-				// times the repeat times that curve's distanceToPoint result.
+				// times the repeat times that curve's length up to the sample, which is its share
+				// eh2/curveSamples of the curve's length, as the samples are spread by length.
 				int eh = row == 0 ? (i > curveSamples ? row + 1 : row) : row + 1;
 				int eh2 = i >= (curveSamples + 1) ? i - (curveSamples + 1) : i;
 				int denominator = eh < 2 ? (points.Length - 1) / 2 : (points.Length - 1);
 				if (swapUV)
 				{
-					shapeUV[vertexI] = new Vector2(eh2 * (1.0f / denominator) * URepeat, eh * VRepeat * curvesToLoft[eh].distanceToPoint(eh2/curveSamples));
+					shapeUV[vertexI] = new Vector2(eh2 * (1.0f / denominator) * URepeat, eh * VRepeat * curvesToLoft[eh].TotalDistance * eh2 / curveSamples);
 				}
 				else
 				{
-					shapeUV[vertexI] = new Vector2(eh * URepeat * curvesToLoft[eh].distanceToPoint(eh2 / curveSamples), eh2 * (1.0f / denominator) * VRepeat);
+					shapeUV[vertexI] = new Vector2(eh * URepeat * curvesToLoft[eh].TotalDistance * eh2 / curveSamples, eh2 * (1.0f / denominator) * VRepeat);
 				}
 			}
 
