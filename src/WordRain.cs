@@ -5,7 +5,7 @@ public class WordRain : ToFromFauxParticleSpawner {
 	public string[] wordsToRain;
 	public bool randomWord;
 
-	private int wordToUse = -1;
+	private int wordToUse = 0;
 
 	public override void StartEffect ()
 	{
