@@ -19,7 +19,7 @@ public class ToFromFauxParticleSpawner : UpdatingSelfTimedEffect
 	
 	public override void StartEffect ()
 	{
-		if (spawnInOrder)
+		if (!spawnInOrder)
 		{
 			indexToSpawn = Random.Range(0, particlesToSpawn.Length);
 		}
@@ -51,7 +51,7 @@ public class ToFromFauxParticleSpawner : UpdatingSelfTimedEffect
 		effect.StartEffect();
 		spawnedParticles.Add(effect);
 		
-		if (spawnInOrder)
+		if (!spawnInOrder)
 		{
 			indexToSpawn = Random.Range(0, particlesToSpawn.Length);
 		}
