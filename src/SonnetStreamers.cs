@@ -82,7 +82,7 @@ public class SonnetStreamers : UpdatingSelfTimedEffect
 		foreach (SonnetVars vars in sonnetDetails)
 		{
 
-			if (PercentComplete > vars.nextLetterGenPercent)
+			if (vars.lastLetter < vars.letters.Length && PercentComplete > vars.nextLetterGenPercent)
 			{
 				TextMesh letter = Instantiate(
 					templateLetter,
