@@ -12,7 +12,7 @@ public class CurveAnimData
 {	
 	public int i;
 	
-	public AnimationCurve n,x,y,z;
+	public AnimationCurve n = new AnimationCurve(),x = new AnimationCurve(),y = new AnimationCurve(),z = new AnimationCurve();
 	
 	public CurveAnimData() { }
 	
@@ -94,7 +94,7 @@ public class CurveAnimData
 	{
 		CurveAnimData nextAnimData = new CurveAnimData();
 		// Unlike Load, this reads i without a HasField check; curves absent from the JSON stay
-		// null.
+		// empty.
 		nextAnimData.i = (int)data.GetField("i").n;
 		
 		if(data.HasField("n"))
