@@ -97,7 +97,7 @@ public class CurvePopulator : MonoBehaviour {
 		// Example: five objects with placeOnEnds give a step of 1/4 and parameters 0, 0.25, 0.5,
 		// 0.75, 1; without it the step is 1/6 and parameters run 1/6 to 5/6, leaving both curve
 		// ends empty.
-		float toAdd = 1.0f / (placedObjects.Count - 1 + (placeOnEnds ? 0 : 2));
+		float toAdd = 1.0f / System.Math.Max (1, placedObjects.Count - 1 + (placeOnEnds ? 0 : 2));
 		for (int i = 0; i < placedObjects.Count; i++)
 		{
 			float objectPlacementPercent = placeEvenly ? (i + (placeOnEnds ? 0 : 1)) * toAdd : objectPlacement [i];
@@ -143,7 +143,7 @@ public class CurvePopulator : MonoBehaviour {
 		{
 			// Evenly spaced including both ends, e.g. three objects get 0, 0.5 and 1; this fills
 			// objectPlacement only and leaves placeEvenly unchanged.
-			objectPlacement [i] = i * (1.0f / (placedObjects.Count - 1));
+			objectPlacement [i] = i * (1.0f / System.Math.Max (1, placedObjects.Count - 1));
 		}
 	}
 
