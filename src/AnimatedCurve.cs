@@ -129,8 +129,8 @@ public class AnimatedCurve : CurveObject
 	}
 	
 	/// <summary>
-	/// True when animAttrs contains str and any track, of any name, has index i; animAttrData is
-	/// read at positions of animAttrs, so both lists must have the same length.
+	/// True when a track named str has index i; animAttrData is read at positions of animAttrs,
+	/// so both lists must have the same length.
 	/// </summary>
 	public bool HasIntAttr(int i, string str)
 	{
@@ -138,7 +138,7 @@ public class AnimatedCurve : CurveObject
 		{
 			for(int j = 0; j < animAttrs.Count; j++)
 			{
-				if(animAttrData[j].i == i)
+				if(animAttrs[j] == str && animAttrData[j].i == i)
 				return true;
 			}
 		}
