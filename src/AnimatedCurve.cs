@@ -193,10 +193,10 @@ public class AnimatedCurve : CurveObject
 		}
 		else
 		{
-			// index ends as data.i when data.i is below animAttrs.Count, and 0 otherwise.
+			// index ends at the track with this name and index.
 			for(int i = 0; i < animAttrs.Count; i++)
 			{
-				if(data.i == i)
+				if(animAttrs[i] == data.str && animAttrData[i].i == data.i)
 				{
 					index = i;
 				}
