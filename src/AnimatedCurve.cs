@@ -305,7 +305,8 @@ public class AnimatedCurve : CurveObject
 	
 	/// <summary>
 	/// Each track's curves are sampled at the given time into one DataStore, with name and index
-	/// copied from the parallel lists, and the result is applied through EvalData.
+	/// copied from the parallel lists (a 0/1 track reads true above one half), and the result is
+	/// applied through EvalData.
 	/// </summary>
 	public void TimedIndexEval(float currentTime)
 	{
@@ -316,6 +317,7 @@ public class AnimatedCurve : CurveObject
 				str = animAttrs[i],
 				i = animAttrData[i].i,
 				n = animAttrData[i].n.Evaluate(currentTime),
+				b = animAttrData[i].n.Evaluate(currentTime) > 0.5f,
 				v3 = new Vector3(animAttrData[i].x.Evaluate(currentTime), animAttrData[i].y.Evaluate(currentTime),animAttrData[i].z.Evaluate(currentTime))
 			};
 			EvalData(eval);
