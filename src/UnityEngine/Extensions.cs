@@ -88,7 +88,7 @@ namespace UnityEngine{
 		public static void maskedSetLocalEuler (this Transform t, string maskString, Vector3 position) {
 			maskString = maskString.ToLower ();
 
-			Vector3 newpos = t.localPosition;
+			Vector3 newpos = t.localEulerAngles;
 			if (maskString.Contains("x")) {newpos.x = position.x;}
 			if (maskString.Contains("y")) {newpos.y = position.y;}
 			if (maskString.Contains("z")) {newpos.z = position.z;}
@@ -98,7 +98,7 @@ namespace UnityEngine{
 		public static void maskedSetLocalEuler (this Transform t, string maskString, float x, float y, float z) {
 			maskString = maskString.ToLower ();
 
-			Vector3 newpos = t.position;
+			Vector3 newpos = t.localEulerAngles;
 			if (maskString.Contains("x")) {newpos.x = x;}
 			if (maskString.Contains("y")) {newpos.y = y;}
 			if (maskString.Contains("z")) {newpos.z = z;}
@@ -108,7 +108,7 @@ namespace UnityEngine{
 		public static void maskedSetLocalEuler (this Transform t, string maskString, float x) {
 			maskString = maskString.ToLower ();
 
-			Vector3 newpos = t.localPosition;
+			Vector3 newpos = t.localEulerAngles;
 			if (maskString.Contains("x")) {newpos.x = x;}
 			if (maskString.Contains("y")) {newpos.y = x;}
 			if (maskString.Contains("z")) {newpos.z = x;}
