@@ -199,4 +199,12 @@ public class ManipulationPoint : MonoBehaviour
 	{
 		Held = false;
 	}
+	
+	// OnMouseDown comes for the left button alone, so a right click over the point is passed to it
+	// here.
+	void OnMouseOver()
+	{
+		if(Input.GetMouseButtonDown(1))
+			OnMouseDown();
+	}
 }
