@@ -91,8 +91,10 @@ public class SideWipeEffect : DisintegrationEffect
 
     protected override void OnLoopReset()
     {
+        // Without undo a loop counts two, which keeps the wipe's direction.
         if (includeUndo) reversing = !reversing;
-        if (maxLoops >= 0 && cycleN > maxLoops)
+        else cycleN += 2;
+        if (maxLoops >= 0 && cycleN / (includeUndo ? 1 : 2) > maxLoops)
             loop = false;
     }
 
