@@ -291,6 +291,7 @@ public class TrigFinalBounceEffect : UpdatingSelfTimedEffect
         }
 
         curve = null;
+        lastPoint = null;
 
         if (gameObject != null)
         {
