@@ -164,9 +164,11 @@ public class CurveReflector : MonoBehaviour
 			}
 		} else
 		{
+			// A ray that hit nothing has no point, so the line ends at the last hit.
 			foreach (var item in reflections)
 			{
-				reflectionPoints.Add (item.point);
+				if (item.reflects)
+					reflectionPoints.Add (item.point);
 				Debug.Log (item.point);
 			}
 			if (reflectionPoints.Count > 1)
@@ -176,9 +178,9 @@ public class CurveReflector : MonoBehaviour
 					lineRenderer = gameObject.AddComponent<LineRenderer> ();
 				lineRenderer.enabled = true;
 				lineRenderer.SetVertexCount (reflectionPoints.Count);
-				for (int i = 0; i < reflections.Count; i++)
+				for (int i = 0; i < reflectionPoints.Count; i++)
 				{
-					lineRenderer.SetPosition (i, reflections [i].point);
+					lineRenderer.SetPosition (i, reflectionPoints [i]);
 				}
 			}
 		}
