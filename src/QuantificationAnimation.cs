@@ -33,7 +33,7 @@ public class QuantificationAnimation : SpellAnimation {
         
         foreach (var p in primitives) {
             p.transform.localScale = Vector3.one * 0.05f;
-            p.GetComponent<Renderer>().sharedMaterial.SetFloat("emissive", 0);
+            p.GetComponent<Renderer>().sharedMaterial.SetFloat("_Emissive", 0);
 
             var start = Random.insideUnitCircle;
             p.transform.position = transform.position + Vector3.up*primitiveStartHeight + new Vector3(start.x, 0, start.y)*primitiveStartRadius + Vector3.up*Random.Range(-0.5f, 0.5f)*primitiveStartHeightSpan;
