@@ -58,7 +58,7 @@ public class TrigEffect : UpdatingSelfTimedEffect
             angleReadouts[i - 1].transform.position = bounces[i - 1].point + bounces[i - 1].normal*angleReadoutDistance;
         }
 
-        for(int i = bounces.Count - 1; i < angleReadouts.Count; i++)
+        for(int i = angleReadouts.Count - 1; i >= bounces.Count - 1; i--)
         {
             Destroy(angleReadouts[i].gameObject);
             angleReadouts.RemoveAt(i);
