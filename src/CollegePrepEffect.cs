@@ -31,7 +31,7 @@ public class CollegePrepEffect : UpdatingSelfTimedEffect
             caps.Clear();
         }
 
-        capInterval = (1f - fadePercent) / (nCaps + 1);
+        capInterval = fadePercent / (nCaps + 1);
         Debug.Log(capInterval);
         ModifyEffectUpdate(UpdateCaps);
         base.StartEffect();
