@@ -43,7 +43,7 @@ public class AskOut : ChildQuest
     {
         if (child.hasAttributeType(ChildAttributeType.Dating)) { return false; }
 
-        if (!child.hasAttributeType(ChildAttributeType.Fruity) && StudentManager.instance.children.Count == 0) { return false; }
+        if (!child.hasAttributeType(ChildAttributeType.Fruity) && StudentManager.instance.children.Count <= 1) { return false; }
         if (child.hasAttributeType(ChildAttributeType.Gay))
         {
             if (StudentManager.instance.children.FirstOrDefault(c => c.uniqueID != child.uniqueID && c.gender == child.gender) == null)
