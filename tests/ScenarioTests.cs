@@ -648,17 +648,24 @@ public class ScenarioTests
         Play.Type("click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide");
         Assert.Single(TeacherManager.instance.teachers);
         Assert.DoesNotContain("scenarioManager_index", ES2.GetTags(Util.saveFile));
+        // A child has won its quest for an A in math: it is proud of its math grades.
+        var proud = StudentManager.instance.children.First(c => !c.attributes.Any(a => a is ChildAttributes.ProudOfGradesAttribute));
+        proud.AddAttribute(new ChildAttributes.ProudOfGradesAttribute(SubjectType.Math, proud));
+        // Each child's bonus per subject from its lasting traits (the temporary ones are drawn again each morning).
+        Func<string> bonuses = () => string.Join(", ", StudentManager.instance.children.OrderBy(c => c.uniqueID).Select(c => c.uniqueID + ":" + string.Join("/",
+            Enum.GetValues(typeof(SubjectType)).Cast<SubjectType>().Select(s => c.attributes.Where(a => !a.IsTemporary()).Sum(a => a.getGradesModifier(s))))));
         SunsetOn("2016-10-17");
         Play.Type("wait 136");
 
         Assert.Equal("Saved.", Play.Shown("UI Root/SaveMessage/lbl"));
         Assert.DoesNotContain("freshLevel_index", ES2.GetTags(Util.saveFile));
-        string school = School(), screen = Host.Screen();
+        string school = School(), screen = Host.Screen(), traits = bonuses();
         Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnMainMenu", "click UI Root/Menu/btnContinue", "wait 1");
 
         Assert.Equal("William", SceneManager.GetActiveScene().name);
         Assert.Equal(Loader.LoadType.loadedGame, Loader.loadType);
         Assert.Equal(school, School());
+        Assert.Equal(traits, bonuses());
         Assert.Equal("", Play.Errors());
     }
 

@@ -723,6 +723,8 @@ namespace ChildAttributes
 		{
 			base.Read(reader);
 			subject = reader.Read<SubjectType>();
+			SetGradeModifiers();
+			LateSetGradeModifiers();
 		}
 
 		protected override Dictionary<Type, int> GetSelectionWeights()
