@@ -70,14 +70,18 @@ public class PoliceLOS : MonoBehaviour
             DeHumanity(s);
             yield return new WaitForSeconds(wait);
         }
-        if (EveryoneExists(s))
-            alreadyTargeted.Remove(s);
+        alreadyTargeted.Remove(s);
     }
 
     private void Start()
     {
         cop = GetComponent<PoliceOfficer>();
         layerMask = 1 << LayerMask.NameToLayer("Walls");
+    }
+
+    private void OnDisable()
+    {
+        alreadyTargeted.Clear();
     }
 
     private void Update()
