@@ -20,7 +20,7 @@ namespace ChildAttributes
 
 		public override string getName()
 		{
-			return Localizer.LookUp("clown_name");
+			return Localizer.LookUp("goth_name");
 		}
 
 		public override int getTeaseeWeight()
