@@ -139,13 +139,27 @@ public class StudentTests
         Assert.True(WaitFor(() => target() != null, 300));
         var pineapple = target();
         int before = pineapple.humanPoints;
-        // The officer is sent after the pineapple, again while it walks on.
-        Play.Type("click policeOfficer");
-        Assert.True(WaitFor(() =>
+        // The officer is sent after the pineapple, again while it walks on, until it loses humanity.
+        Func<bool> zapped = () => WaitFor(() =>
         {
             Play.Type("hover " + pineapple.name, "key Mouse1");
             return pineapple.humanPoints < before;
-        }, 90));
+        }, 90);
+        Play.Type("click policeOfficer");
+        Assert.True(zapped());
+
+        // Gone home on the bus while the officer zaps it, and back, it is zapped again.
+        pineapple.leaveSchool();
+        Play.Type("wait 5");
+        pineapple.gameObject.SetActive(true);
+        before = pineapple.humanPoints;
+        Assert.True(zapped());
+
+        // So it is when the officer, zapping it, is sent back to its post as each morning.
+        SpecialFacultyManager.instance.SpawnSpecialFaculty();
+        before = pineapple.humanPoints;
+        Play.Type("click policeOfficer");
+        Assert.True(zapped());
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 
@@ -214,6 +228,11 @@ public class StudentTests
         Assert.StartsWith(child.name, Play.Shown("UI Root/childPanel/lblTitle"));
         Assert.True(PlanarCameraController.instance.IsTrackingTarget(child.transform));
         Assert.True(Mathf.Abs(Camera.main.transform.position.x - child.transform.position.x) < 1f);   // the view, facing north, is over the child
+
+        // A goth child's trait is named so.
+        var goth = ActiveChild(c => c.hasAttributeType(ChildAttributes.ChildAttributeType.Goth));
+        Play.Type("click " + goth.name);
+        Assert.Equal("Goth", Play.Shown("UI Root/childPanel/tblPerAttributes/Goth/txtName"));
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 
@@ -320,6 +339,34 @@ public class StudentTests
         var line = Host.Screen().Split('\n').First(l => l.StartsWith("UI Root/childPanel/tblSocAttributes/Teased by "));
         string teaser = line.Substring("UI Root/childPanel/tblSocAttributes/Teased by ".Length).Split('/')[0];
         Assert.Contains("Was teased by " + teaser + ".", Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
+
+    // The only child left, one who may date either gender (one child in twenty), has no one to ask out: the Negatory
+    // Laser, which draws another quest than the child's, never gives it that quest.
+    [Fact]
+    public void AnOnlyChildIsNotSentToAskSomeoneOut()
+    {
+        Level("William");
+        Play.Type("click UI Root/AdminButtons/hireTeachers", "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide");
+        var teacher = TeacherManager.instance.teachers[0];
+        teacher.ForceEnergy(100);
+        Func<Child, bool> straight = c => c.hasAttributeType(ChildAttributes.ChildAttributeType.Straight) && !c.hasAttributeType(ChildAttributes.ChildAttributeType.Fruity);
+        Assert.True(WaitFor(() => ActiveChild(straight) != null, 300));
+        var child = ActiveChild(straight);
+        child.RemoveAttribute<ChildAttributes.StraightAttribute>();
+        child.AddAttribute(new ChildAttributes.QueerAttribute(child));
+        foreach (var other in StudentManager.instance.children.Where(c => c != child).ToList())
+            other.humanPoints = 0;
+
+        Play.Type("click UI Root/SpeedSelector/btnPlay", "wait 1", "click GhostTeacher");
+        for (int i = 0; i < 3; i++)
+        {
+            int energy = teacher.energy;
+            Play.Type("hover " + child.name, "key Mouse1", "wait 2");
+            Assert.Equal(energy - 2, teacher.energy);
+            Assert.IsNotType<AskOut>(child.quest);
+        }
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 
