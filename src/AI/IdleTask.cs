@@ -37,7 +37,7 @@ namespace AI
             if (!agent.gameObject.activeSelf)
             {
                 string s = agent.getName() + " is inactive ";
-                if (agent is Child)
+                if (agent is Child && ((Child)(agent)).quest != null)
                 {
                     s += ((Child)(agent)).quest.getName();
                 }
