@@ -30,7 +30,7 @@ public class BathroomQuest : ClassroomMinorQuest
 		if (nextIsCurrentBlock)
 		{
 			var nextEvent = TimeManager.instance.nextEvent;
-			return nextEvent.time.Subtract(TimeManager.instance.scaledRealTime).Minutes > 3;
+			return nextEvent.time.Subtract(TimeManager.instance.scaledRealTime).TotalMinutes > 3;
 		}
 		else
 		{
