@@ -36,7 +36,7 @@ public class DeskManager : MonoBehaviour, ISaver{
 
     public void ChairNoise(AudioSource source)
     {
-        List<AudioClip> chosenList = childChair.FirstOrDefault(c => Random.Range(0f, 1f) > c.Key).Value;
+        List<AudioClip> chosenList = childChair.OrderByDescending(c => c.Key).FirstOrDefault(c => Random.Range(0f, 1f) > c.Key).Value;
         source.PlayOneShot(chosenList[Random.Range(0, chosenList.Count)]);
     }
 
