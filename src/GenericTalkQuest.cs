@@ -51,8 +51,8 @@ public abstract class GenericTalkQuest : MinorQuest
 
 	public override bool IsValidSelection()
 	{
-		// Needs at least three students, so two or fewer rule the quest out.
-		return StudentManager.instance.students.Count > 2;
+		// Needs at least two students, so one alone rules the quest out.
+		return StudentManager.instance.students.Count > 1;
 	}
 
 
