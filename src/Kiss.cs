@@ -63,8 +63,6 @@ public class Kiss : ChildQuest
 	{
 		child.humanPoints += happenHumanity;
 		partner.humanPoints += happenHumanity;
-		child.hasKissedSomeone = true;
-		partner.hasKissedSomeone = true;
 		ChildAttributes.DatingAttribute childato = child.GetSocialAttribute<ChildAttributes.DatingAttribute>(this.partner);
 		ChildAttributes.DatingAttribute partnerato = this.partner.GetSocialAttribute<ChildAttributes.DatingAttribute>(child);
 
@@ -72,6 +70,8 @@ public class Kiss : ChildQuest
 
 		child.AddToHistory(getHistory(child, partner, goodKiss));
 		partner.AddToHistory(getHistory(partner, child, goodKiss));
+		child.hasKissedSomeone = true;
+		partner.hasKissedSomeone = true;
 
 		if (goodKiss)
 		{
