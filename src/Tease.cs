@@ -140,11 +140,11 @@ public class Tease : MinorQuest
 
 		//Now resolve the social attributes. You only want to do this once since that might result in some nastiness.
 		myWeight += me.attributes.Where( a => a is ChildAttributes.ChildSocialAttribute ).Sum ( a => ((ChildAttributes.ChildSocialAttribute)a).getOtherChildTeaserWeight() );
-		otherWeight += me.attributes.Where( a => a is ChildAttributes.ChildSocialAttribute ).Sum( a => ((ChildAttributes.ChildSocialAttribute)a).getOtherChildTeaseeWeight() );
+		otherWeight += c.attributes.Where( a => a is ChildAttributes.ChildSocialAttribute ).Sum( a => ((ChildAttributes.ChildSocialAttribute)a).getOtherChildTeaseeWeight() );
 
-		// The total adds me's teaser weights, c's teasee weights and both social sums, with all
-		// social terms read from me's attributes; for example 2 + 1 + 0 + 0 returns 3, giving c
-		// three entries in the victim list.
+		// The total adds me's teaser weights, c's teasee weights and both social sums, the teaser
+		// social terms read from me's attributes and the teasee ones from c's; for example
+		// 2 + 1 + 0 + 0 returns 3, giving c three entries in the victim list.
 		return myWeight + otherWeight;
 	}
 
