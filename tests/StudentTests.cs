@@ -228,10 +228,17 @@ public class StudentTests
         Assert.StartsWith(child.name, Play.Shown("UI Root/childPanel/lblTitle"));
         Assert.True(PlanarCameraController.instance.IsTrackingTarget(child.transform));
         Assert.True(Mathf.Abs(Camera.main.transform.position.x - child.transform.position.x) < 1f);   // the view, facing north, is over the child
+        Assert.True(Play.Errors() == "", Play.Errors());
+    }
 
-        // A goth child's trait is named so.
-        var goth = ActiveChild(c => c.hasAttributeType(ChildAttributes.ChildAttributeType.Goth));
-        Play.Type("click " + goth.name);
+    // A school of 105 pupils, some 42 of them children, of whom about one in seven is a goth.
+    [Fact]
+    public void AGothChildsTraitReadsGoth()
+    {
+        Level("John");
+        Func<Child, bool> goth = c => c.hasAttributeType(ChildAttributes.ChildAttributeType.Goth);
+        Assert.True(WaitFor(() => ActiveChild(goth) != null, 300));
+        Play.Type("click UI Root/SpeedSelector/btnPause", "click " + ActiveChild(goth).name);
         Assert.Equal("Goth", Play.Shown("UI Root/childPanel/tblPerAttributes/Goth/txtName"));
         Assert.True(Play.Errors() == "", Play.Errors());
     }
