@@ -135,7 +135,8 @@ public class StudentTests
     {
         Level("Ayn");
         Hire("policeOfficer");
-        Func<Pineapple> target = () => StudentManager.instance.pineapples.FirstOrDefault(p => p.gameObject.activeInHierarchy && p.humanPoints > 0);
+        // A pineapple with the humanity to lose in each of the three cases below (a zap takes 1, and two may come in a wait).
+        Func<Pineapple> target = () => StudentManager.instance.pineapples.FirstOrDefault(p => p.gameObject.activeInHierarchy && p.humanPoints > 5);
         Assert.True(WaitFor(() => target() != null, 300));
         var pineapple = target();
         int before = pineapple.humanPoints;
