@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -201,6 +202,37 @@ public class TeacherTests
         Assert.Equal("worksheet", Play.Shown("UI Root/teacherPanel/grid/SupplySpellSlot(Clone)/icon"));
         Play.Type("hover UI Root/teacherPanel/grid/SupplySpellSlot(Clone)", "key Mouse1");
         Assert.Equal(Supplies.SupplyType.EMPTY, First.supplyTypeMap[SpellType.Televiser][0]);
+        Assert.Equal("", Play.Errors());
+    }
+
+    // A supply adds its bonus once to each child cast upon: the abacus 2 grade in math, the books 5 in English but none to a
+    // dyslexic child. Televiser surely succeeds and gives no grade, so a grade is the child's baseline, the bonus and its
+    // traits; a child whose cheat or grade quest may change it is left out.
+    [Fact]
+    public void ASupplyAddsItsBonusOnceToEachChildCastUpon()
+    {
+        Hire("Rutherford_new", "math", "english");
+        foreach (var t in TeacherManager.instance.teachers)
+        {
+            t.ForceEnergy(100);
+            Play.Type("click School/" + t.GetClassroom().name, "click UI Root/teacherPanel/grid/SupplySpellSlot(Clone)",
+                "click UI Root/supplyPanel/table/" + (t.subjectType == SubjectType.Math ? "Abacus" : "Books"), "click UI Root/teacherPanel/btnHide");
+        }
+        var expected = new Dictionary<Child, int>();
+        foreach (var child in StudentManager.instance.children)
+            child.OnCastUpon += () =>
+            {
+                var subject = child.grades.Keys.Single();
+                int bonus = subject == SubjectType.Math ? 2 : child.hasAttributeType(ChildAttributes.ChildAttributeType.Dyslexic) ? 0 : 5;
+                if (!(child.quest is GetAnA) && !(child.minorQuest is CheatOnTest))
+                    expected[child] = Math.Clamp(child.baselineAptitudes[subject] + bonus + child.attributes.Sum(a => a.getGradesModifier(subject)), 0, 100);
+            };
+
+        ToFirstCast();
+
+        Assert.Contains(expected.Keys, c => c.grades.ContainsKey(SubjectType.Math));
+        Assert.Contains(expected.Keys, c => c.grades.ContainsKey(SubjectType.English));
+        Assert.All(expected, e => Assert.Equal(e.Value, e.Key.grades.Values.Single().grade));
         Assert.Equal("", Play.Errors());
     }
 

@@ -59,7 +59,8 @@ namespace Supplies
 				if(rand < 0.05f)
 					child.AddAttribute(new ChildAttributes.NerdAttribute(child));
 			}
-			base.ModifyCastUpon(ref grade, ref humanity, student);
+			else
+				base.ModifyCastUpon(ref grade, ref humanity, student);
 		}
 
         public override SupplyType GetSupplyType()

@@ -65,7 +65,8 @@ namespace Supplies
 						child.AddAttribute(new ChildAttributes.BookishAttribute(child));
 				}
 			}
-			base.ModifyCastUpon(ref grade, ref humanity, student);
+			else
+				base.ModifyCastUpon(ref grade, ref humanity, student);
 		}
 
         public override SupplyType GetSupplyType()
