@@ -475,10 +475,10 @@ public class Teacher : SchoolAgent {
 
     internal struct SpellCastingTime
     {
-        internal int date;
+        internal System.DateTime date;
         internal Block block;
 
-        internal SpellCastingTime(int date, Block block)
+        internal SpellCastingTime(System.DateTime date, Block block)
         {
             this.date = date;
             this.block = block;
@@ -490,7 +490,7 @@ public class Teacher : SchoolAgent {
         SchoolEventType cur = EventICareAboutNow();
         if (SchoolEvent.isBlock(cur))
         {
-            return spellCastingTime.Contains(new SpellCastingTime(TimeManager.instance.scaledRealTime.Day, (Block)cur)) == false;
+            return spellCastingTime.Contains(new SpellCastingTime(TimeManager.instance.scaledRealTime.Date, (Block)cur)) == false;
         }
         return false;
     }
@@ -498,7 +498,8 @@ public class Teacher : SchoolAgent {
     public IEnumerator TryToCastSpell()
     {
         SchoolEventType start = EventICareAboutNow();
-        spellCastingTime.Add(new SpellCastingTime(TimeManager.instance.scaledRealTime.Day, (Block)start));
+        spellCastingTime.RemoveWhere(t => t.date != TimeManager.instance.scaledRealTime.Date);
+        spellCastingTime.Add(new SpellCastingTime(TimeManager.instance.scaledRealTime.Date, (Block)start));
         while (SchoolEvent.isBlock(TimeManager.instance.currentEvent) == false)
         {
             yield return new WaitForSeconds(1);
@@ -589,7 +590,7 @@ public class Teacher : SchoolAgent {
 
         GetClassroom().SetChalkboard();
 
-        if (students.Count > 0)
+        if (allEffects.Count > 0)
         {
             int humanity = (int)allEffects.Average(e => e.hp);
             int grade = (int)allEffects.Average(e => e.gr);
