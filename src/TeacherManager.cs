@@ -159,7 +159,7 @@ public class TeacherManager : MonoBehaviour, ISaver
     {
         Teacher newTeacher = GenerateTeacher(t.gender, isUnion);
         newTeacher.Setup(t.myName, t.gender, t.subject.subjectType, t.energy, t.salary, t.marriageState);
-        t.SetXP(newTeacher.XP, false);
+        newTeacher.SetXP(t.XP, false);
         newTeacher.name = t.name;
 
         newTeacher.spellType = t.spellType;
@@ -200,7 +200,9 @@ public class TeacherManager : MonoBehaviour, ISaver
 
     public T AddTeacher<T>(SubjectType subject) where T : Teacher
     {
-        T teacher = (T)SpawnTeacher(GetShellTeacher(subject), typeof(T).Equals(typeof(UnionTeacher)));
+        Teacher shell = GetShellTeacher(subject);
+        T teacher = (T)SpawnTeacher(shell, typeof(T).Equals(typeof(UnionTeacher)));
+        Destroy(shell.gameObject);
 
         ClassWarfare.instance.HireTeacher(teacher);
         teacher.uniqueID = teacher.GetUniqueID();
