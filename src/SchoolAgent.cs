@@ -151,6 +151,9 @@ public abstract class SchoolAgent : MonoBehaviour, ISoundProducer, IEquatable<Sc
 			}
 
 			if (room == null) {
+				if (SchoolRoomManager.instance == null) {
+					return UnityEngine.Object.FindObjectsOfType<SchoolRoom> ().FirstOrDefault (c => c.roomType == RoomType.Hall);
+				}
 				return SchoolRoomManager.instance.specialRooms [RoomType.Hall];
 			}
 
