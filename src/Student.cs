@@ -404,11 +404,11 @@ public abstract class Student : SchoolAgent
     {
         if (skipped)
         {
-            AddToHistory(Localizer.LookUp("student_on_unenrolled"));
+            AddToHistory(Localizer.LookUp("student_on_skip_class"));
         }
         else
         {
-            AddToHistory(Localizer.LookUp("student_on_skip_class"));
+            AddToHistory(Localizer.LookUp("student_on_unenrolled"));
         }
 
         humanPoints += 15;
@@ -461,7 +461,7 @@ public abstract class Student : SchoolAgent
     public string GetLetterGradeInSubject(Subject subject)
     {
         var g = GetGradeInSubject(subject);
-        return grades == null ? "-" : Util.GetLetterGrade(g);
+        return !grades.ContainsKey(subject.subjectType) ? "-" : Util.GetLetterGrade(g);
     }
 
     public override void Go(Vector3 pos)

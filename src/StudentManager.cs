@@ -34,7 +34,7 @@ public class StudentManager : MonoBehaviour, ISaver
             get
             {
                 int dayOfYearYesterday = TimeManager.instance.scaledRealTime.DayOfYear - 1;
-                if (dayOfYearYesterday == 0) dayOfYearYesterday = 365;
+                if (dayOfYearYesterday == 0) dayOfYearYesterday = DateTime.IsLeapYear(TimeManager.instance.scaledRealTime.Year - 1) ? 366 : 365;
                 return dayOfYear == dayOfYearYesterday;
             }
         }
