@@ -206,24 +206,22 @@ public class TeacherTests
     }
 
     // A supply adds its bonus once to each child cast upon: the abacus 2 grade in math, the books 5 in English but none to a
-    // dyslexic child. Televiser surely succeeds and gives no grade, so a grade is the child's baseline, the bonus and its
-    // traits; a child whose cheat or grade quest may change it is left out.
+    // dyslexic child, and no bonus where no supply is equipped. Ayn's union teachers are rested, so Televiser surely succeeds
+    // and gives no grade: a grade is the child's baseline, the bonus and its traits; a child whose cheat or grade quest may
+    // change it is left out.
     [Fact]
     public void ASupplyAddsItsBonusOnceToEachChildCastUpon()
     {
-        Hire("Rutherford_new", "math", "english");
-        foreach (var t in TeacherManager.instance.teachers)
-        {
-            t.ForceEnergy(100);
+        Play.NewUser("Ayn", tutorials: false);
+        foreach (var t in TeacherManager.instance.teachers.Where(t => t.subjectType == SubjectType.Math || t.subjectType == SubjectType.English))
             Play.Type("click School/" + t.GetClassroom().name, "click UI Root/teacherPanel/grid/SupplySpellSlot(Clone)",
                 "click UI Root/supplyPanel/table/" + (t.subjectType == SubjectType.Math ? "Abacus" : "Books"), "click UI Root/teacherPanel/btnHide");
-        }
         var expected = new Dictionary<Child, int>();
         foreach (var child in StudentManager.instance.children)
             child.OnCastUpon += () =>
             {
                 var subject = child.grades.Keys.Single();
-                int bonus = subject == SubjectType.Math ? 2 : child.hasAttributeType(ChildAttributes.ChildAttributeType.Dyslexic) ? 0 : 5;
+                int bonus = subject == SubjectType.Math ? 2 : subject != SubjectType.English || child.hasAttributeType(ChildAttributes.ChildAttributeType.Dyslexic) ? 0 : 5;
                 if (!(child.quest is GetAnA) && !(child.minorQuest is CheatOnTest))
                     expected[child] = Math.Clamp(child.baselineAptitudes[subject] + bonus + child.attributes.Sum(a => a.getGradesModifier(subject)), 0, 100);
             };
