@@ -461,7 +461,7 @@ public abstract class Student : SchoolAgent
     public string GetLetterGradeInSubject(Subject subject)
     {
         var g = GetGradeInSubject(subject);
-        return grades == null ? "-" : Util.GetLetterGrade(g);
+        return !grades.ContainsKey(subject.subjectType) ? "-" : Util.GetLetterGrade(g);
     }
 
     public override void Go(Vector3 pos)
