@@ -404,11 +404,11 @@ public abstract class Student : SchoolAgent
     {
         if (skipped)
         {
-            AddToHistory(Localizer.LookUp("student_on_unenrolled"));
+            AddToHistory(Localizer.LookUp("student_on_skip_class"));
         }
         else
         {
-            AddToHistory(Localizer.LookUp("student_on_skip_class"));
+            AddToHistory(Localizer.LookUp("student_on_unenrolled"));
         }
 
         humanPoints += 15;

@@ -62,6 +62,7 @@ public class MoneyTests
         Assert.Equal(Util.GetMoneyString(delta), Play.Shown("UI Root/WarningMessage/txt"));
         BudgetReport report = Money.instance.budgetReports.Single();
         Assert.Equal(36, report.numUnenrolled);
+        Assert.All(StudentManager.instance.students, s => Assert.Contains(s.history, h => h.Contains("Was unenrolled.")));
 
         Assert.Equal("Mon, Nov 28", Play.Shown("UI Root/budgetPanel/pastReports/table/" + report.dateTime.DayOfYear + " Report/Label"));
         Play.Type("click UI Root/budgetPanel/pastReports/table/" + report.dateTime.DayOfYear + " Report");
