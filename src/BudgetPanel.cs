@@ -72,7 +72,7 @@ public class BudgetPanel : Panel {
       txtOtherModifiers.text += modifiers[explanation] + "\n";
     }
 
-    int total = teacherSalaries + otherSalaries + dailySupplies + hireTeachers + cheatingBolt + failedPhoneCalls;
+    int total = teacherSalaries + otherSalaries + dailySupplies + hireTeachers + cheatingBolt + failedPhoneCalls + Money.instance.GetUnenrolledPenalty(numUnenrolled);
 
     if (total > 0) {
       lblOther.color = ColorManager.Green;

@@ -68,6 +68,8 @@ public class MoneyTests
         Assert.Equal(Util.GetMoneyString(report.fromSchoolGrade), Play.Shown("UI Root/budgetPanel/txtSchoolGrade"));
         Assert.Equal(new[] { "Teacher salaries", "Teacher hiring costs", "36 unenrolled students" }, Lines("UI Root/budgetPanel/txtOtherExplanations"));
         Assert.Equal(new[] { "-$" + salary, Util.GetMoneyString(report.hiringTeachers), "-$3600" }, Lines("UI Root/budgetPanel/txtOtherModifiers"));
+        Assert.Equal(Util.GetMoneyString(-salary + report.hiringTeachers - 3600), Play.Shown("UI Root/budgetPanel/txtOther"));   // the unenrolled count in both totals
+        Assert.Equal(Util.GetMoneyString(report.total), Play.Shown("UI Root/budgetPanel/txtTotal"));
 
         WaitUntil(() => Influence.instance.influence == 4);
         Assert.Equal("4", Play.Shown("UI Root/budgetLabel/txtInfluence"));
