@@ -80,19 +80,22 @@ public class KeyBindingsPanel : OptionsSubPanel
     public void UpdateEntries(KeyBindingEntry entry)
     {
         for (int i = 0; i < entries.Count; i++) {
-            // Only one slot is cleared per row: if a row's main key matches, its alt key is not
-            // checked as well.
+            // Each slot of another row is cleared, with its key, when it holds either of the
+            // edited row's keys.
             if (!entries[i].Equals(entry)) {
-                if (entry.main.value != string.Empty && entry.main.value == entries[i].main.value) {
+                if (entries[i].main.value != string.Empty && (entries[i].main.value == entry.main.value || entries[i].main.value == entry.alt.value)) {
                     // Clear identical binding
                     entries[i].main.label.text = string.Empty;
                     entries[i].main.valueForced = string.Empty;
                     entries[i].main.defaultText = string.Empty;
-                } else if (entry.alt.value != string.Empty && entry.alt.value == entries[i].alt.value) {
+                    entries[i].keyMain = null;
+                }
+                if (entries[i].alt.value != string.Empty && (entries[i].alt.value == entry.main.value || entries[i].alt.value == entry.alt.value)) {
                     // Clear identical binding
                     entries[i].alt.label.text = string.Empty;
                     entries[i].alt.valueForced = string.Empty;
                     entries[i].alt.defaultText = string.Empty;
+                    entries[i].keyAlt = null;
                 }
             }
         }

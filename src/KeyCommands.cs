@@ -328,7 +328,7 @@ public class KeyManager : MonoBehaviour
         commands.Clear();
         foreach (Dictionary<string, string> row in csv)
         {
-            bool found = row["SHORTCUT"] != string.Empty || row["SECONDARY"] != string.Empty;
+            bool found = row["SHORTCUT"] != string.Empty || row["SECONDARY"] != string.Empty || actions.ContainsKey(row["COMMAND"]);
 
             if (found)
             {

@@ -69,17 +69,24 @@ public class MenuTests
         Assert.Equal("", Play.Errors());
     }
 
-    // Job 8: binding pause to P clears P from "School quests" on the panel; the binding is saved and P pauses in a level.
+    // Job 8: binding pause to P clears P from "School quests" on the panel and in the file, where the row stays for the
+    // next start; a main key that is another row's alt clears that alt. The binding is saved and P pauses in a level.
     [Fact]
     public void ReboundKeyIsClearedElsewhereSavedAndWorksInALevel()
     {
         Play.NewUser();
         OpenKeyBindings();
-        Play.Type("set " + Bindings + "entry(Clone)#15/main P", "wait 0.1");
+        Play.Type("set " + Bindings + "entry(Clone)#15/main P", "wait 0.1", "set " + Bindings + "entry(Clone)#2/main KeypadPlus", "wait 0.1");
 
         Assert.Equal("P", Play.Shown(Bindings + "entry(Clone)#15/main"));
         Assert.Equal("", Play.Shown(Bindings + "entry(Clone)#4/main"));
+        Assert.Equal("", Play.Shown(Bindings + "entry(Clone)/alt"));
         Assert.Contains("pause,key_pause,P,,0,Speed,01", KeyFile());
+        Assert.Contains("open_parents,key_open_parents,,,0,Panel,02", KeyFile());
+        Assert.Contains("zoom_in,key_zoom_in,Equals,,1,Cam,01\nzoom_out,key_zoom_out,KeypadPlus,KeypadMinus,1,Cam,02", KeyFile());
+        Restart();
+        OpenKeyBindings();
+        Assert.Equal("School quests", Play.Shown(Bindings + "entry(Clone)#4/txt"));
         Play.Type("click UI Root/Options/btnBack", "click UI Root/Menu/btnNewGame", "wait 1");
         bool paused = TimeManager.instance.isPaused;
         Play.Type("key Space", "wait 0.1");
