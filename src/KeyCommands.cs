@@ -221,7 +221,7 @@ public class KeyManager : MonoBehaviour
                 }
                 else
                 {
-                    return;
+                    continue;
                 }
             }
         }
@@ -230,12 +230,12 @@ public class KeyManager : MonoBehaviour
 
     void EvaluateKeystroke(KeyCommand cmd)
     {
-        if (cmd.main != null && Input.GetKeyDown((KeyCode) cmd.main))
+        if (cmd.main != null && (cmd.isHold ? Input.GetKey((KeyCode) cmd.main) : Input.GetKeyDown((KeyCode) cmd.main)))
         {
             cmd.command();
         }
 
-        else if (cmd.alt != null && Input.GetKeyDown((KeyCode) cmd.alt))
+        else if (cmd.alt != null && (cmd.isHold ? Input.GetKey((KeyCode) cmd.alt) : Input.GetKeyDown((KeyCode) cmd.alt)))
         {
             cmd.command();
         }

@@ -26,6 +26,7 @@ public class LevelControlTests
         float height = cam.position.y;
         Play.Type("hold Equals 1");
         Assert.True(cam.position.y < height);
+        Assert.Equal(0f, PlanarCameraController.instance.zoomCoefficient);   // zoomed in on each frame the key is held, to the least distance
         // The middle button held with the pointer on a room: as the view turns, the room moves under the pointer, which drags on.
         float yaw = cam.eulerAngles.y;
         Play.Type("hover School/4 Classroom", "hold Mouse2 1");
