@@ -155,6 +155,7 @@ public class SpellEntry : PanelWithGrid {
 				txtRequired.text = reqText;
 			}
 		}
+		teacher.EnergyAction -= SetSuccess;
 		teacher.EnergyAction += SetSuccess;
 	}
 
@@ -207,5 +208,8 @@ public class SpellEntry : PanelWithGrid {
 	}
 	public override void Hide(){
 		teacher.EnergyAction -= SetSuccess;
+	}
+	void OnDestroy(){
+		Hide();
 	}
 }

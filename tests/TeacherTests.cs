@@ -153,6 +153,27 @@ public class TeacherTests
         Assert.Equal("", Play.Errors());
     }
 
+    // Learning sets the spell's entry again, and selecting it sets the panel anew; the entries it replaces no longer
+    // follow the teacher's energy.
+    [Fact]
+    public void ALearnedSpellIsSelectedAndTheReplacedEntriesLetGoOfTheTeacher()
+    {
+        Hire("William", "math");
+        First.SetXP(3);
+        First.ForceEnergy(40);   // the odds move with the energy a cast spends
+        Play.Type("click GhostTeacher", "key E");
+        UILabel odds = PanelManager.instance.spellPanel.entries[SpellType.Quantification].txtSuccess;
+        string shown = odds.text;
+        Play.Type("click UI Root/spellPanel/table/2Quantification", "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide");
+        Assert.Equal(SpellType.Quantification, First.spellType);
+
+        ToFirstCast();
+
+        Assert.True(First.energy < 40);
+        Assert.Equal(shown, odds.text);
+        Assert.Equal("", Play.Errors());
+    }
+
     [Fact]
     public void ACastWithNoEnergyLeftFails()
     {
