@@ -172,7 +172,7 @@ public class TeacherManagerPanel : PanelWithGrid
 	{
 		int steps = 330;
 		int salary = (int)(salarySlider.value * steps + 70);
-		salary = 10 - (salary % 10) + salary;		// Round up to next multiple of 10
+		salary = (10 - (salary % 10)) % 10 + salary;		// Round up to next multiple of 10
 
 		if (salary > 400)
 			return 400;

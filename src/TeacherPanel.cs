@@ -221,7 +221,7 @@ public class TeacherPanel : SchoolAgentPanel {
 		UISoundManager.instance.Play(UISoundManager.instance.coolClick);
 		int range = 330;
 		int salary = (int)(salarySlider.value*range+70);
-		salary = 10 - salary%10+salary;
+		salary = (10 - salary%10)%10+salary;
 		_teacher.salary = salary;
 	}
 }

@@ -359,7 +359,7 @@ public class ScenarioTests
             Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
                 "set UI Root/teacherManagerPanel/salarySlider 0", "click UI Root/teacherManagerPanel/btnSetAllSalaries", "click UI Root/teacherManagerPanel/btnHide",
                 "click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/vicePrincipal", "click UI Root/specialFacultyPanel/btnHide");
-            Assert.Equal(new[] { 80, 80 }, TeacherManager.instance.teachers.Select(t => t.salary));
+            Assert.Equal(new[] { 70, 70 }, TeacherManager.instance.teachers.Select(t => t.salary));
             SunsetOn("2016-10-17");
         }
 

@@ -94,9 +94,9 @@ public class TeacherTests
         Hire("William", "math");
         Play.Type("click GhostTeacher", "set UI Root/teacherPanel/salarySlider 0.0625");
 
-        Assert.Equal(100, First.salary);
-        Assert.Equal("Salary: $100", Play.Shown("UI Root/teacherPanel/txtSalary"));
-        Assert.Contains("Recharges 10 ", Play.Shown("UI Root/teacherPanel/txtRecharge"));
+        Assert.Equal(90, First.salary);   // 70 + 2/32 of 330, down to whole dollars: already a multiple of ten
+        Assert.Equal("Salary: $90", Play.Shown("UI Root/teacherPanel/txtSalary"));
+        Assert.Contains("Recharges 9 ", Play.Shown("UI Root/teacherPanel/txtRecharge"));
         Assert.Equal("", Play.Errors());
     }
 
@@ -362,9 +362,9 @@ public class TeacherTests
         int energy = First.energy;
         while (!PanelManager.instance.rechargePanel.gameObject.activeSelf) Play.Type("wait 10");
 
-        Assert.Equal(Math.Min(100, energy + 10), First.energy);   // energy tops out at 100
-        Assert.Equal("+10", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtEnergy"));
-        Assert.Equal("-$100", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtSalary"));
+        Assert.Equal(Math.Min(100, energy + 9), First.energy);   // energy tops out at 100
+        Assert.Equal("+9", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtEnergy"));
+        Assert.Equal("-$90", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtSalary"));
         Assert.Equal("", Play.Errors());
     }
 }
