@@ -59,7 +59,7 @@ public class ClickManager : MonoBehaviour {
 				{
                     Classroom classroom = gameObject.GetComponent<Classroom>();
 
-                    if (classroom != null && !SelectClassroom(classroom))
+                    if (!SelectClassroom(classroom) && gameObject.GetComponent<Desk>() != null)
 					{
                         Desk desk = gameObject.GetComponent<Desk>();
 						
