@@ -49,10 +49,11 @@ public static class Localizer
 			{"|/GB|", "[/b][-]"},
 			{"|/C|", "[-]"}
 		};
-		if (SubjectManager.instance != null)
+		if (SubjectManager.instance == null)
 		{
 			subjectManager = UnityEngine.Object.FindObjectOfType<SubjectManager>();
-			subjectManager.createDefaultSubjects();
+			if (subjectManager != null)
+				subjectManager.createDefaultSubjects();
 		}
 		else
 			subjectManager = SubjectManager.instance;
@@ -81,7 +82,7 @@ public static class Localizer
 		Dictionary<string, string> entry = lookUp.FirstOrDefault(k => k["KEY"] == key);
 		if (entry == null)
 			Debug.LogError("Lookup key missing: " + key);
-        string result = entry[language];
+        string result = entry == null ? key : entry[language];
         if (! isUnicode) {
             result = ReplaceWithSymbols(result);
         }
