@@ -23,11 +23,11 @@ public class MusicManager : MonoBehaviour, IMusicProducer
     }
  
     void OnEnable() {
+        audioSource = GetComponent<AudioSource> ();
         if (TimeManager.instance == null)
             return;
          
         TimeManager.instance.newEvent += playClip;
-        audioSource = GetComponent<AudioSource> ();
     }
      
     //Need check or it queues up null reference exeptions
