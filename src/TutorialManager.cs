@@ -93,8 +93,8 @@ public class TutorialManager : MonoBehaviour {
   }
 
   public void ShowPopup() {
-    popup.gameObject.SetActive(true);
     popupOK.gameObject.SetActive(false);
+    popup.gameObject.SetActive(true);
   }
 
   public void ShowPopupOK() {
