@@ -69,7 +69,7 @@ public class ChildPanel : PineapplePanel
         for(int i = 0; i < SubjectManager.instance.unrestrictedSubjects.Count; i++)
         {
             txtFromTraits.text += ExtraGradeData(SubjectManager.instance.subjectsDict[SubjectManager.instance.unrestrictedSubjects[i]]);
-            if(i < SubjectManager.instance.subjects.Count - 1)
+            if(i < SubjectManager.instance.unrestrictedSubjects.Count - 1)
             {
                 txtFromTraits.text += "\n\n";
             }

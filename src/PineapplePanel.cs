@@ -42,7 +42,7 @@ public class PineapplePanel : SchoolAgentPanel {
                 _grade = "[b]" + student.GetLetterGradeInSubject(s) + "[/b] (" + student.GetGradeInSubject(s).ToString() + ")";
             }
             txtGrades.text += ColorManager.ColorSomeWords(_grade, s.getColor());
-            if (i < SubjectManager.instance.subjects.Count - 1)
+            if (i < SubjectManager.instance.unrestrictedSubjects.Count - 1)
             {
                 txtGrades.text += "\n\n";
                 txtSubjects.text += "\n\n";
