@@ -10,6 +10,11 @@ public class PineapplePanel : SchoolAgentPanel {
 
 	public void Setup(Student pineapple)
     {
+		if (student != null)
+		{
+			student.OnCastUpon -= new System.Action(OnCast);
+			student.OnHumanity -= new System.Action(OnHumanity);
+		}
 		student = pineapple;
 		Modify();
 		gameObject.SetActive(true);
