@@ -153,12 +153,10 @@ public class OptionsPanel : MonoBehaviour
 
     void UpdateLanguage()
     {
-        // Writes only when the choice differs from the active language; the change is only stored
-        // here, so the restart message is shown.
-        if (drpLanguages.value != Localization.language) {
-            OptionsManager.Write(OptionsManager.OptionType.Language, drpLanguages.value);
-            lblRestartMessage.SetActive(true);
-        }
+        // The choice is only stored here, so the restart message is shown while it differs from
+        // the active language.
+        OptionsManager.Write(OptionsManager.OptionType.Language, drpLanguages.value);
+        lblRestartMessage.SetActive(drpLanguages.value != Localization.language);
         PlaySound(slider);
     }
 
