@@ -51,7 +51,7 @@ public class RechargePanel : PanelWithGrid
 
 			foreach (var phoneCall in SchoolQuestManager.instance.failedQuests)
 			{
-				if (phoneCall.dayOfYear == TimeManager.instance.scaledRealTime.DayOfYear - 1)
+				if (phoneCall.dayOfYear == TimeManager.instance.scaledRealTime.AddDays(-1).DayOfYear)
 				{
 					var entry = NGUITools.AddChild(tblPhoneCalls.gameObject, phonePrefab).GetComponent<FailedPhoneCallEntry>();
 					entry.Set(phoneCall);
