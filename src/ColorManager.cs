@@ -3,7 +3,7 @@ using UnityEngine;
 public class ColorManager
 {
     public static Color BlueContainer = new Color(41f/255f, 128f/255f, 185f/255f);
-    public static Color BlueLight = new Color(52f / 255f, 152f / 255f, 15f / 255f);
+    public static Color BlueLight = new Color(52f / 255f, 152f / 255f, 219f / 255f);
     public static Color BlueDark = new Color(23f / 255f, 79f / 255f, 115f / 255f);
     public static Color Orange = new Color(211f / 255f, 84f / 255f, 0);
     public static Color Red = new Color(192f / 255f, 57f / 255f, 43f / 255f);
