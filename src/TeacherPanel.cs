@@ -111,7 +111,6 @@ public class TeacherPanel : SchoolAgentPanel {
 		laserIcon.spriteName = t.laser.getSpriteName();
 		txtLaser.text = t.laser.getName();
 
-		SetBySalary(_teacher.salary);
 		SetXP(t.XP);
 		_teacher.SalaryAction += SetBySalary;
 		_teacher.XPAction += SetXP;
@@ -119,6 +118,7 @@ public class TeacherPanel : SchoolAgentPanel {
 		_teacher.SpellAction += SetSpell;
 		salarySlider.gameObject.SetActive(ScenarioManager.currentScenario.AllowAdjustSalary()&&!(t is UnionTeacher));
 		txtRecharge.gameObject.SetActive(salarySlider.gameObject.activeSelf||(t is UnionTeacher));
+		SetBySalary(_teacher.salary);
 		lblUnionized.gameObject.SetActive(t is UnionTeacher);
 		btnFire.gameObject.SetActive(ScenarioManager.currentScenario.AllowFire()&&!(t is UnionTeacher));
 		laserTransform.SetActive(ScenarioManager.currentScenario.AllowLasers());
