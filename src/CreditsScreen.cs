@@ -174,7 +174,7 @@ public class CreditsScreen : MonoBehaviour, IMusicProducer
     IEnumerator NextPoster()
     {
         float posterTime = totalTime / posters.Length;
-        while (posterCount < posters.Length - 1)
+        while (posterCount < posters.Length)
         {
             image.sprite2D = posters[posterCount];
             posterCount++;
