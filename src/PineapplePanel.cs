@@ -10,6 +10,11 @@ public class PineapplePanel : SchoolAgentPanel {
 
 	public void Setup(Student pineapple)
     {
+		if (student != null)
+		{
+			student.OnCastUpon -= new System.Action(OnCast);
+			student.OnHumanity -= new System.Action(OnHumanity);
+		}
 		student = pineapple;
 		Modify();
 		gameObject.SetActive(true);
@@ -42,7 +47,7 @@ public class PineapplePanel : SchoolAgentPanel {
                 _grade = "[b]" + student.GetLetterGradeInSubject(s) + "[/b] (" + student.GetGradeInSubject(s).ToString() + ")";
             }
             txtGrades.text += ColorManager.ColorSomeWords(_grade, s.getColor());
-            if (i < SubjectManager.instance.subjects.Count - 1)
+            if (i < SubjectManager.instance.unrestrictedSubjects.Count - 1)
             {
                 txtGrades.text += "\n\n";
                 txtSubjects.text += "\n\n";

@@ -111,7 +111,6 @@ public class TeacherPanel : SchoolAgentPanel {
 		laserIcon.spriteName = t.laser.getSpriteName();
 		txtLaser.text = t.laser.getName();
 
-		SetBySalary(_teacher.salary);
 		SetXP(t.XP);
 		_teacher.SalaryAction += SetBySalary;
 		_teacher.XPAction += SetXP;
@@ -119,6 +118,7 @@ public class TeacherPanel : SchoolAgentPanel {
 		_teacher.SpellAction += SetSpell;
 		salarySlider.gameObject.SetActive(ScenarioManager.currentScenario.AllowAdjustSalary()&&!(t is UnionTeacher));
 		txtRecharge.gameObject.SetActive(salarySlider.gameObject.activeSelf||(t is UnionTeacher));
+		SetBySalary(_teacher.salary);
 		lblUnionized.gameObject.SetActive(t is UnionTeacher);
 		btnFire.gameObject.SetActive(ScenarioManager.currentScenario.AllowFire()&&!(t is UnionTeacher));
 		laserTransform.SetActive(ScenarioManager.currentScenario.AllowLasers());
@@ -221,7 +221,7 @@ public class TeacherPanel : SchoolAgentPanel {
 		UISoundManager.instance.Play(UISoundManager.instance.coolClick);
 		int range = 330;
 		int salary = (int)(salarySlider.value*range+70);
-		salary = 10 - salary%10+salary;
+		salary = (10 - salary%10)%10+salary;
 		_teacher.salary = salary;
 	}
 }

@@ -95,9 +95,9 @@ public class TeacherTests
         Hire("William", "math");
         Play.Type("click GhostTeacher", "set UI Root/teacherPanel/salarySlider 0.0625");
 
-        Assert.Equal(100, First.salary);
-        Assert.Equal("Salary: $100", Play.Shown("UI Root/teacherPanel/txtSalary"));
-        Assert.Contains("Recharges 10 ", Play.Shown("UI Root/teacherPanel/txtRecharge"));
+        Assert.Equal(90, First.salary);   // 70 + 2/32 of 330, down to whole dollars: already a multiple of ten
+        Assert.Equal("Salary: $90", Play.Shown("UI Root/teacherPanel/txtSalary"));
+        Assert.Contains("Recharges 9 ", Play.Shown("UI Root/teacherPanel/txtRecharge"));
         Assert.Equal("", Play.Errors());
     }
 
@@ -151,6 +151,27 @@ public class TeacherTests
         Assert.Equal("Success", Play.Shown("UI Root/classroomPanel/ClassroomPanel(Clone)/txtSuccess"));
         Assert.NotNull(Play.Shown("UI Root/classroomPanel/ClassroomPanel(Clone)/txtGrade"));
         Assert.True(First.GetClassroom().studentsAt(Block.A).All(s => s.grades.ContainsKey(First.subjectType)));
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Learning sets the spell's entry again, and selecting it sets the panel anew; the entries it replaces no longer
+    // follow the teacher's energy.
+    [Fact]
+    public void ALearnedSpellIsSelectedAndTheReplacedEntriesLetGoOfTheTeacher()
+    {
+        Hire("William", "math");
+        First.SetXP(3);
+        First.ForceEnergy(40);   // the odds move with the energy a cast spends
+        Play.Type("click GhostTeacher", "key E");
+        UILabel odds = PanelManager.instance.spellPanel.entries[SpellType.Quantification].txtSuccess;
+        string shown = odds.text;
+        Play.Type("click UI Root/spellPanel/table/2Quantification", "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide");
+        Assert.Equal(SpellType.Quantification, First.spellType);
+
+        ToFirstCast();
+
+        Assert.True(First.energy < 40);
+        Assert.Equal(shown, odds.text);
         Assert.Equal("", Play.Errors());
     }
 
@@ -371,9 +392,9 @@ public class TeacherTests
         int energy = First.energy;
         while (!PanelManager.instance.rechargePanel.gameObject.activeSelf) Play.Type("wait 10");
 
-        Assert.Equal(Math.Min(100, energy + 10), First.energy);   // energy tops out at 100
-        Assert.Equal("+10", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtEnergy"));
-        Assert.Equal("-$100", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtSalary"));
+        Assert.Equal(Math.Min(100, energy + 9), First.energy);   // energy tops out at 100
+        Assert.Equal("+9", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtEnergy"));
+        Assert.Equal("-$90", Play.Shown("UI Root/rechargePanel/teacherTable/" + First.getName() + "/txtSalary"));
         Assert.Equal("", Play.Errors());
     }
 }
