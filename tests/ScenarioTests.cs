@@ -54,8 +54,8 @@ public class ScenarioTests
         Assert.Equal("", Play.Errors());
     }
 
-    // With its tutorial, The Basics ends five seconds after the Televiser lesson's box shows, and is lost if the teacher no
-    // longer casts Televiser then. The tutorial is followed as it asks over three days.
+    // With its tutorial, The Basics ends five seconds after the Televiser lesson's box shows, which praises the teacher's
+    // Televiser, and is lost if the teacher no longer casts Televiser then. The tutorial is followed as it asks over three days.
     [Fact]
     public void TheBasicsWithItsTutorialIsLostWhenTheSpellIsSwitchedAfterTheTeleviserLesson()
     {
@@ -82,7 +82,8 @@ public class ScenarioTests
         Assert.Equal("Success depends on ˦ energy.", Play.Shown("UI Root/TutorialManager/popup/txt"));
         Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/2Televiser", "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide",
             "click UI Root/SpeedSelector/btnFastForward");
-        Until(() => Play.Shown("UI Root/TutorialManager/popup/txt") == "Not bad. Try a better ▩ spell next time.");
+        Until(() => Play.Shown("UI Root/TutorialManager/popup/txt") is "Good job!" or "Not bad. Try a better ▩ spell next time.");
+        Assert.Equal("Good job!", Play.Shown("UI Root/TutorialManager/popup/txt"));
 
         Play.Type("click GhostTeacher", "key E", "click UI Root/spellPanel/table/1Memorizer", "click UI Root/spellPanel/btnHide", "click UI Root/teacherPanel/btnHide", "wait 6");
 

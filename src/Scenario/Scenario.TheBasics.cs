@@ -483,7 +483,7 @@ namespace Scenario
 
             static string GetJob()
             {
-                if (UnityEngine.Object.FindObjectOfType<Teacher>().spellType == SpellType.Prereq)
+                if (UnityEngine.Object.FindObjectOfType<Teacher>().spellType == SpellType.Televiser)
                     return Localizer.LookUp("scenario_midvale_good_job");
                 return Localizer.LookUp("scenario_midvale_bad_job");
             }
