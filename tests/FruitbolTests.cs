@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Fruitbol;
 using UnityEngine;
@@ -77,6 +78,34 @@ public class FruitbolTests
         Assert.Equal(names.OrderBy(n => n), home.Select(b => b.stats.name).OrderBy(n => n));
         Assert.Equal(6, FruitbolManager.instance.fruits.Count);
         Assert.Contains(FruitbolManager.instance.fruits, f => f.fruit.id == fruit);
+        Assert.Equal("", Play.Errors());
+    }
+
+    // Day one with a teacher of each subject on Memorizer and no coach, so that its match is forfeited. The game saved on
+    // the second morning gets the four matches of a longer cup, played against every school listed before Stephen's, and
+    // is continued; the player hires a coach and keeps only the Math teacher, so that a pupil has one class to pass and the
+    // pineapples stay. The session's first rival, at that sunset, is the next school, not the home school.
+    [Fact]
+    public void TheFirstRivalOfAContinuedGameIsNotTheHomeSchool()
+    {
+        Play.NewUser("Stephen");
+        Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnOptions", "click UI Root/optionsPanel/chkTutorials",
+            "click UI Root/optionsPanel/btnBack", "click UI Root/SpeedSelector/btnFastForward", "click UI Root/AdminButtons/hireTeachers");
+        foreach (string subject in new[] { "math", "english", "history", "science", "cantaloupian" })
+            Play.Type("click UI Root/hiringPanel/" + subject + "Table/HiringEntry(Clone)");
+        Play.Type("click UI Root/hiringPanel/btnHide", "click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/btnMemorizer",
+            "click UI Root/teacherManagerPanel/btnHide");
+        for (int i = 0; i < 1800 && ES2.GetTags(Util.saveFile).Contains("freshLevel_index"); i++) Play.Type("wait 5");
+        ES2.Save(new List<int> { 0, 1, 2, 3 }, Util.saveFile + "?tag=fruitbolManager");
+        Play.Type("click UI Root/AdminButtons/btnMainMenu", "click UI Root/pausePanel/btnMainMenu", "click UI Root/Menu/btnContinue", "wait 1",
+            "click UI Root/AdminButtons/specialFaculty", "click UI Root/specialFacultyPanel/table/gymCoach", "click UI Root/specialFacultyPanel/btnHide");
+        foreach (Teacher teacher in TeacherManager.instance.teachers.Where(t => t.subjectType != SubjectType.Math).ToList())
+            Play.Type("click UI Root/AdminButtons/teachers", "click UI Root/teacherManagerPanel/table/" + teacher.getName() + "/btnFire", "click UI Root/teacherManagerPanel/btnHide");
+        Play.Type("click UI Root/SpeedSelector/btnFastForward");
+        for (int i = 0; i < 900 && Play.Shown(Selection + "txtAway") == null; i++) Play.Type("wait 5");
+
+        Assert.Equal("Bananas", Play.Shown(Selection + "txtHome"));
+        Assert.Equal("Eagles", Play.Shown(Selection + "txtAway"));
         Assert.Equal("", Play.Errors());
     }
 

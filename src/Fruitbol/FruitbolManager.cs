@@ -496,7 +496,7 @@ namespace Fruitbol {
 
             for (int i = 0; i < School.schools.Length; i++) {
                 // exclude the home team too
-                if (!School.schools[i].Equals(_home.school) && !competedSchools.Contains(i)) return i;
+                if (!School.schools[i].Equals(Scenario.ScenarioManager.currentScenario.GetSchool()) && !competedSchools.Contains(i)) return i;
             }
 
             return -1;
