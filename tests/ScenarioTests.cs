@@ -302,12 +302,15 @@ public class ScenarioTests
                 Equip(teacher, best.getName(), "SupplySpellSlot(Clone)" + (slot > 0 ? "#2" : ""), supplies[slot]);
     }
 
-    [Fact]
-    public void MakeMoneyGoesOnBeforeItsLastDay()
+    // A sunset before the last day ends no level, not even one that shares the last day's day of the month (Henry).
+    [Theory]
+    [InlineData("William", "2016-10-28")]
+    [InlineData("Henry", "2017-05-23")]
+    public void ALevelGoesOnBeforeItsLastDay(string scene, string day)
     {
-        Level("William");
+        Level(scene);
 
-        SunsetOn("2016-10-28");
+        SunsetOn(day);
 
         Assert.Null(Play.Shown("UI Root/endScreen/txtDeclaration"));
         Assert.False(ScenarioManager.currentScenario.isDone);

@@ -40,7 +40,7 @@ namespace Scenario {
 
 		protected bool IsFinalDay()
 		{
-			return GetEndingDay().Day == TimeManager.instance.scaledRealTime.Day;
+			return GetEndingDay().Date == TimeManager.instance.scaledRealTime.Date;
 		}
 		public virtual double GetBusDelay()
 		{
