@@ -53,7 +53,7 @@ namespace Scenario {
         }
 
         protected sealed override bool IsFailure() {
-            return TimeManager.instance.scaledRealTime.Day >= GetEndingDay().Day && earnedFruitcoins < winDelta;
+            return TimeManager.instance.scaledRealTime.Date >= GetEndingDay().Date && earnedFruitcoins < winDelta;
         }
 
         public sealed override void LoadLater() {
