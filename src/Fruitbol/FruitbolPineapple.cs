@@ -127,17 +127,17 @@ namespace Fruitbol {
         }
 
         /// <summary>
-        /// Raises theta in 0.01 steps until getPositionAtNet gives at least 1. If theta reaches 90,
-        /// the loop stops with theta set to 10.
+        /// Raises theta in 0.01 steps until getPositionAtNet gives at least 1. If theta reaches 90
+        /// degrees, the loop stops with theta set to 10 degrees.
         /// </summary>
         private void GetAngle(ref float theta, float netHeight, float v0, float d_net) {
             bool flag = false;
             while (getPositionAtNet(theta, v0, d_net) < 1 && !flag) {
                 theta += 0.01f;
-                if (theta >= 90) {
+                if (theta >= 90 * Mathf.Deg2Rad) {
                     flag = true;
                     // give it a placeholder value
-                    theta = 10f;
+                    theta = 10f * Mathf.Deg2Rad;
                 }
             }
         }
@@ -185,7 +185,7 @@ namespace Fruitbol {
                 }
                 hit.HitByPineapple(this, thrownBy);
             }
-            if (_col.size.x > 0.6f) {
+            if (_col.size.x <= 0.6f) {
                 // resize the collider
                 SetColliderSize(BollerStats.Strength.normal);
             }
