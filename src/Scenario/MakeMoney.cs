@@ -220,7 +220,7 @@ namespace Scenario {
 
             var spellWindow = new TutorialStuff.TutorialWindow(LookUp("lasers_spells"), laser2Box.isDone);
 
-            Func<bool> fireVpTrigger = () => TimeManager.instance.scaledRealTime.Hour >= 15 && TimeManager.instance.scaledRealTime.Minute >= 40 && SpecialFacultyManager.instance.Has(SpecialFaculty.SpecialFacultyType.vicePrincipal);
+            Func<bool> fireVpTrigger = () => TimeManager.instance.scaledRealTime.TimeOfDay >= new TimeSpan(15, 40, 0) && SpecialFacultyManager.instance.Has(SpecialFaculty.SpecialFacultyType.vicePrincipal);
             var fireVpWindow = new TutorialStuff.TutorialWindow(LookUp("fire_vp"), fireVpTrigger);
 
             Func<bool> weekendTrigger = () => TimeManager.instance.scaledRealTime.DayOfWeek == DayOfWeek.Friday && TimeManager.instance.currentEvent == SchoolEventType.SchoolClose && NotInterrupting();
