@@ -445,7 +445,7 @@ namespace Scenario
         public class QuantificationArrow : TutorialArrow<SpellEntry>
         {
             public QuantificationArrow(Func<bool> startTrigger, Func<bool> endTrigger) : base(Localizer.LookUp("click_here"), null, startTrigger, endTrigger, () => !PanelManager.instance.spellPanel.gameObject.activeSelf,
-                               () => !PanelManager.instance.spellPanel.gameObject.activeSelf)
+                               () => PanelManager.instance.spellPanel.gameObject.activeSelf)
             {
             }
 
