@@ -302,7 +302,7 @@ namespace Scenario {
 			if (HasEndDay())
 			{
 				int weeks;
-				int days = GetEndingDay().DayOfYear - GetStartingDay().DayOfYear + 1;
+				int days = (GetEndingDay() - GetStartingDay()).Days + 1;
 				DateTime n = GetStartingDay();
 				while (!n.Equals(GetEndingDay())) {
 					n = n.AddDays(1);
