@@ -188,6 +188,7 @@ namespace Scenario {
 			if (IsFailure())
 			{
 				PanelManager.instance.endScreen.Init(getLoseReason(), false, false);
+				EndAnalytic();
 				isDone = true;
 				Loader.SaveFreshLevel();
 			}
