@@ -5,6 +5,7 @@ namespace Fruitbol
     public class BollerUI : MonoBehaviour
     {
         private Boller boller;
+        private int numMaterials;
 
         [Header("Selection materials")]
         public SkinnedMeshRenderer skin;
@@ -46,6 +47,7 @@ namespace Fruitbol
         {
             boller = GetComponent<Boller>();
             skin.material = defaultMaterial;
+            numMaterials = skin.materials.Length;
             mouseoverHighlight.SetActive(false);
         }
 
@@ -61,8 +63,8 @@ namespace Fruitbol
                 FruitbolManager.instance.bollerMouseover.Set(boller);
             }
 
-            Material[] mats = new Material[skin.materials.Length];
-            for (int i = 0; i < skin.materials.Length; i++)
+            Material[] mats = new Material[numMaterials];
+            for (int i = 0; i < numMaterials; i++)
             {
                 mats[i] = mouseoverMaterial;
             }
@@ -72,8 +74,8 @@ namespace Fruitbol
 
         void OnMouseExit()
         {
-            Material[] mats = new Material[skin.materials.Length];
-            for (int i = 0; i < skin.materials.Length; i++)
+            Material[] mats = new Material[numMaterials];
+            for (int i = 0; i < numMaterials; i++)
             {
                 mats[i] = defaultMaterial;
             }
