@@ -445,7 +445,7 @@ namespace Scenario
         public class QuantificationArrow : TutorialArrow<SpellEntry>
         {
             public QuantificationArrow(Func<bool> startTrigger, Func<bool> endTrigger) : base(Localizer.LookUp("click_here"), null, startTrigger, endTrigger, () => !PanelManager.instance.spellPanel.gameObject.activeSelf,
-                               () => !PanelManager.instance.spellPanel.gameObject.activeSelf)
+                               () => PanelManager.instance.spellPanel.gameObject.activeSelf)
             {
             }
 
@@ -483,7 +483,7 @@ namespace Scenario
 
             static string GetJob()
             {
-                if (UnityEngine.Object.FindObjectOfType<Teacher>().spellType == SpellType.Prereq)
+                if (UnityEngine.Object.FindObjectOfType<Teacher>().spellType == SpellType.Televiser)
                     return Localizer.LookUp("scenario_midvale_good_job");
                 return Localizer.LookUp("scenario_midvale_bad_job");
             }

@@ -40,7 +40,7 @@ namespace Scenario {
 
 		protected bool IsFinalDay()
 		{
-			return GetEndingDay().Day == TimeManager.instance.scaledRealTime.Day;
+			return GetEndingDay().Date == TimeManager.instance.scaledRealTime.Date;
 		}
 		public virtual double GetBusDelay()
 		{
@@ -188,6 +188,7 @@ namespace Scenario {
 			if (IsFailure())
 			{
 				PanelManager.instance.endScreen.Init(getLoseReason(), false, false);
+				EndAnalytic();
 				isDone = true;
 				Loader.SaveFreshLevel();
 			}
@@ -302,7 +303,7 @@ namespace Scenario {
 			if (HasEndDay())
 			{
 				int weeks;
-				int days = GetEndingDay().DayOfYear - GetStartingDay().DayOfYear + 1;
+				int days = (GetEndingDay() - GetStartingDay()).Days + 1;
 				DateTime n = GetStartingDay();
 				while (!n.Equals(GetEndingDay())) {
 					n = n.AddDays(1);
