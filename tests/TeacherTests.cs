@@ -213,6 +213,28 @@ public class TeacherTests
         Assert.Equal("", Play.Errors());
     }
 
+    // A Laundeyat cast throws its graduation caps over the part of the effect before it fades: about nCaps of them.
+    [Fact]
+    public void ALaundeyatCastThrowsItsCapsBeforeItFades()
+    {
+        Hire("Rutherford_new", "cantaloupian");
+        First.ForceEnergy(100);
+        First.setSpell(SpellType.Laundeyat);   // as if learned after Wetereologi, with a librarian
+        var spell = First.GetComponentInChildren<Redd_Pra_LaundeyatSpell>();
+        int most = 0;
+
+        Play.Type("click UI Root/SpeedSelector/btnFastForward");
+        while (TimeManager.instance.currentEvent != SchoolEventType.BlockA) Play.Type("wait 1");
+        for (int i = 0; i < 1000 && (most == 0 || spell.effect.caps.Count > 0); i++)
+        {
+            Play.Type("wait 0.02");
+            most = Math.Max(most, spell.effect.caps.Count);
+        }
+
+        Assert.InRange(most, 1, spell.effect.nCaps + 2);
+        Assert.Equal("", Play.Errors());
+    }
+
     [Fact]
     public void ASupplyIsEquippedForItsCostAndClearedByARightClick()
     {
