@@ -204,6 +204,11 @@ public class MenuTests
 
             Assert.Equal("Restart the game to change the language.", Play.Shown("UI Root/Options/lblRestartMessage"));
             Assert.Contains("Language Pig Latin", Config());
+
+            Play.Type("set UI Root/Options/drpLanguages English");   // the player thinks better of it
+
+            Assert.Null(Play.Shown("UI Root/Options/lblRestartMessage"));
+            Assert.Contains("Language English", Config());
             Assert.Equal("", Play.Errors());
         }
         finally { File.WriteAllText(table, shipped); }

@@ -215,6 +215,7 @@ public class StudentTests
         Play.Type("click UI Root/SpeedSelector/btnPause", "click " + child.name);
         Assert.Equal(child.name + " (" + child.gender.ToString().ToUpper() + ")", Play.Shown("UI Root/childPanel/lblTitle"));
         Assert.Equal(child.humanPoints + " humanity", Play.Shown("UI Root/childPanel/txtHumanity"));
+        Assert.False(PanelManager.instance.childPanel.txtFromTraits.text.EndsWith("\n"));   // Frederick teaches three of the five subjects
         Assert.Null(Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
         Play.Type("click UI Root/childPanel/btnHistory");
         Assert.Contains(child.history.Last().Split((char)10).Last(), Play.Shown("UI Root/childPanel/historyPanel/txtChildHistory"));
@@ -254,6 +255,8 @@ public class StudentTests
         Assert.Equal(pineapple.name, Play.Shown("UI Root/pineapplePanel/lblTitle"));
         Assert.Equal(5, pineapple.name.Length);
         Assert.Equal(pineapple.humanPoints + " humanity", Play.Shown("UI Root/pineapplePanel/txtHumanity"));
+        Assert.False(Play.Shown("UI Root/pineapplePanel/txtGrades").EndsWith(@"\n"));   // Frederick teaches three of the five subjects
+        Assert.False(Play.Shown("UI Root/pineapplePanel/txtSubjects").EndsWith(@"\n"));
         Assert.True(Play.Errors() == "", Play.Errors());
     }
 

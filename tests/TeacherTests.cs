@@ -86,6 +86,15 @@ public class TeacherTests
         Assert.False(PanelManager.instance.teacherPanel.btnFire.gameObject.activeSelf);
         Assert.True(PanelManager.instance.teacherPanel.lblUnionized.gameObject.activeSelf);
         Assert.False(PanelManager.instance.teacherManagerPanel.entries[union].btnFire.gameObject.activeSelf);
+
+        // A teacher shown next, whose slider the union teacher's panel hid, has the slider at its own salary.
+        Play.Type("click UI Root/teacherPanel/btnHide", "click UI Root/teacherManagerPanel/btnHide", "click UI Root/AdminButtons/hireTeachers",
+            "click UI Root/hiringPanel/mathTable/HiringEntry(Clone)", "click UI Root/hiringPanel/btnHide");
+        var hire = TeacherManager.instance.nonUnionizedTeachers.Single();
+        Play.Type("click School/" + hire.GetClassroom().name);
+        Assert.Equal(hire, PanelManager.instance.teacherPanel.teacher);
+        float mark = (hire.salary - 70) / 330f;
+        Assert.InRange(PanelManager.instance.teacherPanel.salarySlider.value, mark - 1 / 64f, mark + 1 / 64f);   // on the nearest of its 32 steps
         Assert.Equal("", Play.Errors());
     }
 
