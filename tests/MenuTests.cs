@@ -303,7 +303,13 @@ public class MenuTests
             Assert.Equal("You won!", Play.Shown("UI Root/Credits Screen/lblWinner"));
             Assert.Equal("vox", UnityEngine.Object.FindObjectOfType<CreditsScreen>().GetAudioSource().clip.name);
 
-            Play.Type("wait 181");
+            var shown = new System.Collections.Generic.HashSet<string>();   // each poster, the last too, shows in its turn
+            for (int i = 0; i < 181 && SceneManager.GetActiveScene().name == "endCredits"; i++)
+            {
+                shown.Add(Play.Shown("UI Root/Credits Screen/image"));
+                Play.Type("wait 1");
+            }
+            Assert.Equal(Resources.LoadAll<Sprite>("credits/posters").Length, shown.Count(p => p != null && p.StartsWith("poster")));
 
             Assert.Equal("slash", SceneManager.GetActiveScene().name);
             Assert.Equal("", Play.Errors());
