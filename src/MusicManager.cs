@@ -29,6 +29,12 @@ public class MusicManager : MonoBehaviour, IMusicProducer
          
         TimeManager.instance.newEvent += playClip;
     }
+
+    // The time manager may wake after this one: subscribe once it is there, and once only.
+    void Start() {
+        OnDisable();
+        OnEnable();
+    }
      
     //Need check or it queues up null reference exeptions
     void OnDisable() {
