@@ -414,7 +414,7 @@ public class Child : Student
 	public void LoadAttributes()
 	{
 		//"child_attributetype_Popular_id"
-		IEnumerable<String> attributeTags = ES2.GetTags(Util.saveFile).Where(t => t.Contains("_attributeType_") && t.Contains("child_" + uniqueID));
+		IEnumerable<String> attributeTags = ES2.GetTags(Util.saveFile).Where(t => t.Contains("_attributeType_") && t.Contains("child_" + uniqueID + "_"));
 		foreach (String tag in attributeTags)
 		{
 			String[] data = tag.Split('_');
