@@ -1,20 +1,10 @@
 /*
- * Declares two parameterless delegate types and the enums that describe a triggered UI animation:
+ * Declares the enums that describe a triggered UI animation:
  * what happens to it when the triggering object is hidden, which way it plays, what an enabling
  * state change does, and which widget event starts it. DisableCondition and Direction each use -1,
  * 0 and 1, with 0 as the neutral choice (do not disable, toggle) and the sign picking reverse or
  * forward. Nothing here runs; the types only give other code shared names.
  */
-namespace CurveUtilityDuplicates
-{
-	public delegate bool EmptyBool(); // Custom delegate to avoid GC allocations
-	/// <summary>
-	/// Same shape as EmptyBool but returns nothing; any method or lambda with no parameters and no
-	/// result converts to it.
-	/// </summary>
-	public delegate void EmptyVoid();
-}
-
 namespace AnimationOrTween
 {
 	/// <summary>
