@@ -176,7 +176,7 @@ public class ManipulationPoint : MonoBehaviour
 	
 	void OnMouseDown()
 	{
-		if(!(bool) curve)
+		if(!curve)
 		{
 			curve = transform.parent.gameObject.GetComponent<CurveObject>();
 		}
