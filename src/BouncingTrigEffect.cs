@@ -37,7 +37,7 @@ public class BouncingTrigEffect : UpdatingSelfTimedEffect
         }
 
 
-        transform.localEulerAngles = new Vector3(0f, Random.Range(-45f, 45f), 0f);
+        transform.localEulerAngles = new Vector3(0f, Random.Range(reflectorMinYAngle, reflectorMaxYAngle), 0f);
         ModifyEffectUpdate( BouncingTrigUpdate );
         stillBouncing = true;
         trail = CurveBillboard.CreateCurve("trailCurve", new Vector3[] { transform.position, transform.position, transform.position });
