@@ -28,10 +28,10 @@ namespace ChildAttributes
 			// The grade explanation is built by hand instead of from the modifiers: a bonus line
 			// in green bold, then a second line coloured with the Cantaloupian subject's own
 			// colour.
-			string text = "+5 ˥ Noutis";
-			text = ColorManager.GreenAndBold(text);
-			string text2 = ColorManager.ColorSomeWords("▢ Kantaloepa", SubjectManager.instance.Cantaloupian.getColor());
-			return text + "\n" + text2;
+			string bonusLine = "+5 ˥ Noutis";
+			bonusLine = ColorManager.GreenAndBold(bonusLine);
+			string subjectLine = ColorManager.ColorSomeWords("▢ Kantaloepa", SubjectManager.instance.Cantaloupian.getColor());
+			return bonusLine + "\n" + subjectLine;
 		}
 
 		public override string getName()

@@ -92,15 +92,15 @@ namespace ChildAttributes
 			string teaseExplanation = base.getTeaseExplanation();
 			// A weight is shown as a percentage at ten per point, so weight 3 becomes 30%; a zero
 			// weight gives an empty part.
-			string str = (this.getOtherChildTeaseeWeight() != 0) ? (Localizer.LookUp("child_attribute_social_be_teased", this.argsFirst) + ": " + Util.GetStringFromInt(this.getOtherChildTeaseeWeight() * 10) + "%") : string.Empty;
-			string str2 = (this.getOtherChildTeaserWeight() != 0) ? (Localizer.LookUp("child_attribute_social_tease_someone", this.argsFirst) + ": " + Util.GetStringFromInt(this.getOtherChildTeaserWeight() * 10) + "%") : string.Empty;
-			string str3 = Util.CombineStrings(str, str2);
-			string text = Util.CombineStrings(teaseExplanation, str3);
-			if (text != string.Empty && teaseExplanation == string.Empty)
+			string teasee = (this.getOtherChildTeaseeWeight() != 0) ? (Localizer.LookUp("child_attribute_social_be_teased", this.argsFirst) + ": " + Util.GetStringFromInt(this.getOtherChildTeaseeWeight() * 10) + "%") : string.Empty;
+			string teaser = (this.getOtherChildTeaserWeight() != 0) ? (Localizer.LookUp("child_attribute_social_tease_someone", this.argsFirst) + ": " + Util.GetStringFromInt(this.getOtherChildTeaserWeight() * 10) + "%") : string.Empty;
+			string socialExplanation = Util.CombineStrings(teasee, teaser);
+			string combined = Util.CombineStrings(teaseExplanation, socialExplanation);
+			if (combined != string.Empty && teaseExplanation == string.Empty)
 			{
-				text = Localizer.LookUp("child_attributes_teasing") + "\n" + text;
+				combined = Localizer.LookUp("child_attributes_teasing") + "\n" + combined;
 			}
-			return text;
+			return combined;
 		}
 
 		public sealed override bool Equals(ChildAttribute at1, ChildAttribute at2)
@@ -153,12 +153,12 @@ namespace ChildAttributes
 
 		public sealed override float GetSayYesWeight(Student otherStudent)
 		{
-			float num = base.GetSayYesWeight(otherStudent);
+			float sayYes = base.GetSayYesWeight(otherStudent);
 			if (otherStudent.uniqueID == this.other.uniqueID)
 			{
-				num += this.GetSayYesWeightOther();
+				sayYes += this.GetSayYesWeightOther();
 			}
-			return num;
+			return sayYes;
 		}
 	}
 }

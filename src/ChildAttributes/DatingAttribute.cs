@@ -21,22 +21,22 @@ namespace ChildAttributes
 
 		public override string getName()
 		{
-			string str;
+			string suffix;
 			if (this._student.gender == Gender.m)
 			{
-				str = "m";
+				suffix = "m";
 			}
 			else if (this._student.gender == Gender.f)
 			{
-				str = "f";
+				suffix = "f";
 			}
 			else
 			{
-				str = "q";
+				suffix = "q";
 			}
 			// The key suffix follows this pupil's gender: m, f, or q for any other value, so three
 			// localized names must exist.
-			return Localizer.LookUp("dating_name_" + str, this.argsOther);
+			return Localizer.LookUp("dating_name_" + suffix, this.argsOther);
 		}
 
 		protected override void endLow()
