@@ -63,9 +63,8 @@ namespace ChildAttributes
 			get
 			{
 				// A Pineapple is named by its full name; everyone else only by first name.
-				object obj = this.other as Pineapple;
 				string first;
-				if (obj != null)
+				if (this.other is Pineapple)
 				{
 					first = this.other.getName();
 				}
@@ -145,10 +144,9 @@ namespace ChildAttributes
 
 		protected sealed override string GetAcceptHeader()
 		{
-			string key = "friend_accept_their_social";
 			List<string> list = new List<string>();
 			list.Add(this.other.getName());
-			return Localizer.LookUp(key, list);
+			return Localizer.LookUp("friend_accept_their_social", list);
 		}
 
 		public sealed override float GetSayYesWeight(Student otherStudent)

@@ -31,13 +31,11 @@ namespace ChildAttributes
 			base.meChild.RemoveSocialAttribute<FriendAttribute>(this.other);
 			base.meChild.AddToHistory(Localizer.LookUp("friend_end_sad", this.argsOther));
 			base.otherChild.childUI.ShowSpeechBubble(">:-O", false);
-			Child otherChild = base.otherChild;
-			string key = "friend_end_sad";
 			List<string> list = new List<string>();
 			// The other pupil's history names this pupil, so the argument list is built from
 			// _student rather than argsOther.
 			list.Add(this._student.getName());
-			otherChild.AddToHistory(Localizer.LookUp(key, list));
+			base.otherChild.AddToHistory(Localizer.LookUp("friend_end_sad", list));
 		}
 
 		public override int getTeaseeWeight()
@@ -80,7 +78,7 @@ namespace ChildAttributes
 		{
 			// The type test also matches FrenemyAttribute, a subclass, so a remaining frenemy
 			// keeps NoFriends away.
-			if (Enumerable.FirstOrDefault<ChildAttribute>(this._student.attributes, new Func<ChildAttribute, bool>(a => a is FriendAttribute)) == null)
+			if (this._student.attributes.FirstOrDefault(a => a is FriendAttribute) == null)
 			{
 				this._student.AddAttribute(new NoFriendsAttribute(this._student));
 			}
