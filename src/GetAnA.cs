@@ -158,7 +158,7 @@ public class GetAnA : ChildQuest
 	public override Dictionary<string, List<string>> GetFailureEntries()
 	{
 		Dictionary<string, List<string>> entries = new Dictionary<string, List<string>>(){
-			{Util.GetStringFromInt(5) + " " + Localizer.unicode["|H|"], new List<string>()}
+			{Util.GetStringFromInt(loseHumanity) + " " + Localizer.unicode["|H|"], new List<string>()}
 		};
 		return entries;
 	}

@@ -59,7 +59,7 @@ namespace ChildAttributes
 
 		public override int getOtherChildTeaserWeight()
 		{
-			return 5;
+			return teaseWeight;
 		}
 
 		public static void AddEnemyAttribute(Student me, Student other)
