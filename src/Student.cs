@@ -45,7 +45,7 @@ public abstract class Student : SchoolAgent
             {
                 if (grades.ContainsKey(sub.subjectType) && oldGrades.ContainsKey(sub.subjectType))
                 {
-                    d.Add(sub.subjectType, (int) (oldGrades[sub.subjectType].grade - grades[sub.subjectType].grade));
+                    d.Add(sub.subjectType, oldGrades[sub.subjectType].grade - grades[sub.subjectType].grade);
                 }
             }
 
@@ -353,7 +353,7 @@ public abstract class Student : SchoolAgent
     public override Dictionary<Block, Classroom> GetSchedule()
     {
         Dictionary<Block, Classroom> d = new Dictionary<Block, Classroom>();
-        foreach (Block b in ((Block[])Enum.GetValues(typeof(Block))).OfType<Block>())
+        foreach (Block b in Enum.GetValues(typeof(Block)))
         {
             var desk = GetDesk(b);
             if (desk != null)
