@@ -172,18 +172,18 @@ public class Money : MonoBehaviour, ISaver
 
     public int GetSchoolGrade()
     {
-        IEnumerable<int> averageGrades = new List<int>();
+        List<int> averageGrades = new List<int>();
         foreach (SubjectType subject in SubjectManager.instance.unrestrictedSubjects)
         {
             var studentsWithActivities = StudentManager.instance.students.Where(s => s.grades.ContainsKey(subject));
             if (studentsWithActivities.Count() > 0)
             {
                 int averageGrade = (int)studentsWithActivities.Average(s => s.grades[subject].grade);
-                ((List<int>)averageGrades).Add(averageGrade);
+                averageGrades.Add(averageGrade);
             }
             else
             {
-                ((List<int>)averageGrades).Add(0);
+                averageGrades.Add(0);
             }
         }
 
