@@ -373,8 +373,7 @@ public class Loader : MonoBehaviour
 
     private static string GetTags(string filler)
     {
-        string tag = Util.saveFile + "?tag=" + filler + "Tags";
-        return tag;
+        return Util.saveFile + "?tag=" + filler + "Tags";
     }
 
     private static int GetID(string tag)

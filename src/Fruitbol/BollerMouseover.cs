@@ -12,11 +12,7 @@ namespace Fruitbol
             this.boller = boller;
             transform.position = Util.instance.transformFromWorldSpace(boller.mouseoverUIPos.position);
             gameObject.SetActive(true);
-            string stats_vals = boller.getName();
-            string stat_names = BollerStats.GetAgility(boller.stats, true);
-            string stat_names_1 = BollerStats.GetSpeed(boller.stats, true);
-            string stat_names_2 = BollerStats.GetStrength(boller.stats, true);
-            txtName.text = stats_vals + "\n\n" + stat_names + "\n" + stat_names_1 + "\n" + stat_names_2;
+            txtName.text = boller.getName() + "\n\n" + BollerStats.GetAgility(boller.stats, true) + "\n" + BollerStats.GetSpeed(boller.stats, true) + "\n" + BollerStats.GetStrength(boller.stats, true);
         }
 
         void Update()

@@ -213,13 +213,12 @@ namespace Scenario
         [Skip]
         public override List<SubjectType> GetRestrictedSubjects()
         {
-            List<SubjectType> result = new List<SubjectType>
+            return new List<SubjectType>
             {
                 SubjectType.English,
                 SubjectType.History,
                 SubjectType.Science
             };
-            return result;
         }
 
         [Skip]

@@ -129,12 +129,11 @@ namespace Scenario
         [Skip]
         public override List<SubjectType> GetRestrictedSubjects()
         {
-            List<SubjectType> list = new List<SubjectType>
-        {
-            SubjectType.Cantaloupian,
-            SubjectType.Science
-        };
-            return list;
+            return new List<SubjectType>
+            {
+                SubjectType.Cantaloupian,
+                SubjectType.Science
+            };
         }
 
         [Skip]

@@ -69,8 +69,7 @@ namespace Scenario
 
         public bool IsIxmelixTeased()
         {
-            int num = _ixmelix.attributes.Count(a => a.attributeType.Equals(ChildAttributes.ChildAttributeType.Teased));
-            return num > 0;
+            return _ixmelix.attributes.Count(a => a.attributeType.Equals(ChildAttributes.ChildAttributeType.Teased)) > 0;
         }
 
         public override string getShortDescription()
