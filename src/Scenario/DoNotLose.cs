@@ -341,7 +341,7 @@ namespace Scenario
                 () => !PanelManager.instance.teacherPanel.gameObject.activeSelf,
                 () => PanelManager.instance.teacherPanel.gameObject.activeSelf);
 
-            var unenrolled = new TutorialStuff.TutorialWindow(LookUp("unenrolled", new List<string>() { Util.GetStringFromInt(25) }),
+            var unenrolled = new TutorialStuff.TutorialWindow(LookUp("unenrolled", new List<string>() { Util.GetStringFromInt(Student.unenrolledHumanity) }),
                 ref TutorialManager.instance.OnUnenrolled);
 
             var returnValue = new List<TutorialStuff.TutorialThing>();

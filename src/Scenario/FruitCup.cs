@@ -219,7 +219,7 @@ namespace Scenario
         protected override List<TutorialStuff.TutorialThing> GetTutorialEvents()
         {
             var showFruitbol = new TutorialStuff.TutorialWindow(LookUp("fruitbol_basics"));
-            var showWinLoss = new TutorialStuff.TutorialWindow(LookUp("fruitbol_win_lose", new List<string>() { Util.GetStringFromInt(2), Util.GetStringFromInt(-1) }),
+            var showWinLoss = new TutorialStuff.TutorialWindow(LookUp("fruitbol_win_lose", new List<string>() { Util.GetStringFromInt(FruitbolManager.winInfluence), Util.GetStringFromInt(FruitbolManager.loseInfluence) }),
                 showFruitbol.isDone);
 
             Func<bool> statsStart = showWinLoss.isDone;
@@ -304,7 +304,7 @@ namespace Scenario
         [Skip]
         public override string getShortDescription()
         {
-            return LookUp("short_desc", new List<string>() { 3.ToString(), 5.ToString() });
+            return LookUp("short_desc", new List<string>() { winThreshold.ToString(), numTotalMatches.ToString() });
         }
 
         [Skip]

@@ -105,15 +105,15 @@ namespace Scenario {
         protected override string getHints() {
             var loc = "hints";
             var strings = new List<string>();
-            strings.Add(Util.GetStringFromInt(-5));
-            strings.Add(Util.GetStringFromInt(5));
+            strings.Add(Util.GetStringFromInt(Teacher.overcrowdedGrades));
+            strings.Add(Util.GetStringFromInt(Teacher.overcrowdedHumanity));
             return LookUp(loc, strings);
         }
 
         protected override List<TutorialStuff.TutorialThing> GetTutorialEvents() {
             var strings = new List<string>();
-            strings.Add(Util.GetStringFromInt(5));
-            strings.Add(Util.GetStringFromInt(-5));
+            strings.Add(Util.GetStringFromInt(Teacher.overcrowdedHumanity));
+            strings.Add(Util.GetStringFromInt(Teacher.overcrowdedGrades));
 
             var overcrowdedWindow = new TutorialStuff.TutorialWindow(LookUp("overcrowding", strings));
             var overcrowdedWindow2 = new TutorialStuff.TutorialWindow(LookUp("overcrowding_2"), overcrowdedWindow.isDone);
