@@ -219,7 +219,7 @@ public class Loader : MonoBehaviour
         foreach (string s in TeacherTags)
         {
             int id = GetID(s);
-            Gender gender = (Gender)((s.Contains("alter") ? 0 : 1));
+            Gender gender = s.Contains("alter") ? Gender.m : Gender.f;
             bool union = s.Contains("union");
             TeacherManager.instance.LoadTeacher(gender, id, union);
         }
@@ -248,7 +248,7 @@ public class Loader : MonoBehaviour
             {
                 t = SpecialFaculty.SpecialFacultyType.policeOfficer;
             }
-            Gender gender = (Gender)(s.Contains("Alter") ? 0 : 1);
+            Gender gender = s.Contains("Alter") ? Gender.m : Gender.f;
             SpecialFacultyManager.instance.Load(t, gender);
         }
     }
@@ -260,7 +260,7 @@ public class Loader : MonoBehaviour
         foreach (string s in PineappleTags)
         {
             int id = GetID(s);
-            Gender gender = (Gender)((UnityEngine.Random.Range(0f, 1f) > 0.5f) ? 0 : 1);
+            Gender gender = UnityEngine.Random.Range(0f, 1f) > 0.5f ? Gender.m : Gender.f;
             Pineapple newPineapple = StudentManager.instance.SpawnPineapple(gender, true);
             newPineapple.Load(id);
             newPineapple.gameObject.SetActive(false);
@@ -272,7 +272,7 @@ public class Loader : MonoBehaviour
         Dictionary<string, ChildMeshData> ChildTags = ES2.LoadDictionary<string, ChildMeshData>(GetTags("child"));
         foreach (string s in ChildTags.Keys)
         {
-            Gender gender = (Gender)((s.Contains("seth")) ? 0 : 1);
+            Gender gender = s.Contains("seth") ? Gender.m : Gender.f;
             ChildMeshData meshData = ChildTags[s];
             int id = GetID(s);
             Child newChild = StudentManager.instance.SpawnChild(gender, meshData, true);
