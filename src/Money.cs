@@ -144,8 +144,8 @@ public class Money : MonoBehaviour, ISaver
 
     public void ApplyCheatingBoltCost()
     {
-        todayCheatingBoltCost += -A_plus;
-        IncrementFruitcoins(-A_plus);
+        todayCheatingBoltCost += -Lasers.CheatingLaser.penalty;
+        IncrementFruitcoins(-Lasers.CheatingLaser.penalty);
     }
 
     public void ApplyFailedPhoneCall(int delta)
