@@ -190,7 +190,7 @@ namespace Fruitbol
             base.Start();
             rbody = GetComponent<Rigidbody>();
             rbody.detectCollisions = true;
-            rbody.mass = idleSpeedCutoff;
+            rbody.mass = 0.1f;
             ToggleRigidBody(false);
             name = getName();
         }
@@ -308,7 +308,7 @@ namespace Fruitbol
                     }
                     else
                     {
-                        dodgePercent = idleSpeedCutoff;
+                        dodgePercent = .1f;
                     }
                     if (Random.Range(0f, 1f) < dodgePercent)
                     {
