@@ -131,11 +131,11 @@ namespace Fruitbol {
         /// degrees, the loop stops with theta set to 10 degrees.
         /// </summary>
         private void GetAngle(ref float theta, float netHeight, float v0, float d_net) {
-            bool flag = false;
-            while (getPositionAtNet(theta, v0, d_net) < 1 && !flag) {
+            bool gaveUp = false;
+            while (getPositionAtNet(theta, v0, d_net) < 1 && !gaveUp) {
                 theta += 0.01f;
                 if (theta >= 90 * Mathf.Deg2Rad) {
-                    flag = true;
+                    gaveUp = true;
                     // give it a placeholder value
                     theta = 10f * Mathf.Deg2Rad;
                 }

@@ -268,10 +268,10 @@ namespace Scenario
         public override void Start()
         {
             base.Start();
-            TeacherManager nodeMap = UnityEngine.Object.FindObjectOfType<TeacherManager>();
+            TeacherManager teacherManager = UnityEngine.Object.FindObjectOfType<TeacherManager>();
             foreach (SubjectType subjectType in Enum.GetValues(typeof(SubjectType)).Cast<SubjectType>())
             {
-                nodeMap.AddUnionTeacher(subjectType);
+                teacherManager.AddUnionTeacher(subjectType);
             }
 
             NotificationNoTeachers noTeachers = UnityEngine.Object.FindObjectOfType<NotificationNoTeachers>();
