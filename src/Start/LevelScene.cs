@@ -64,7 +64,7 @@ public static class LevelScene
         panels.budgetPanel.pastReports = Add<PastReportsPanel>("pastReports", panels.budgetPanel.transform).gameObject;
         panels.budgetPanel.pastReports.SetActive(false);
         foreach (var job in Enum.GetNames(typeof(Fruitbol.BollerStats.BollerJobType))) Make(job, panels.fruitbolSelectionScreen.transform, typeof(UIWidget)).AddComponent<Fruitbol.FruitbolSelectionEntry>();
-        for (int i = 1; i <= 3; i++) Add<Fruitbol.FruitbolPineappleSelectionEntry>("pineapple " + i, panels.fruitbolSelectionScreen.transform);
+        for (int i = 1; i <= Fruitbol.Team.numFruits; i++) Add<Fruitbol.FruitbolPineappleSelectionEntry>("pineapple " + i, panels.fruitbolSelectionScreen.transform);
         panels.timelinePanel.blockButtons = Enum.GetNames(typeof(Block)).Select(b => Button(b, panels.timelinePanel.transform, "", null)).ToList();
         // The options window the pause panel opens: beside it, closed, with its language list first and its sub-windows closed.
         var options = Add<OptionsPanel>("optionsPanel", uiRoot.transform);
