@@ -42,7 +42,7 @@ public static class LevelScene
 
         // The UI: the root with its camera and the PanelManager, every panel named after its field.
         var uiRoot = Make("UI Root", null, typeof(UIRoot));
-        uiRoot.layer = 5;
+        uiRoot.layer = LayerMask.NameToLayer("UI");
         var uiCamera = Make("Camera", uiRoot.transform, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         ((Util)managers[typeof(Util)]).uicamera = uiCamera;
         var panels = uiRoot.AddComponent<PanelManager>();
@@ -103,7 +103,7 @@ public static class LevelScene
         school = Make("School", null).transform;
         rooms = 0;
         var floor = Make("Floor", school, typeof(BoxCollider));
-        floor.layer = 8;
+        floor.layer = LayerMask.NameToLayer("Level");
         floor.GetComponent<BoxCollider>().size = new Vector3(10 * cell, 0.1f, 10 * cell);
         floor.transform.position = new Vector3(2 * cell, 0f, 2 * cell);
         var outside = Make("Outside", school, typeof(BoxCollider));
@@ -168,7 +168,7 @@ public static class LevelScene
                 Set(gymRoom, field, court);
             }
             var net = Make("net", gymRoom.transform).AddComponent<BoxCollider>();
-            net.gameObject.layer = 9;
+            net.gameObject.layer = LayerMask.NameToLayer("Walls");
             net.size = new Vector3(cell - 2, 1.1f, 0.1f);
             net.center = new Vector3(0f, 0.55f, 0f);
             foreach (var gender in new[] { Gender.m, Gender.f }) Room<LockerRoom>("Locker Room " + gender, RoomType.LockerRoom).gender = gender;

@@ -101,7 +101,7 @@ public static class MenuScenes
     static Transform Root()
     {
         var root = Make("UI Root", null, typeof(UIRoot));
-        root.layer = 5;
+        root.layer = LayerMask.NameToLayer("UI");
         Make("Camera", root.transform, typeof(Camera), typeof(UICamera));
         return root.transform;
     }
