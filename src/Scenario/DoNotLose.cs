@@ -213,13 +213,12 @@ namespace Scenario
         [Skip]
         public override List<SubjectType> GetRestrictedSubjects()
         {
-            List<SubjectType> result = new List<SubjectType>
+            return new List<SubjectType>
             {
                 SubjectType.English,
                 SubjectType.History,
                 SubjectType.Science
             };
-            return result;
         }
 
         [Skip]
@@ -342,7 +341,7 @@ namespace Scenario
                 () => !PanelManager.instance.teacherPanel.gameObject.activeSelf,
                 () => PanelManager.instance.teacherPanel.gameObject.activeSelf);
 
-            var unenrolled = new TutorialStuff.TutorialWindow(LookUp("unenrolled", new List<string>() { Util.GetStringFromInt(25) }),
+            var unenrolled = new TutorialStuff.TutorialWindow(LookUp("unenrolled", new List<string>() { Util.GetStringFromInt(Student.unenrolledHumanity) }),
                 ref TutorialManager.instance.OnUnenrolled);
 
             var returnValue = new List<TutorialStuff.TutorialThing>();

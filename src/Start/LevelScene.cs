@@ -42,7 +42,7 @@ public static class LevelScene
 
         // The UI: the root with its camera and the PanelManager, every panel named after its field.
         var uiRoot = Make("UI Root", null, typeof(UIRoot));
-        uiRoot.layer = 5;
+        uiRoot.layer = LayerMask.NameToLayer("UI");
         var uiCamera = Make("Camera", uiRoot.transform, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
         ((Util)managers[typeof(Util)]).uicamera = uiCamera;
         var panels = uiRoot.AddComponent<PanelManager>();
@@ -64,7 +64,7 @@ public static class LevelScene
         panels.budgetPanel.pastReports = Add<PastReportsPanel>("pastReports", panels.budgetPanel.transform).gameObject;
         panels.budgetPanel.pastReports.SetActive(false);
         foreach (var job in Enum.GetNames(typeof(Fruitbol.BollerStats.BollerJobType))) Make(job, panels.fruitbolSelectionScreen.transform, typeof(UIWidget)).AddComponent<Fruitbol.FruitbolSelectionEntry>();
-        for (int i = 1; i <= 3; i++) Add<Fruitbol.FruitbolPineappleSelectionEntry>("pineapple " + i, panels.fruitbolSelectionScreen.transform);
+        for (int i = 1; i <= Fruitbol.Team.numFruits; i++) Add<Fruitbol.FruitbolPineappleSelectionEntry>("pineapple " + i, panels.fruitbolSelectionScreen.transform);
         panels.timelinePanel.blockButtons = Enum.GetNames(typeof(Block)).Select(b => Button(b, panels.timelinePanel.transform, "", null)).ToList();
         // The options window the pause panel opens: beside it, closed, with its language list first and its sub-windows closed.
         var options = Add<OptionsPanel>("optionsPanel", uiRoot.transform);
@@ -103,7 +103,7 @@ public static class LevelScene
         school = Make("School", null).transform;
         rooms = 0;
         var floor = Make("Floor", school, typeof(BoxCollider));
-        floor.layer = 8;
+        floor.layer = LayerMask.NameToLayer("Level");
         floor.GetComponent<BoxCollider>().size = new Vector3(10 * cell, 0.1f, 10 * cell);
         floor.transform.position = new Vector3(2 * cell, 0f, 2 * cell);
         var outside = Make("Outside", school, typeof(BoxCollider));
@@ -168,7 +168,7 @@ public static class LevelScene
                 Set(gymRoom, field, court);
             }
             var net = Make("net", gymRoom.transform).AddComponent<BoxCollider>();
-            net.gameObject.layer = 9;
+            net.gameObject.layer = LayerMask.NameToLayer("Walls");
             net.size = new Vector3(cell - 2, 1.1f, 0.1f);
             net.center = new Vector3(0f, 0.55f, 0f);
             foreach (var gender in new[] { Gender.m, Gender.f }) Room<LockerRoom>("Locker Room " + gender, RoomType.LockerRoom).gender = gender;
