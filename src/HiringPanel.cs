@@ -97,7 +97,7 @@ public class HiringPanel : PanelWithGrid
 
     public void DoNotHireTeacher(Subject subject)
     {
-        Dictionary<Subject, UILabel> subjectToTanglyTaleObject = new Dictionary<Subject, UILabel>
+        Dictionary<Subject, UILabel> subjectToTallyLabel = new Dictionary<Subject, UILabel>
         {
             { SubjectManager.instance.Cantaloupian, txtTotalCantaloupian },
             { SubjectManager.instance.English, txtTotalEnglish },
@@ -106,8 +106,8 @@ public class HiringPanel : PanelWithGrid
             { SubjectManager.instance.Science, txtTotalScience }
         };
 
-        subjectToTanglyTaleObject[subject].color = Color.red;
-        TweenColor.Begin(subjectToTanglyTaleObject[subject].gameObject, 1f, Color.white);
+        subjectToTallyLabel[subject].color = Color.red;
+        TweenColor.Begin(subjectToTallyLabel[subject].gameObject, 1f, Color.white);
         UISoundManager.instance.Play(UISoundManager.instance.cannotHire);
     }
 
