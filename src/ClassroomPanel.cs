@@ -81,9 +81,9 @@ public class ClassroomPanel : MonoBehaviour {
 		gradeReportSpellIcon.spriteName = classroom.teacher.spell.getSpriteName ();
 
 		if (classroom != null && classroom.teacher != null && classroom.teacher.isOvercrowded) {
-			List<string> variables = new List<string>{numStudents.ToString(), 12.ToString(), 
-				Util.GetStringFromInt(5), 
-				Util.GetStringFromInt(-5),
+			List<string> variables = new List<string>{numStudents.ToString(), Teacher.overcrowdedThreshold.ToString(), 
+				Util.GetStringFromInt(Teacher.overcrowdedHumanity), 
+				Util.GetStringFromInt(Teacher.overcrowdedGrades),
 			};
 			txtOvercrowded.text = Localizer.LookUp ("classroom_panel_overcrowded", variables);
 			overcrowded.SetActive (true);
