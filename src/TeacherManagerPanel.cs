@@ -171,13 +171,13 @@ public class TeacherManagerPanel : PanelWithGrid
 	private int GetSalary()
 	{
 		int steps = 330;
-		int salary = (int)(salarySlider.value * steps + 70);
+		int salary = (int)(salarySlider.value * steps + Teacher.minSalary);
 		salary = (10 - (salary % 10)) % 10 + salary;		// Round up to next multiple of 10
 
-		if (salary > 400)
-			return 400;
-		else if (salary < 70)
-			return 70;
+		if (salary > Teacher.maxSalary)
+			return Teacher.maxSalary;
+		else if (salary < Teacher.minSalary)
+			return Teacher.minSalary;
 		else
 			return salary;
 	}

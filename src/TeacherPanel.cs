@@ -207,7 +207,7 @@ public class TeacherPanel : SchoolAgentPanel {
 		txtSalary.text = Localizer.LookUp("hiring_entry_salary", new List<string>(){salary.ToString()});
 		if(salarySlider.gameObject.activeSelf){
 			float range = 330;
-			salarySlider.valueNoEvent = (_teacher.salary - 70) / range;
+			salarySlider.valueNoEvent = (_teacher.salary - Teacher.minSalary) / range;
 		}
 		if(txtRecharge.gameObject.activeSelf){
 			if(TimeManager.instance.scaledRealTime.DayOfWeek == System.DayOfWeek.Friday){
@@ -220,7 +220,7 @@ public class TeacherPanel : SchoolAgentPanel {
 	void OnSlider(){
 		UISoundManager.instance.Play(UISoundManager.instance.coolClick);
 		int range = 330;
-		int salary = (int)(salarySlider.value*range+70);
+		int salary = (int)(salarySlider.value*range+Teacher.minSalary);
 		salary = (10 - salary%10)%10+salary;
 		_teacher.salary = salary;
 	}
