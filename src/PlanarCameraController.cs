@@ -33,8 +33,8 @@ public class PlanarCameraController : MonoBehaviour
     private Transform    backupTarget;
 
     private float        distance            = 1f;
-    private float        yMinLimit           = 0.40142572f;
-    private float        yMaxLimit           = 1.553343f;
+    private float        yMinLimit           = 23f * Mathf.Deg2Rad;
+    private float        yMaxLimit           = 89f * Mathf.Deg2Rad;
     private float        speed               = 1f;
 
     [NonSerialized]
