@@ -22,13 +22,13 @@ namespace Notification {
 
         protected virtual void Start() {
 
-            this.bannerBtn.onClick.Add(new EventDelegate(new EventDelegate.Callback(this.ClickBanner)));
+            this.bannerBtn.onClick.Add(new EventDelegate(this.ClickBanner));
 
             btnShow.GetComponent<UIButton>().onClick.Add(
-                new EventDelegate(new EventDelegate.Callback(ShowBanner)));
+                new EventDelegate(ShowBanner));
 
             btnHide.GetComponent<UIButton>().onClick.Add(
-                new EventDelegate(new EventDelegate.Callback(HideBanner)));
+                new EventDelegate(HideBanner));
 
         }
 
