@@ -26,11 +26,9 @@ public  class TutorialWindow : TutorialThing {
 
   private static bool clickedOK {
     get {
-      bool ret;
-      ret = Input.GetMouseButtonDown(0) &&
+      return Input.GetMouseButtonDown(0) &&
           UICamera.isOverUI &&
           UICamera.IsPressed(TutorialManager.instance.popupOK.btn);
-      return ret;
     }
   }
 
