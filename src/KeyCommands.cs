@@ -195,7 +195,7 @@ public class KeyManager : MonoBehaviour
     void Start()
     {
         s = Scenario.ScenarioManager.currentScenario;
-        keys = ((KeyCode[])Enum.GetValues(typeof(KeyCode))).Cast<KeyCode>().ToArray();
+        keys = Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>().ToArray();
         LoadFromCSV();
     }
 
