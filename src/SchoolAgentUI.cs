@@ -12,7 +12,7 @@ public abstract class SchoolAgentUI : MonoBehaviour
 
     public Transform laserPosition;
 
-    [HeaderAttribute("Selection materials")]
+    [Header("Selection materials")]
     public SkinnedMeshRenderer skin;
 
     public Material defaultMaterial;
