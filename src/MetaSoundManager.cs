@@ -13,8 +13,8 @@ public class MetaSoundManager : MonoBehaviour
         {
             _sfxVolume = value;
             AdjustSFX();
-            int musicNum = (int)(_sfxVolume * 100);
-            OptionsManager.Write(OptionsManager.OptionType.SoundFX, musicNum.ToString());
+            int sfxNum = (int)(_sfxVolume * 100);
+            OptionsManager.Write(OptionsManager.OptionType.SoundFX, sfxNum.ToString());
         }
     }
 
