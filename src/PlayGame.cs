@@ -19,16 +19,16 @@ public class PlayGame : ConsumeMedia
 	protected override string GetHistoryString(int delta)
 	{
 		string gameName = GetGameName();
-		string millieMultiply = string.Empty;
+		string humanityChange = string.Empty;
 
 		//hacky hack for the UI renderer to put different color words in the same translated line
 		if (delta != 0)
 		{
 			Color c = delta > 0 ? ColorManager.RedLight : ColorManager.Green;
-			millieMultiply = ColorManager.ColorSomeWords("(" + Util.GetStringFromInt(delta) + " " + Localizer.unicode["|H|"] + ")", c);
+			humanityChange = ColorManager.ColorSomeWords("(" + Util.GetStringFromInt(delta) + " " + Localizer.unicode["|H|"] + ")", c);
 		}
 
-		return Localizer.LookUp("play_game_log", new List<string>() { gameName, millieMultiply });
+		return Localizer.LookUp("play_game_log", new List<string>() { gameName, humanityChange });
 	}
 
 	private string GetGameName()
