@@ -68,10 +68,10 @@ public class LessonPlanSpell : IEquatable<LessonPlanSpell>
 
     public void AssignPrereq()
     {
-        if (prereqName == string.Empty || !Enum.IsDefined(typeof(SpellType), (SpellType)(int)Enum.Parse(typeof(SpellType), prereqName)))
+        if (prereqName == string.Empty || !Enum.IsDefined(typeof(SpellType), (SpellType)Enum.Parse(typeof(SpellType), prereqName)))
             _prereq = null;
         else
-            _prereq = LessonPlanSpellManager.instance.spells[(SpellType)(int)Enum.Parse(typeof(SpellType), prereqName)];
+            _prereq = LessonPlanSpellManager.instance.spells[(SpellType)Enum.Parse(typeof(SpellType), prereqName)];
     }
 
     public string getSpriteName()

@@ -45,10 +45,10 @@ public class LessonPlanSpellManager : MonoBehaviour
 
         foreach (Dictionary<string, string> entry in data)
         {
-            SpellType spellType = (SpellType)(int)Enum.Parse(typeof(SpellType), entry["ID"]);
+            SpellType spellType = (SpellType)Enum.Parse(typeof(SpellType), entry["ID"]);
             string lookup = entry["LOOKUP"];
             string icon = entry["ICON"];
-            Subject subject = entry["SUBJECT"] == string.Empty ? null : SubjectManager.instance.subjectsDict[(SubjectType)(int)Enum.Parse(typeof(SubjectType), entry["SUBJECT"])];
+            Subject subject = entry["SUBJECT"] == string.Empty ? null : SubjectManager.instance.subjectsDict[(SubjectType)Enum.Parse(typeof(SubjectType), entry["SUBJECT"])];
             int cost = int.Parse(entry["ENERGY"]);
             int xp = int.Parse(entry["XP"]);
             SpellEffect success = GetEffect(entry["SUCCESS_HP"], entry["SUCCESS_GR"]);
