@@ -213,8 +213,8 @@ public class TeacherManager : MonoBehaviour, ISaver
     public void AddUnionTeacher(SubjectType subject)
     {
         var teacher = AddTeacher<UnionTeacher>(subject);
-        teacher.SetXP(5, false);
-        teacher.salary = 400;
+        teacher.SetXP(UnionTeacher.unionXP, false);
+        teacher.salary = Teacher.maxSalary;
         teacher.SetEnergy(100, false);
         teacher.uniqueID = teacher.GetUniqueID();
     }
