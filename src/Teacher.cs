@@ -325,7 +325,7 @@ public class Teacher : SchoolAgent {
         this.subjectType = subjectType;
         this.gender = gender;
         this.myName = myName;
-        int baseSalary = overcrowdedThreshold;
+        int baseSalary = 12;
         salary = Random.Range(baseSalary, baseSalary + Scenario.ScenarioManager.currentScenario.GetMinStartingSalary()) * 10;
         this._energy = startingEnergy;
         if(_energy > 100)
