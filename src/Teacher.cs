@@ -736,10 +736,10 @@ public class Teacher : SchoolAgent {
     public int SpellSuccess(SpellType spellType)
     {
         LessonPlanSpell sp = LessonPlanSpellManager.instance.spells[spellType];
-        return apply(energy, sp.cost);
+        return successChance(energy, sp.cost);
     }
 
-    private static int apply(int energy, int cost)
+    private static int successChance(int energy, int cost)
     {
         int res = (energy < cost) ? 0 : 30 + energy - cost;
         return (res > 100) ? 100 : (res < 0) ? 0 : res;
