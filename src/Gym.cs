@@ -58,8 +58,8 @@ public class Gym : SpecialRoom
     {
         roomType = RoomType.Gym;
         base.Start();
-        _fruitAways = GetStartPositions(awayCourtFruit, 3);
-        _fruitHomes = GetStartPositions(homeCourtFruit, 3);
+        _fruitAways = GetStartPositions(awayCourtFruit, Team.numFruits);
+        _fruitHomes = GetStartPositions(homeCourtFruit, Team.numFruits);
         _bollerAways = GetStartPositions(awayCourtBoller, 6);
         _bollerHomes = GetStartPositions(homeCourtBoller, 6);
         awayCourtFruit.enabled = false;
