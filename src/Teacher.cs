@@ -325,7 +325,7 @@ public class Teacher : SchoolAgent {
         this.subjectType = subjectType;
         this.gender = gender;
         this.myName = myName;
-        int baseSalary = overcrowdedThreshold;
+        int baseSalary = 12;
         salary = Random.Range(baseSalary, baseSalary + Scenario.ScenarioManager.currentScenario.GetMinStartingSalary()) * 10;
         this._energy = startingEnergy;
         if(_energy > 100)
@@ -736,10 +736,10 @@ public class Teacher : SchoolAgent {
     public int SpellSuccess(SpellType spellType)
     {
         LessonPlanSpell sp = LessonPlanSpellManager.instance.spells[spellType];
-        return apply(energy, sp.cost);
+        return successChance(energy, sp.cost);
     }
 
-    private static int apply(int energy, int cost)
+    private static int successChance(int energy, int cost)
     {
         int res = (energy < cost) ? 0 : 30 + energy - cost;
         return (res > 100) ? 100 : (res < 0) ? 0 : res;
