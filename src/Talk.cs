@@ -21,25 +21,25 @@ public class Talk : GenericTalkQuest
             return false;
         }
 
-        string service = Util.getRandomLine(Localizer.GetChildData("talk.txt"));
-        string osama = Util.getRandomLine(Localizer.GetChildData("talk.txt"));
+        string topic = Util.getRandomLine(Localizer.GetChildData("talk.txt"));
+        string friendTopic = Util.getRandomLine(Localizer.GetChildData("talk.txt"));
 
-        this.child.childUI.ShowSpeechBubble(service, true);
+        this.child.childUI.ShowSpeechBubble(topic, true);
 
         if (this.friend is Child)
         {
-            ((Child)friend).childUI.ShowSpeechBubble(osama, false);
+            ((Child)friend).childUI.ShowSpeechBubble(friendTopic, false);
         }
 
         string concat;
 
-        if (service == osama || friend is Pineapple)
+        if (topic == friendTopic || friend is Pineapple)
         {
-            concat = service;
+            concat = topic;
         }
         else
         {
-            concat = service + " " + Localizer.LookUp("and") + " " + osama;
+            concat = topic + " " + Localizer.LookUp("and") + " " + friendTopic;
         }
 
         child.AddToHistory(LookUp("happen", new List<string>() { friend.getName(), concat }) + HumanityPenalty());
