@@ -175,7 +175,14 @@ public static class LevelScene
             Make("Fruitbol Outside", school, typeof(BoxCollider)).tag = "fruitbol outside plane";
             var fruitbol = (Fruitbol.FruitbolManager)managers[typeof(Fruitbol.FruitbolManager)];
             fruitbol.pineapplePrefab = LevelPrefabs.Plain("fruitbolPineapple", typeof(Fruitbol.FruitbolPineapple)).GetComponent<Fruitbol.FruitbolPineapple>();
-            Func<string, Fruitbol.Boller> boller = n => LevelPrefabs.Faculty(n, null, typeof(Fruitbol.Boller)).GetComponent<Fruitbol.Boller>();
+            // A boller's box stands a person's height, so that it reaches a fruit lying on the net.
+            Func<string, Fruitbol.Boller> boller = n =>
+            {
+                var box = LevelPrefabs.Faculty(n, null, typeof(Fruitbol.Boller)).GetComponent<BoxCollider>();
+                box.size = new Vector3(1f, 2f, 1f);
+                box.center = new Vector3(0f, 1f, 0f);
+                return box.GetComponent<Fruitbol.Boller>();
+            };
             fruitbol.bollerJalberoPrefab = boller("bollerJalbero");
             fruitbol.bollerDorvodorPrefab = boller("bollerDorvodor");
             fruitbol.bollerJalberoFatPrefab = boller("bollerJalberoFat");
