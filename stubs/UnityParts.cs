@@ -424,7 +424,9 @@ namespace UnityEngine
         /// <summary>
         /// One physics step: each non-kinematic body falls and moves by its velocity and comes to rest on top of a
         /// collider without a body that it reaches (the floor); OnCollisionEnter goes to both objects when such a
-        /// body's collider starts to overlap another collider (the UI's widgets are not in the world).
+        /// body's collider starts to overlap another collider (the UI's widgets are not in the world). A body strikes
+        /// only the first other body's collider it meets in a step, the nearest to where it was, and loses its
+        /// horizontal velocity there, so it flies on through no others.
         /// </summary>
         internal static void Step(float dt, Component[] all)
         {
@@ -436,9 +438,11 @@ namespace UnityEngine
             {
                 var own = body.GetComponent<Collider>();
                 float from = own.bounds.center.y;
+                Vector3 start = own.bounds.center;
+                bool struck = false;
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.transform.position += body.velocity * dt;
-                foreach (var other in colliders)
+                foreach (var other in colliders.OrderBy(c => (c.bounds.center - start).sqrMagnitude))
                 {
                     if (other.gameObject == body.gameObject || !own.bounds.Intersects(other.bounds)) continue;
                     Bounds b = own.bounds, o = other.bounds;
@@ -450,6 +454,12 @@ namespace UnityEngine
                     if (!body.detectCollisions) continue;
                     now.Add((own, other));
                     if (touching.Contains((own, other))) continue;
+                    if (other.GetComponent<Rigidbody>() != null)
+                    {
+                        if (struck) continue;
+                        struck = true;
+                        body.velocity = new Vector3(0f, body.velocity.y, 0f);
+                    }
                     Host.SendMessage(body.gameObject, "OnCollisionEnter", new Collision { gameObject = other.gameObject });
                     Host.SendMessage(other.gameObject, "OnCollisionEnter", new Collision { gameObject = body.gameObject });
                 }
