@@ -150,7 +150,9 @@ namespace UnityEngine
             if (Time.timeScale > 0)
             {
                 foreach (var c in snapshot) if (c.started && Runnable(c)) Call(c, c.onFixedUpdate);
-                Physics.Step(Time.deltaTime, snapshot);
+                // Physics steps by at most the fixed step of game time, as the engine's do: more steps in a frame when time runs faster.
+                int steps = (int)Math.Ceiling(Time.timeScale);
+                for (int i = 0; i < steps; i++) Physics.Step(Time.deltaTime / steps, snapshot);
             }
             StartNew(snapshot);
             foreach (var c in snapshot) if (c.started && Runnable(c)) Call(c, c.onUpdate);

@@ -442,7 +442,7 @@ namespace UnityEngine
                 bool struck = false;
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.transform.position += body.velocity * dt;
-                foreach (var other in colliders.OrderBy(c => (c.bounds.center - start).sqrMagnitude))
+                foreach (var other in colliders.Where(c => own.bounds.Intersects(c.bounds)).OrderBy(c => (c.bounds.center - start).sqrMagnitude))
                 {
                     if (other.gameObject == body.gameObject || !own.bounds.Intersects(other.bounds)) continue;
                     Bounds b = own.bounds, o = other.bounds;
