@@ -437,7 +437,6 @@ namespace UnityEngine
             foreach (var body in bodies)
             {
                 var own = body.GetComponent<Collider>();
-                float from = own.bounds.center.y;
                 Vector3 start = own.bounds.center;
                 bool struck = false;
                 if (body.useGravity) body.velocity += gravity * dt;
@@ -446,7 +445,7 @@ namespace UnityEngine
                 {
                     if (other.gameObject == body.gameObject || !own.bounds.Intersects(other.bounds)) continue;
                     Bounds b = own.bounds, o = other.bounds;
-                    if (other.GetComponent<Rigidbody>() == null && body.velocity.y <= 0f && o.max.y >= b.min.y && o.center.y <= from)
+                    if (other.GetComponent<Rigidbody>() == null && body.velocity.y <= 0f && o.max.y >= b.min.y && o.center.y <= start.y)
                     {
                         body.transform.position += new Vector3(0f, o.max.y - b.min.y, 0f);
                         body.velocity = Vector3.zero;
